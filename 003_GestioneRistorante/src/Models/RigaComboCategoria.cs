@@ -1,0 +1,27 @@
+using System.Globalization;
+
+namespace GestioneRistorante.Models
+{
+    /// <summary>
+    /// Combo menu category with a maximum price and a quantity.
+    /// </summary>
+    public class RigaComboCategoria
+    {
+        public int IdCategoria { get; set; }
+        public string Descrizione { get; set; }
+        public decimal PrezzoMassimo { get; set; }
+        public int Quantita { get; set; }
+
+        public string PrezzoMassimoTesto
+        {
+            // Always two decimals in Italian format, e.g. "4,50".
+            get => PrezzoMassimo.ToString( "0.00", CultureInfo.GetCultureInfo( "it-IT" ) );
+            set
+            {
+                // Text that does not parse leaves the price unchanged.
+                if ( decimal.TryParse( value, NumberStyles.Number, CultureInfo.GetCultureInfo( "it-IT" ), out decimal prezzo ) )
+                    PrezzoMassimo = prezzo;
+            }
+        }
+    }
+}

@@ -1,0 +1,647 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using System.Data.SqlClient;
+using System.Collections.Generic;
+using System.Linq;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using FatturaElettronica;
+using System.Text;
+
+namespace SyviVel
+{
+    public static class Extension
+    {
+        public static String[,] arrayIVA;
+
+        /// <summary>
+        /// isnumeric
+        /// </summary>
+        public static bool IsNumeric(this string s)
+        {
+            float output;
+            return float.TryParse(s, out output);
+        }
+
+        /// <summary>
+        /// ReturnDecimal
+        /// </summary>
+        public static decimal ReturnDecimal(this string s)
+        {
+            decimal output;
+            if (decimal.TryParse(s, out output))
+                {
+                return Math.Round(output, 4);
+                }
+            else
+                return 0;
+        }
+
+        /// <summary>
+        /// ReturnIntero
+        /// </summary>
+        public static int ReturnIntero(this string s)
+        {
+            int output;
+            if (int.TryParse(s, out output))
+                return output;
+            else
+                return 0;
+        }
+
+        /// <summary>
+        /// ReturnBool
+        /// </summary>
+        public static bool ReturnBool(this string s)
+        {
+            bool output;
+            if (bool.TryParse(s, out output))
+                return output;
+            else
+                return false;
+        }
+
+        /// <summary>
+        /// combo vuota cboicli
+        /// </summary>
+        public static ComboBox CboClientiReader(this ComboBox output, int p_1 = 0)
+        {
+            if (output.ValueMember == "idCliente")
+                return output;
+
+            string Pp1 = "";
+
+            if (p_1 == 1)
+                Pp1 = "Where Cliente<> 0";
+            else if (p_1 == 2)
+                Pp1 = "Where Fornitore<> 0";
+
+
+            output.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            output.AutoCompleteSource = AutoCompleteSource.ListItems;
+
+            SqlDataAdapter ddap = new SqlDataAdapter("SELECT idcliente, Ragione + ' ' + IsNull(nome,'') + '    |    ' + IsNull(Localita,'') + '    |    ' + IsNull(Piva,'') as Ragione FROM Tab_Clienti "+ Pp1+ " order by ragione", Utility.ConnSQL);
+            new SqlCommandBuilder(ddap);
+            DataTable dt = new DataTable();
+            ddap.Fill(dt);
+            DataRow dtCat = dt.NewRow();
+            dtCat["Ragione"] = "<-   digita il cliente   ->";
+            dt.Rows.InsertAt(dtCat, 0);
+            BindingSource bs = new BindingSource();
+            bs.DataSource = dt;
+
+
+            output.DataSource = bs;
+            output.ValueMember = "idCliente";
+            output.DisplayMember = "Ragione";
+            return output;
+        }
+
+        /// <summary>
+        /// combo vuota
+        /// </summary>
+        public static ComboBox CboMarcaReader(this ComboBox output)
+        {
+            output.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            output.AutoCompleteSource = AutoCompleteSource.ListItems;
+
+            SqlDataAdapter ddap = new SqlDataAdapter("SELECT * FROM Tab_Marche order by NomeMarca", Utility.ConnSQL);
+            new SqlCommandBuilder(ddap);
+            DataTable dt = new DataTable();
+            ddap.Fill(dt);
+            DataRow dtCat = dt.NewRow();
+            dtCat["NomeMarca"] = "<- digita fabbricante ->";
+            dt.Rows.InsertAt(dtCat, 0);
+            BindingSource bs = new BindingSource();
+            bs.DataSource = dt;
+            output.DataSource = bs;
+            output.ValueMember = "idMarca";
+            output.DisplayMember = "NomeMarca";
+            return output;
+        }
+
+        /// <summary>
+        /// combo vuota
+        /// </summary>
+        public static ComboBox CboAgenteReader(this ComboBox output)
+        {
+            output.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            output.AutoCompleteSource = AutoCompleteSource.ListItems;
+
+            SqlDataAdapter ddap = new SqlDataAdapter("SELECT * FROM Tab_Agenti order by RagioneA", Utility.ConnSQL);
+            new SqlCommandBuilder(ddap);
+            DataTable dt = new DataTable();
+            ddap.Fill(dt);
+            DataRow dtCat = dt.NewRow();
+            dtCat["RagioneA"] = "<- digita Agente/tecnico ->";
+            dt.Rows.InsertAt(dtCat, 0);
+            BindingSource bs = new BindingSource();
+            bs.DataSource = dt;
+            output.DataSource = bs;
+            output.ValueMember = "idAgente";
+            output.DisplayMember = "RagioneA";
+            return output;
+        }
+
+        /// <summary>
+        /// Combo vuota
+        /// </summary>
+        public static ComboBox CbTipoRicorsivoClieReader(this ComboBox output)
+        {
+            output.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            output.AutoCompleteSource = AutoCompleteSource.ListItems;
+
+            SqlDataAdapter ddap = new SqlDataAdapter("SELECT * FROM Tab_FRicorsive order by NomeFascia", Utility.ConnSQL);
+            new SqlCommandBuilder(ddap);
+            DataTable dt = new DataTable();
+            ddap.Fill(dt);
+            DataRow dtCat = dt.NewRow();
+            dtCat["NomeFascia"] = "<- digita Tipologia ->";
+            dt.Rows.InsertAt(dtCat, 0);
+            BindingSource bs = new BindingSource();
+            bs.DataSource = dt;
+            output.DataSource = bs;
+            output.ValueMember = "IdFascia";
+            output.DisplayMember = "NomeFascia";
+            return output;
+        }
+
+        /// <summary>
+        /// Combo vuota
+        /// </summary>
+        public static ComboBox CboMansioneReader(this ComboBox output)
+        {
+            output.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            output.AutoCompleteSource = AutoCompleteSource.ListItems;
+
+            SqlDataAdapter ddap = new SqlDataAdapter("SELECT * FROM Tab_Mansione order by DescrMansione", Utility.ConnSQL);
+            new SqlCommandBuilder(ddap);
+            DataTable dt = new DataTable();
+            ddap.Fill(dt);
+            DataRow dtCat = dt.NewRow();
+            dtCat["DescrMansione"] = "<- digita la tipologia ->";
+            dt.Rows.InsertAt(dtCat, 0);
+            BindingSource bs = new BindingSource();
+            bs.DataSource = dt;
+            output.DataSource = bs;
+            output.ValueMember = "idMansione";
+            output.DisplayMember = "DescrMansione";
+            return output;
+        }
+
+        /// <summary>
+        /// combo vuota
+        /// </summary>
+        public static ComboBox CboArticoliReader(this ComboBox output, String p_1, Int32 ID = 0)
+        {
+            output.DataSource = null;
+
+            string Pp1 = "";
+
+            if (ID > 0)
+                Pp1 = "AND IdArticolo=" + ID ;
+
+            if (p_1 != "")
+            {
+                Pp1 = "AND Tab_Articoli.descrArt Like @descrArt + '%'";
+            }
+
+            SqlDataAdapter ddap = new SqlDataAdapter($"SELECT TOP 200 dbo.Tab_Articoli.*, dbo.Tab_Articoli.DescrArt + ' ' + ISNULL(dbo.Tab_Articoli.Cod, '') + '    |    ' + ISNULL(dbo.Tab_CategoriaArt.NomeCatArt, '') " +
+$" + '    |    ' + ISNULL(LTRIM(CONVERT(char, dbo.Tab_Articoli.ListA + dbo.Tab_Articoli.ListA * dbo.Tab_Iva.Aliquota / 100)), '') AS Articolo" +
+$" FROM   dbo.Tab_Articoli INNER JOIN" +
+$" dbo.Tab_Iva ON dbo.Tab_Articoli.ArtIva = dbo.Tab_Iva.CodiceIva LEFT OUTER JOIN " +
+$" dbo.Tab_CategoriaArt ON dbo.Tab_Articoli.IdCategoria = dbo.Tab_CategoriaArt.IdCategoriaArt" +
+$" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
+            ddap.SelectCommand.Parameters.AddWithValue("@descrArt", p_1 ?? "");
+
+            new SqlCommandBuilder(ddap);
+            DataTable dt = new DataTable();
+            ddap.Fill(dt);
+            DataRow dtCat = dt.NewRow();
+            dtCat["DescrArt"] = "<-   digita articolo   ->";
+            dt.Rows.InsertAt(dtCat, 0);
+            BindingSource bs = new BindingSource();
+            bs.DataSource = dt;
+
+
+            output.DataSource = bs;
+            output.ValueMember = "idArticolo";
+            output.DisplayMember = "Articolo";
+            return output;
+        }
+
+        /// <summary>
+        /// ListDoc
+        /// </summary>
+        public static System.Data.DataTable ListaDocumenti(Int32 P_IdCli=0, Int32 P_Anno = 0,String StringaSQL="",String tipoDoc="", Boolean DocAperti = true,Boolean ConRate= true, Boolean Raggruppa=false)
+        {
+            string Pp1 = "";
+            if (P_IdCli > 0)
+            {
+                Pp1 = " AND IdTab_Cliente= " + P_IdCli;
+            }
+
+            if (P_Anno > 0)
+            {
+                Pp1 = Pp1 + " AND Anno= " + P_Anno;
+            }
+
+            if(StringaSQL.Length > 0)
+            {
+                Pp1 = Pp1 + StringaSQL;
+            }
+            string StrSelect;
+            if (Raggruppa )
+            {
+                StrSelect = "SELECT SUM(Doc_Scadenze_Riepilogo_Cli.ImpRata) AS impRata, Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo_Cli.IdTab_Cliente " +
+                "FROM Doc_Scadenze_Riepilogo_Cli INNER JOIN  Tab_Clienti ON Doc_Scadenze_Riepilogo_Cli.IdTab_Cliente = Tab_Clienti.IdCliente " +
+                "WHERE(Doc_Scadenze_Riepilogo_Cli.NonImportabile = 0 OR Doc_Scadenze_Riepilogo_Cli.NonImportabile IS NULL) AND (Doc_Scadenze_Riepilogo_Cli.NoScadenziario = 0) And (Doc_Scadenze_Riepilogo_Cli.Evasa = 0 OR Doc_Scadenze_Riepilogo_Cli.Evasa IS NULL) " + Pp1 +
+                "  GROUP BY Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo_Cli.IdTab_Cliente ";
+            }
+            else
+            if (ConRate )
+            {
+                StrSelect = "SELECT TotImponibile,TotIVA,TipoDoc, CASE WHEN dbo.Doc_Scadenze_Riepilogo.ImportoRata = 0 THEN dbo.Doc_Scadenze_Riepilogo.ImpRata ELSE dbo.Doc_Scadenze_Riepilogo.ImportoRata END AS ImpRata, Nfattura, DataFattura,DataScadenza, ImportoPagato, TipiFatture, Doc_Scadenze_Riepilogo.Nome, IdFattura, ImportoRata - ImportoPagato AS residuo, Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo.IdTab_Cliente,dbo.Doc_Scadenze_Riepilogo.Note,StatoSdi FROM Doc_Scadenze_Riepilogo LEFT OUTER JOIN Tab_Clienti ON Doc_Scadenze_Riepilogo.IdTab_Cliente = Tab_Clienti.IdCliente WHERE(Idfattura > 0) " + Pp1 + "  Order By DataFattura ";
+            }
+            else
+              if (tipoDoc.Length > 0)
+            {
+                StrSelect = "SELECT  'Includi ' + dbo.Documenti.TipiFatture + '   N°  ' + CONVERT(NvarChar(20), dbo.Tab_testa.Nfattura) AS Type,Tab_Testa.IdFattura, Tab_Testa.Nfattura, Tab_Testa.DataFattura,Tab_Testa.PrtCF,Tab_clienti.Ragione, Documenti.TipiFatture,Tab_testa.IdTab_Cliente,Tab_testa.note,StatoSdi,TipoDoc FROM (Tab_clienti INNER JOIN Tab_Testa ON Tab_clienti.IdCliente = Tab_Testa.IdTab_Cliente) INNER JOIN Documenti ON Tab_Testa.TipoDoc = Documenti.Identificativo where Documenti.Identificativo <> @tipoDoc AND Documenti.Importabile <> 0 " + Pp1 + " AND (dbo.Tab_testa.NonImportabile IS NULL OR dbo.Tab_testa.NonImportabile = 0) Order By DataFattura";
+            }
+            else
+                {
+                 if(DocAperti)
+                {
+                    StrSelect = "SELECT TotImponibile,TotIVA, ImpRata, Nfattura, DataFattura, SUM(ImportoPagato) AS ImportoPagato, TipiFatture, Doc_Scadenze_Riepilogo.Nome, IdFattura, ImpRata - SUM(ImportoPagato) AS residuo, Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo.IdTab_Cliente,  Note,StatoSdi,TipoDoc " +
+                        "FROM Doc_Scadenze_Riepilogo LEFT OUTER JOIN  Tab_Clienti ON Doc_Scadenze_Riepilogo.IdTab_Cliente = Tab_Clienti.IdCliente " +
+                        "WHERE(Idfattura > 0) " + Pp1 + " GROUP BY  TotImponibile,TotIVA, ImpRata, Nfattura, DataFattura, TipiFatture, dbo.Doc_Scadenze_Riepilogo.Nome, IdFattura,Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo.IdTab_Cliente,  Note,StatoSdi,TipoDoc Order By DataFattura ";
+                }
+                else
+                {
+                    StrSelect = "SELECT TotImponibile,TotIVA, ImpRata, Nfattura, DataFattura, SUM(ImportoPagato) AS ImportoPagato, TipiFatture, Doc_Scadenze_Riepilogo.Nome, IdFattura, ImpRata - SUM(ImportoPagato) AS residuo, Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo.IdTab_Cliente,Note,StatoSdi,TipoDoc " +
+                        "FROM Doc_Scadenze_Riepilogo LEFT OUTER JOIN  Tab_Clienti ON Doc_Scadenze_Riepilogo.IdTab_Cliente = Tab_Clienti.IdCliente " +
+                        "WHERE(Idfattura > 0) " + Pp1 + " " +
+                        "GROUP BY  TotImponibile,TotIVA,ImpRata, Nfattura, DataFattura, TipiFatture, dbo.Doc_Scadenze_Riepilogo.Nome, IdFattura,Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo.IdTab_Cliente, Note,StatoSdi,TipoDoc " +
+                        "HAVING (ImpRata - SUM(ImportoPagato) <> 0)  " +
+                        "Order By DataFattura ";
+                }
+            }
+
+            SqlCommand cmd = new SqlCommand(StrSelect, Utility.ConnSQL);
+            cmd.Parameters.AddWithValue("@tipoDoc", tipoDoc ?? "");
+            SqlDataReader dr = cmd.ExecuteReader();
+            DataTable dt = new DataTable();
+            dt.Load(dr);
+
+            return dt;
+        }
+
+        /// <summary>
+        /// Returns a single value of type string(primo elemento colonna 0 lettura).
+        /// </summary>
+        public static String ValoreUnico(String STRSQL)
+        {
+            SqlCommand cmd = new SqlCommand(STRSQL, Utility.ConnSQL);
+            Object result = cmd.ExecuteScalar();
+            if (result != null)
+            {
+                return result.ToString();
+            }
+            return "0";
+        }
+
+        /// <summary>
+        /// Returns a single value of SUM type decimal Sum for column.
+        /// </summary>
+        public static decimal InitSum(DataGridView grid, string colName)
+        {
+            return grid.Rows
+                       .OfType<DataGridViewRow>()
+                       .Sum(row => ((decimal?)row.Cells[colName].Value).GetValueOrDefault());
+        }
+
+        /// <summary>
+        /// Returns a single value of SUM type decimal Sum for column.
+        /// </summary>
+        public static decimal InitSum(DataGridView grid, int colName)
+        {
+            return grid.Rows
+                       .OfType<DataGridViewRow>()
+                       .Sum(row => ((decimal?)row.Cells[colName].Value).GetValueOrDefault());
+        }
+
+        /// <summary>
+        /// Returns a single value of SUM type string Sum for column.
+        /// </summary>
+        public static string InitSumstr(DataGridView grid, string colName)
+        {
+            return grid.Rows
+             .Cast<DataGridViewRow>()
+             .AsEnumerable()
+             .Sum(x => Decimal.Parse(x.Cells[colName].Value.ToString())).ToString();
+        }
+
+        
+        /// <summary>
+        /// Crea stringa di filtro x CampoString((v = true) ,"XXXX"
+        /// </summary>
+        public static String StringFilter(string[,] strCampo)
+        {
+            String Ffilter = "";
+            Int32 i1 = 0;
+            for (int i = 0; i <= strCampo.GetUpperBound(0); i++)
+            {
+                if (!string.IsNullOrEmpty(strCampo[i, 0]))
+                {
+                    if (i1 > 0)
+                    {
+                        if (strCampo[i, 1] == "true")
+                        {
+                            Ffilter += string.Format(" AND [{0}] = '{1}'",
+                            strCampo[i, 0], QuoteFilterValue(strCampo[i, 1]));
+                        }
+                        else
+                        {
+                            Ffilter += string.Format(" AND [{0}] LIKE '{1}%'",
+                            strCampo[i, 0], QuoteFilterValue(strCampo[i, 1]));
+                        }
+
+                    }
+                    else
+                    {
+                        if (strCampo[i, 1] == "true")
+                        {
+                            Ffilter += string.Format("[{0}] = '{1}'",
+                         strCampo[i, 0], QuoteFilterValue(strCampo[i, 1]));
+                        }
+                        else
+                        {
+                            Ffilter += string.Format("[{0}] LIKE '{1}%'",
+                         strCampo[i, 0], QuoteFilterValue(strCampo[i, 1]));
+                        }
+                    }
+                    i1++;
+                }
+            }
+            return Ffilter;
+        }
+
+        private static string QuoteFilterValue(string value)
+        {
+            return value == null ? value : value.Replace("'", "''");
+        }
+
+
+        /// <summary>
+        /// releaseObject
+        /// </summary>
+        private static void releaseObject(object obj)
+        {
+            try
+            {
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
+                obj = null;
+            }
+            catch (Exception ex)
+            {
+                obj = null;
+                MessageBox.Show("Exception Occured while releasing object " + ex.ToString());
+            }
+            finally
+            {
+                GC.Collect();
+            }
+        }
+
+
+
+        /// <summary>
+        /// formatto csv
+        /// </summary>
+        public static void ToCsV(DataGridView dGV, string filename)
+        {
+            string stOutput = "";
+            // Export titles:
+            string sHeaders = "";
+
+            for (int j = 0; j < dGV.Columns.Count; j++)
+                sHeaders = sHeaders.ToString() + Convert.ToString(dGV.Columns[j].HeaderText) + "\t";
+            stOutput += sHeaders + "\r\n";
+            // Export data.
+            for (int i = 0; i < dGV.RowCount - 1; i++)
+            {
+                string stLine = "";
+                for (int j = 0; j < dGV.Rows[i].Cells.Count; j++)
+                    stLine = stLine.ToString() + Convert.ToString(dGV.Rows[i].Cells[j].Value) + "\t";
+                stOutput += stLine + "\r\n";
+            }
+            Encoding utf16 = Encoding.GetEncoding(1254);
+            byte[] output = utf16.GetBytes(stOutput);
+            FileStream fs = new FileStream(filename, FileMode.Create);
+            BinaryWriter bw = new BinaryWriter(fs);
+            bw.Write(output, 0, output.Length); //write the encoded file
+            bw.Flush();
+            bw.Close();
+            fs.Close();
+        }
+
+
+        /// <summary>
+        /// Combo vuota
+        /// </summary>
+        public static ComboBox ComboReader(this ComboBox output)
+        {
+            SqlCommand cmd = new SqlCommand("SELECT * FROM Tab_CategoriaArt", Utility.ConnSQL);
+            cmd.CommandType = CommandType.Text;
+            SqlDataReader dr;
+            dr = cmd.ExecuteReader();
+            BindingSource bs = new BindingSource();
+            bs.DataSource = dr;
+            output.DataSource = bs;
+            output.ValueMember = "IdCategoriaArt";
+            output.DisplayMember = "NomeCatArt";
+
+            return output;
+        }
+
+        /// <summary>
+        /// Combo iva idtipo
+        /// </summary>
+        public static ComboBox CaricaComboBox(this ComboBox output, SyviVel.TabellePerCombo OutEnum, Boolean RigaVuotaSi = true, String nCampi= "*", string sWHERE = "",string OrderBy="")
+        {
+            output.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            output.AutoCompleteSource = AutoCompleteSource.ListItems;
+
+            SqlDataAdapter ddap = new SqlDataAdapter("SELECT "+ nCampi + "  FROM "+ OutEnum.ToString()+" " + sWHERE + " " + OrderBy, Utility.ConnSQL);
+            new SqlCommandBuilder(ddap);
+            DataTable dt = new DataTable();
+            ddap.Fill(dt);
+            if (RigaVuotaSi)
+            {
+                DataRow dtCat = dt.NewRow();
+                dtCat[0] = DBNull.Value;
+                dt.Rows.InsertAt(dtCat, 0);
+            }
+            BindingSource bs = new BindingSource();
+            bs.DataSource = dt;
+            output.DataSource = bs;
+
+            if (output.Name.ToString() == "cboIVA")
+            {
+                arrayIVA = null;
+                Int32 d = dt.Rows.Count;
+                arrayIVA = new String[d, 2];
+                for (Int32 i = 0; i < d; i++)
+                {
+                    arrayIVA[i, 0] = dt.Rows[i]["CodiceIva"].ToString();
+                    arrayIVA[i, 1] = dt.Rows[i]["Aliquota"].ToString();
+                }
+            }
+            return output;
+        }
+
+        public static Decimal AliquotaIva(String CodiceIva)
+        {
+
+            for (int i = 0; i < (arrayIVA.Length / 2); i++)
+            {
+                if (arrayIVA[i, 0] == CodiceIva)
+                {
+                    return Decimal.Parse(arrayIVA[i, 1]);
+                }
+            }
+            return 0;
+        }
+
+        public static Decimal ScorporaIva(Decimal imp, Decimal AIva)
+        {
+            return Math.Round((imp /(1+(AIva /100))),4);
+        }
+        /// <summary>
+        /// UPDATESQL
+        /// </summary>
+        public static void UPDATESQL(String SQLSTR)
+        {
+            try
+            {
+                SqlCommand cmd = new SqlCommand(SQLSTR, Utility.ConnSQL);
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
+                cmd.ExecuteNonQuery();
+                cmd.Dispose();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+
+        }
+
+        public static void UPDATESQL(String SQLSTR, SqlConnection connOpen)
+        {
+            try
+            {
+                SqlCommand cmd = new SqlCommand(SQLSTR, connOpen);
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
+                cmd.ExecuteNonQuery();
+                cmd.Dispose();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+
+        }
+
+        public static string centeredString(string s, int width)
+        {
+            if (s.Length >= width)
+            {
+                return s;
+            }
+
+            int leftPadding = (width - s.Length) / 2;
+            int rightPadding = width - s.Length - leftPadding;
+
+            return new string(' ', leftPadding) + s + new string(' ', rightPadding);
+        }
+
+        public static string Left(this string value, int maxLength)
+        {
+            if (string.IsNullOrEmpty(value)) return value;
+            maxLength = Math.Abs(maxLength);
+
+            return (value.Length <= maxLength
+                   ? value.Trim()
+                   : value.Substring(0, maxLength)
+                   ).Trim();
+        }
+
+        public static string RetriveLeft(this string value, int maxLength)
+        {
+
+            string sp = "";
+            if (string.IsNullOrEmpty(value)) return value;
+            maxLength = Math.Abs(maxLength);
+            value = Left(value.Trim(), maxLength).ToUpper();
+            Int32 vl = value.Trim().Length;
+            if (maxLength > vl)
+            {
+                for (int i = 0; i < maxLength - vl; i++)
+                {
+                    sp += " ";
+                }
+            }
+
+            return value + sp;
+
+
+        }
+
+        public static void ShowInputDialog(ref string input, string title = "Inserisci nome cartella")
+        {
+            System.Drawing.Size size = new System.Drawing.Size(350, 130);
+            Form inputBox = new Form();
+
+            inputBox.FormBorderStyle = FormBorderStyle.FixedDialog;
+            inputBox.ClientSize = size;
+            inputBox.StartPosition = FormStartPosition.CenterScreen;
+
+            inputBox.Text = title;
+            inputBox.MaximizeBox = false;
+            inputBox.MinimizeBox = false;
+
+            System.Windows.Forms.TextBox textBox = new TextBox();
+            textBox.Name = "txtInput";
+            textBox.Size = new System.Drawing.Size(size.Width - 10, 25);
+            textBox.Location = new System.Drawing.Point(5, 10);
+            textBox.Text = input;
+            inputBox.Controls.Add(textBox);
+
+            Button okButton = new Button();
+            okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            okButton.Text = "OK";
+            okButton.Size = new Size(100, 60);
+            okButton.Location = new System.Drawing.Point(110, 50);
+            inputBox.Controls.Add(okButton);
+
+            Button cancelButton = new Button();
+            cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            cancelButton.Text = "Annulla";
+            cancelButton.Size = new System.Drawing.Size(100, 60);
+            cancelButton.Location = new System.Drawing.Point(220, 50);
+            inputBox.Controls.Add(cancelButton);
+
+            inputBox.AcceptButton = okButton;
+            inputBox.CancelButton = cancelButton;
+
+            DialogResult result = inputBox.ShowDialog();
+            if (result == System.Windows.Forms.DialogResult.OK)
+            {
+                input = textBox.Text.Trim();
+            }
+        }
+
+    }
+}
