@@ -721,7 +721,7 @@ namespace GestioneRistorante
             }
             if (Database.IdArticoloCoperto <= 0)
             {
-                MessageBox.Show("Configura prima l'articolo COPERTO nelle impostazioni del programma.", "Coperto", MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show("Configura prima l'articolo COPERTO (IdArticoloCoperto nel file di configurazione del programma).", "Coperto", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
             var articoloCoperto = archivio.LeggiArticolo(Database.IdArticoloCoperto);

@@ -243,9 +243,7 @@ namespace GestioneRistorante
         {
             Directory.CreateDirectory(Path.GetDirectoryName(percorso));
             // Every setting is rewritten on each save, in the same "Key=value" format Carica
-            // parses. MinutiCucinaAsporto, CapacitaCucina, MinutiPizzeriaAsporto and
-            // CapacitaPizzeria are not written here, so after a save they fall back to their
-            // defaults on the next load.
+            // parses.
             File.WriteAllText(percorso,
                 "Coperto=" + (AbilitaCoperto ? "1" : "0") + Environment.NewLine +
                 "Raggruppa=" + (RaggruppaPerCategoria ? "1" : "0") + Environment.NewLine +
@@ -267,6 +265,10 @@ namespace GestioneRistorante
                 "ProduttoreRegistratore=" + (ProduttoreRegistratore ?? "Nessuno") + Environment.NewLine +
                 "PercorsoXonXoff=" + (PercorsoXonXoff ?? string.Empty) + Environment.NewLine +
                 "EmailNotifiche=" + (EmailNotifiche ?? string.Empty) + Environment.NewLine +
+                "MinutiCucinaAsporto=" + MinutiCucinaAsporto + Environment.NewLine +
+                "CapacitaCucina=" + CapacitaCucina + Environment.NewLine +
+                "MinutiPizzeriaAsporto=" + MinutiPizzeriaAsporto + Environment.NewLine +
+                "CapacitaPizzeria=" + CapacitaPizzeria + Environment.NewLine +
                 "LimiteQuantitaFascia=" + LimiteQuantitaFascia + Environment.NewLine +
                 "OraCambioGiornata=" + OraCambioGiornata + Environment.NewLine +
                 "PortaBarcode=" + (PortaBarcode ?? string.Empty) + Environment.NewLine +

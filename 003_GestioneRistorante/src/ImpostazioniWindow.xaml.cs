@@ -256,10 +256,10 @@ namespace GestioneRistorante
 
         private void ProvaTastiera_Click(object sender, RoutedEventArgs e)
         {
-            // Apri returns false when Windows refuses to open the keyboard. The true argument is
-            // passed as it stands.
+            // Apri returns false when the program's keyboard window cannot be opened. The true
+            // argument opens it even when the setting is off.
             if (!TastieraTouch.Apri(true))
-                MessageBox.Show("Windows non ha consentito l'apertura della tastiera a schermo.",
+                MessageBox.Show("Impossibile aprire la tastiera a schermo.",
                     "Tastiera touch", MessageBoxButton.OK, MessageBoxImage.Warning);
         }
 

@@ -33,7 +33,7 @@ namespace GestioneRistorante
                 return;
             }
 
-            var dettaglio = new ComandaWindow(ordine.IdOrdine, ordine.Destinazione, ordine.IdTavolo);
+            var dettaglio = new ComandaWindow(ordine.IdOrdine, ordine.Destinazione, ordine.IdTavolo, 0);
             dettaglio.Owner = this;
             dettaglio.ShowDialog();
             // Reloads after the detail dialog closes, so changes made there show in the list.

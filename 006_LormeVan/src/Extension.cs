@@ -238,7 +238,7 @@ namespace LormeVan
             return Math.Round(((imp * 1) / ((1 + (AIva / 100)) * 1)), 4);
         }
 
-        public static string centeredString(string s, int width)
+        public static string centeredString(this string s, int width = 40)
         {
             if (s.Length >= width)
             {

@@ -215,9 +215,9 @@ namespace LormeVan
                 if (ultimaVerificaAdeValida) return sessioneAde;
                 throw new Exception(ultimoErroreAde ?? "Verifica ADE in attesa di nuovo tentativo.");
             }
-            string codFiscale = ""; string pin = ""; string password = ""; string vat = "";
+            string codFiscale = ""; string pin = ""; string password = ""; string vat = ""; bool societaADE = false;
             var aziendaRepository = new AziendaRepository(ConnSQLUser);
-            foreach (var a in aziendaRepository.LeggiAziende()) { codFiscale = a.CodFiscale; pin = a.PinAgenzia; password = a.PwdAgenzia; vat = a.PIva; }
+            foreach (var a in aziendaRepository.LeggiAziende()) { codFiscale = a.CodFiscale; pin = a.PinAgenzia; password = a.PwdAgenzia; vat = a.PIva; societaADE = a.SocietaADE; }
             string cookiePath = "cookie_ade.json";
             if (string.IsNullOrWhiteSpace(codFiscale) || string.IsNullOrWhiteSpace(password) || string.IsNullOrWhiteSpace(pin)) throw new Exception("Compila codice fiscale, password e PIN.");
             var cookie = sessioneAde ?? CookieHelper.CaricaCookie(cookiePath); sessioneAde = cookie;
@@ -245,7 +245,7 @@ namespace LormeVan
                 prossimoLoginAdeUtc = DateTime.UtcNow.AddMinutes(2);
                 var sel = new SendSelenium { DebugMode = true };
                 sel.StatoAggiornato += testo => Segnala(testo);
-                cookie = sel.LoginSeleniumSoloCookie(codFiscale, password, pin, vat, false);
+                cookie = sel.LoginSeleniumSoloCookie(codFiscale, password, pin, vat, societaADE);
                 if (cookie == null) throw new Exception("Login ADE non riuscito: cookie non ottenuti.");
                 sessioneAde = cookie; CookieHelper.SalvaCookie(cookie, cookiePath);
                 ultimaVerificaAdeValida = true; ultimaVerificaAdeUtc = DateTime.UtcNow; prossimaVerificaAdeUtc = DateTime.UtcNow.AddSeconds(60); ultimoErroreAde = null;

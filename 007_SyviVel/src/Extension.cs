@@ -7,7 +7,6 @@ using System.Linq;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
-using FatturaElettronica;
 using System.Text;
 
 namespace SyviVel
@@ -315,21 +314,23 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
         /// <summary>
         /// Returns a single value of SUM type decimal Sum for column.
         /// </summary>
-        public static decimal InitSum(DataGridView grid, string colName)
+        public static decimal InitSum(this DataGridView grid, string colName)
         {
+            // NULL cells and the new-row placeholder count as 0; other numeric types are converted.
             return grid.Rows
                        .OfType<DataGridViewRow>()
-                       .Sum(row => ((decimal?)row.Cells[colName].Value).GetValueOrDefault());
+                       .Sum(row => row.Cells[colName].Value == null || row.Cells[colName].Value is DBNull ? 0m : Convert.ToDecimal(row.Cells[colName].Value));
         }
 
         /// <summary>
         /// Returns a single value of SUM type decimal Sum for column.
         /// </summary>
-        public static decimal InitSum(DataGridView grid, int colName)
+        public static decimal InitSum(this DataGridView grid, int colName)
         {
+            // NULL cells and the new-row placeholder count as 0; other numeric types are converted.
             return grid.Rows
                        .OfType<DataGridViewRow>()
-                       .Sum(row => ((decimal?)row.Cells[colName].Value).GetValueOrDefault());
+                       .Sum(row => row.Cells[colName].Value == null || row.Cells[colName].Value is DBNull ? 0m : Convert.ToDecimal(row.Cells[colName].Value));
         }
 
         /// <summary>

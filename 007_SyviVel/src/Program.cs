@@ -23,9 +23,10 @@ namespace SyviVel
             // loading uses the default protocols.
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
-            // frmMain opens after the login form closes, whatever the login result.
+            // frmMain opens only after a successful login; closing the login form ends the program.
             Application.Run(new frmLogin());
-            Application.Run(new frmMain());     
+            if (Utility.idUtenteConnesso > 0)
+                Application.Run(new frmMain());
         }
     }
 }

@@ -6,8 +6,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Security.Policy;
 using System.Windows.Forms;
-using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
 using SyviVel.Classi;
 
 namespace SyviVel

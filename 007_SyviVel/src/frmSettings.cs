@@ -11,7 +11,6 @@ using System.Threading;
 using System.Windows.Forms;
 using SyviVel.Analytics;
 using SyviVel.Classi;
-using Framework;
 using Microsoft.Win32;
 
 namespace SyviVel

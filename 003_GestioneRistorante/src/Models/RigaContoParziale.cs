@@ -35,6 +35,10 @@ namespace GestioneRistorante.Models
         /// Lines already documented cannot be selected again.
         /// </summary>
         public bool Selezionabile => !Documentata;
+        /// <summary>
+        /// True when an addition or combo component under this line is already documented.
+        /// </summary>
+        public bool HaFigliDocumentati => Figli.Exists(f => f.Documentata);
         public string Etichetta => Descrizione;
         /// <summary>
         /// Combo components get "(MC) "; other children show "− Senza " when quantity is zero,

@@ -197,8 +197,8 @@ namespace SyviVel.Analytics.Controls
             menuFiltra.Click += menuFiltro_Click;
 
             // "Rimuovi filtro" is listed before "Filtra..." and appears only when this column
-            // already has a filter.
-            if (_filters.Any(f => f.ColumnName == columnName))
+            // already has a filter (a lookup column's filter is stored under its "__Key" twin).
+            if (_filters.Any(f => f.ColumnName == columnName || f.ColumnName == columnName + "__Key"))
             {
                 var rimuoviFiltro = new ToolStripMenuItem("Rimuovi filtro");
                 rimuoviFiltro.Click += menuRimuoviFiltro_Click;
@@ -520,7 +520,7 @@ namespace SyviVel.Analytics.Controls
 
         private void menuRimuoviFiltro_Click(object sender, EventArgs e)
         {
-            _filters.RemoveAll(f => f.ColumnName == _selectedColumnName);
+            _filters.RemoveAll(f => f.ColumnName == _selectedColumnName || f.ColumnName == _selectedColumnName + "__Key");
 
             BuildGrid();
         }
@@ -881,7 +881,7 @@ namespace SyviVel.Analytics.Controls
                     bool isFiltered =
                         _filters.Any(f =>
                             f != null &&
-                            f.ColumnName == column.Name
+                            (f.ColumnName == column.Name || f.ColumnName == column.Name + "__Key")
                         );
 
                     if (isFiltered)
@@ -1188,8 +1188,9 @@ namespace SyviVel.Analytics.Controls
             if (firstRow == null)
                 return keyValue;
 
+            // FormatGroupValue labels a null value "(Vuoto)".
             if (firstRow.IsNull(displayColumn))
-                return "(Vuoto)";
+                return null;
 
             return firstRow[displayColumn];
         }

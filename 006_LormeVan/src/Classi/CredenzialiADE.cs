@@ -17,6 +17,10 @@ namespace LormeVan.Classi
 		public static string newpwf { get; set; }
 		public static string Piva { get; set; }
 		/// <summary>
+		/// Base address of the password service; the appSetting AdeTelematiciUrl points it elsewhere.
+		/// </summary>
+		public static string Telematici = System.Configuration.ConfigurationManager.AppSettings["AdeTelematiciUrl"] ?? "https://telematici.agenziaentrate.gov.it";
+		/// <summary>
 		/// The initial GET may be needed to obtain cookies for the form; because the client is
 		/// reused, those cookies go with the POST.
 		/// </summary>
@@ -26,7 +30,7 @@ namespace LormeVan.Classi
 			{
 				using(var client = new HttpClient())
 				{
-					var response = await client.GetAsync("https://telematici.agenziaentrate.gov.it/Abilitazione/RipristinaPassword/IRipristinaPassword.jsp");
+					var response = await client.GetAsync(Telematici + "/Abilitazione/RipristinaPassword/IRipristinaPassword.jsp");
 					var content = await response.Content.ReadAsStringAsync();
 					Console.WriteLine("Risposta GET: " + content);
 
@@ -39,7 +43,7 @@ namespace LormeVan.Classi
 						new System.Collections.Generic.KeyValuePair<string,string>("newpwf", newpwf)
 					});
 
-					var postResponse = await client.PostAsync("https://telematici.agenziaentrate.gov.it/Abilitazione/RipristinaPassword/RipristinaPassword.do", postContent);
+					var postResponse = await client.PostAsync(Telematici + "/Abilitazione/RipristinaPassword/RipristinaPassword.do", postContent);
 					var postResult = await postResponse.Content.ReadAsStringAsync();
 					Console.WriteLine("Risposta POST: " + postResult);
 

@@ -8,7 +8,7 @@ using System.IO;
 using System.Linq;
 using LormeVan;
 using LormeVan.DC;
-using static Utility;
+using static LormeVan.Utility;
 
 
 namespace LormeVan.DC

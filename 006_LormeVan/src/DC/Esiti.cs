@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 
-namespace LormeVan.DC
+// Containers for the per-document outcomes returned when sending documents.
+namespace Esiti
 {
-    /// <summary>
-    /// Containers for the per-document outcomes returned when sending documents.
-    /// </summary>
-    public class Esiti
-    {
         public class Esito
         {
             /// <summary>
@@ -23,5 +19,4 @@ namespace LormeVan.DC
             public string codice { get; set; }
             public string descrizione { get; set; }
         }
-    }
 }

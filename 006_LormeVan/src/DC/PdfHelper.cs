@@ -35,7 +35,7 @@ namespace LormeVan.DC
             string v = DateTimeOffset.Now.ToUnixTimeMilliseconds().ToString();
 
             string url =
-                "https://ivaservizi.agenziaentrate.gov.it/ser/api/documenti/v1/doc/documenti/" +
+                SessioneHelper.IvaServizi + "/ser/api/documenti/v1/doc/documenti/" +
                 idtrx +
                 "/stampa/?v=" + v +
                 "&regalo=" + (regalo ? "true" : "false");
@@ -49,8 +49,8 @@ namespace LormeVan.DC
                 {
                     http.DefaultRequestHeaders.Clear();
                     http.DefaultRequestHeaders.TryAddWithoutValidation("Accept", "application/pdf,application/octet-stream,*/*");
-                    http.DefaultRequestHeaders.TryAddWithoutValidation("Origin", "https://ivaservizi.agenziaentrate.gov.it");
-                    http.DefaultRequestHeaders.TryAddWithoutValidation("Referer", "https://ivaservizi.agenziaentrate.gov.it/ser/documenticommercialionline/");
+                    http.DefaultRequestHeaders.TryAddWithoutValidation("Origin", SessioneHelper.IvaServizi);
+                    http.DefaultRequestHeaders.TryAddWithoutValidation("Referer", SessioneHelper.IvaServizi + "/ser/documenticommercialionline/");
                     http.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", "Mozilla/5.0");
 
                     // This blocks on .Result. Called on a UI thread that has a synchronization

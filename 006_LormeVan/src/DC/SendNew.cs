@@ -24,13 +24,13 @@ namespace LormeVan.DC
 
             // 1) setUserChoice
             client = new RestSharp.RestClient(
-                "https://ivaservizi.agenziaentrate.gov.it/instr/instradamento-fatture-rest/rs/setUserChoice?v=" + UnixTime());
+                SessioneHelper.IvaServizi + "/instr/instradamento-fatture-rest/rs/setUserChoice?v=" + UnixTime());
             client.CookieContainer = cookieJar;
 
             request = new RestSharp.RestRequest(RestSharp.Method.POST);
 
             // referer su portale
-            AddHeaders(request, "https://portale.agenziaentrate.gov.it/PortaleWeb/home?to=FATBTB");
+            AddHeaders(request, SessioneHelper.Portale + "/PortaleWeb/home?to=FATBTB");
 
             // The JSON is built by concatenation, so a quote or backslash in cf or piva would
             // break the body.
@@ -44,11 +44,11 @@ namespace LormeVan.DC
 
             // 2) info/me
             client = new RestSharp.RestClient(
-                "https://ivaservizi.agenziaentrate.gov.it/common/testata/v1/info/me?v=" + UnixTime());
+                SessioneHelper.IvaServizi + "/common/testata/v1/info/me?v=" + UnixTime());
             client.CookieContainer = cookieJar;
 
             request = new RestSharp.RestRequest(RestSharp.Method.GET);
-            AddHeaders(request, "https://ivaservizi.agenziaentrate.gov.it/ser/documenticommercialionline/");
+            AddHeaders(request, SessioneHelper.IvaServizi + "/ser/documenticommercialionline/");
 
             response = client.Execute(request);
             if (response.StatusCode != System.Net.HttpStatusCode.OK)
@@ -56,11 +56,11 @@ namespace LormeVan.DC
 
             // 3) dati fiscali
             client = new RestSharp.RestClient(
-                "https://ivaservizi.agenziaentrate.gov.it/ser/api/documenti/v1/doc/documenti/dati/fiscali?v=" + UnixTime());
+                SessioneHelper.IvaServizi + "/ser/api/documenti/v1/doc/documenti/dati/fiscali?v=" + UnixTime());
             client.CookieContainer = cookieJar;
 
             request = new RestSharp.RestRequest(RestSharp.Method.GET);
-            AddHeaders(request, "https://ivaservizi.agenziaentrate.gov.it/ser/documenticommercialionline/");
+            AddHeaders(request, SessioneHelper.IvaServizi + "/ser/documenticommercialionline/");
 
             response = client.Execute(request);
             if (response.StatusCode != System.Net.HttpStatusCode.OK)
@@ -72,11 +72,11 @@ namespace LormeVan.DC
                 // A new client and timestamp are created for every document. The shared cookieJar
                 // keeps the session across them.
                 client = new RestSharp.RestClient(
-                    "https://ivaservizi.agenziaentrate.gov.it/ser/api/documenti/v1/doc/documenti/?v=" + UnixTime());
+                    SessioneHelper.IvaServizi + "/ser/api/documenti/v1/doc/documenti/?v=" + UnixTime());
                 client.CookieContainer = cookieJar;
 
                 request = new RestSharp.RestRequest(RestSharp.Method.POST);
-                AddHeaders(request, "https://ivaservizi.agenziaentrate.gov.it/ser/documenticommercialionline/");
+                AddHeaders(request, SessioneHelper.IvaServizi + "/ser/documenticommercialionline/");
 
                 // aggiungo solo header specifico per Content-Type
                 request.AddHeader("Content-Type", "application/json");
@@ -121,7 +121,7 @@ namespace LormeVan.DC
         {
             req.AddHeader("User-Agent", "Mozilla/5.0");
             req.AddHeader("Accept", "application/json, text/plain, */*");
-            req.AddHeader("Origin", "https://ivaservizi.agenziaentrate.gov.it");
+            req.AddHeader("Origin", SessioneHelper.IvaServizi);
             req.AddHeader("Referer", referer);
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using DC;
 using Esiti;
 using System.Windows.Forms;
 using System.Net.Http;
@@ -42,7 +41,7 @@ namespace LormeVan.DC
 					// A new client per document carries a fresh millisecond timestamp in the query
 					// string, so each URL differs from the previous one.
 					var client = new RestClient(
-						"https://ivaservizi.agenziaentrate.gov.it/ser/api/documenti/v1/doc/documenti/?v="
+						SessioneHelper.IvaServizi + "/ser/api/documenti/v1/doc/documenti/?v="
 						+ UnixTime());
 					client.CookieContainer = cookieJar;
 
@@ -125,7 +124,7 @@ namespace LormeVan.DC
 		private bool TestInfoMe(CookieContainer cookieJar)
 		{
 			var client = new RestClient(
-				"https://ivaservizi.agenziaentrate.gov.it/common/testata/v1/info/me?v="
+				SessioneHelper.IvaServizi + "/common/testata/v1/info/me?v="
 				+ UnixTime());
 
 			client.CookieContainer = cookieJar;
@@ -146,7 +145,7 @@ namespace LormeVan.DC
 		private bool TestDatiFiscali(CookieContainer cookieJar)
 		{
 			var client = new RestClient(
-				"https://ivaservizi.agenziaentrate.gov.it/ser/api/documenti/v1/doc/documenti/dati/fiscali?v="
+				SessioneHelper.IvaServizi + "/ser/api/documenti/v1/doc/documenti/dati/fiscali?v="
 				+ UnixTime());
 
 			client.CookieContainer = cookieJar;
@@ -168,9 +167,9 @@ namespace LormeVan.DC
 		{
 			req.AddHeader("Accept", "application/json, text/plain, */*");
 			req.AddHeader("Origin",
-				"https://ivaservizi.agenziaentrate.gov.it");
+				SessioneHelper.IvaServizi);
 			req.AddHeader("Referer",
-				"https://ivaservizi.agenziaentrate.gov.it/ser/documenticommercialionline/");
+				SessioneHelper.IvaServizi + "/ser/documenticommercialionline/");
 			req.AddHeader("User-Agent",
 				"Mozilla/5.0");
 			// Content-Type is added as a plain header on every request, including the GETs that

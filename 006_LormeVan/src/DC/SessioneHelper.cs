@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
@@ -10,6 +11,13 @@ namespace LormeVan.DC
 	/// </summary>
 	public static class SessioneHelper
 	{
+		/// <summary>
+		/// Base addresses of the tax agency's services and login portal; the appSettings
+		/// AdeIvaServiziUrl and AdePortaleUrl point them elsewhere.
+		/// </summary>
+		public static string IvaServizi = ConfigurationManager.AppSettings["AdeIvaServiziUrl"] ?? "https://ivaservizi.agenziaentrate.gov.it";
+		public static string Portale = ConfigurationManager.AppSettings["AdePortaleUrl"] ?? "https://portale.agenziaentrate.gov.it";
+
 		// Verifica che la sessione sia ancora valida.
 		public static bool TestInfoMe(CookieContainer cookieJar)
 		{
@@ -61,13 +69,13 @@ namespace LormeVan.DC
 						http.DefaultRequestHeaders.TryAddWithoutValidation(
 							"Accept", "application/json, text/plain, */*");
 						http.DefaultRequestHeaders.TryAddWithoutValidation(
-							"Origin", "https://ivaservizi.agenziaentrate.gov.it");
+							"Origin", SessioneHelper.IvaServizi);
 						http.DefaultRequestHeaders.TryAddWithoutValidation(
-							"Referer", "https://ivaservizi.agenziaentrate.gov.it/ser/documenticommercialionline/");
+							"Referer", SessioneHelper.IvaServizi + "/ser/documenticommercialionline/");
 						http.DefaultRequestHeaders.TryAddWithoutValidation(
 							"User-Agent", "Mozilla/5.0");
 
-						var url = "https://ivaservizi.agenziaentrate.gov.it/common/testata/v1/info/me?v="
+						var url = SessioneHelper.IvaServizi + "/common/testata/v1/info/me?v="
 							+ DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 						using(var response = http.GetAsync(url).GetAwaiter().GetResult())
 						{

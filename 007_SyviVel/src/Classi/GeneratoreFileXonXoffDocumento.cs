@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using SyviVel.Utility;
 using System.Globalization;
 
 namespace SyviVel.Classi
@@ -26,7 +25,9 @@ namespace SyviVel.Classi
                     .Where(r => r.StartsWith("PercorsoXonXoff="))
                     .Select(r => r.Substring("PercorsoXonXoff=".Length))
                     .FirstOrDefault();
-            return Genera(Utility.ConnSQL.ConnectionString, idFattura, cartellaDestinazione);
+            // The configured string, not the one of the shared connection: once that connection has
+            // been opened it no longer holds the SQL login's password.
+            return Genera(Utility.ConString, idFattura, cartellaDestinazione);
         }
 
         /// <summary>

@@ -3,7 +3,11 @@ using System.Management;
 using System.Security.Cryptography;
 using System.Text;
 
+#if LORMEVAN
+namespace LormeVan.Classi
+#else
 namespace SyviVel.Classi
+#endif
 {
     public static class HardwareId
 

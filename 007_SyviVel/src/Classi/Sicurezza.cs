@@ -4,7 +4,11 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 
+#if LORMEVAN
+namespace LormeVan.Classi
+#else
 namespace SyviVel.Classi
+#endif
 {
 
 
@@ -122,5 +126,15 @@ namespace SyviVel.Classi
                 return null;
             }
         }
+    }
+
+    /// <summary>
+    /// The cipher of the ADE PIN and passwords in table Azienda: Sicurezza's, except that a NULL,
+    /// empty or unreadable value decrypts to "" (the callers trim the result).
+    /// </summary>
+    public static class SicurezzaPaasword
+    {
+        public static string Encrypt(string plainText) => Sicurezza.Encrypt(plainText);
+        public static string Decrypt(string cipherText) => Sicurezza.Decrypt(cipherText) ?? "";
     }
 }

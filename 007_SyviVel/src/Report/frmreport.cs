@@ -271,8 +271,8 @@ WHERE T.IdFattura = @Id";
 							MessageBox.Show(errRow.RowError);
 						}
 					}
-					objrptRiepilogoDip.PrintOptions.PaperOrientation = CrystalDecisions.Shared.PaperOrientation.Landscape;
 					objrptRiepilogoDip.Load(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/rptScadeLav.rpt");
+					objrptRiepilogoDip.PrintOptions.PaperOrientation = CrystalDecisions.Shared.PaperOrientation.Landscape;
 					objrptRiepilogoDip.SetDataSource(ds.Tables["V_Lavorazione"]);
                     if (mInvioMail)
                     {

@@ -79,11 +79,18 @@ namespace SyviVel.Utili
         }
 
         /// <summary>
-        /// Deletes at once through the repository and returns OK, the same result as saving.
+        /// Deletes a stored appointment at once through the repository and returns OK, so the
+        /// caller redraws. Opened with a date there is nothing stored: the dialog closes as Cancel
+        /// and the caller adds nothing.
         /// </summary>
         private void button2_Click(object sender, EventArgs e)
         {
-            if (AppuntamentoCreato == null) AppuntamentoCreato = new Appuntamento();
+            if (AppuntamentoCreato == null)
+            {
+                this.DialogResult = DialogResult.Cancel;
+                this.Close();
+                return;
+            }
 
             Appuntamento app = AppuntamentoCreato;
             AppuntamentoRepository.Elimina(app.Id);

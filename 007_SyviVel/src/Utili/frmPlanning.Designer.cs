@@ -75,6 +75,7 @@ namespace SyviVel.Utili
             this.Modificia.TabIndex = 3;
             this.Modificia.Text = "Modificia";
             this.Modificia.UseVisualStyleBackColor = true;
+            this.Modificia.Click += new System.EventHandler(this.Modificia_Click);
             // 
             // Elimina
             // 

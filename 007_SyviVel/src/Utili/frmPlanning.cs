@@ -47,6 +47,24 @@ namespace SyviVel.Utili
             }
         }
 
+        private void Modificia_Click(object sender, EventArgs e)
+        {
+            if (lstAppuntamenti.SelectedItem is Appuntamento appSelezionato)
+            {
+                FormAppuntamento frm = new FormAppuntamento(appSelezionato);
+                if (frm.ShowDialog() == DialogResult.OK)
+                {
+                    // After a delete from the dialog the update finds no row and changes nothing.
+                    frmPlanner.Aggiorna(frm.AppuntamentoCreato);
+                    MostraAppuntamentiPerData(calendar.SelectionStart);
+                }
+            }
+            else
+            {
+                MessageBox.Show("Seleziona un appuntamento dalla lista.");
+            }
+        }
+
         private void Elimina_Click(object sender, EventArgs e)
         {
             // Verifica che ci sia un appuntamento selezionato

@@ -453,7 +453,7 @@ namespace BeautySalon.Data
             using (var cmd = Cmd(c, t, "SELECT (SELECT * FROM dbo.Beauty_Sedute WHERE IdSeduta=@Id FOR XML RAW,BINARY BASE64), (SELECT * FROM dbo.Beauty_SeduteDettagli WHERE IdSeduta=@Id ORDER BY IdDettaglio FOR XML RAW,BINARY BASE64)"))
             {
                 P(cmd, "@Id", SqlDbType.Int, id);
-                using (var r = await cmd.ExecuteReaderAsync()) { await r.ReadAsync(); return r.GetString(0) + "|" + r.GetString(1); }
+                using (var r = await cmd.ExecuteReaderAsync()) { await r.ReadAsync(); return (r.IsDBNull(0) ? "" : r.GetString(0)) + "|" + (r.IsDBNull(1) ? "" : r.GetString(1)); }
             }
         }
         public async Task<BeautySeduta> LeggiAsync(int id)

@@ -30,7 +30,7 @@ namespace BeautySalon.Data
                 var arg = args[i];
                 var separatore = arg.IndexOf('=');
                 var chiave = separatore >= 0 ? arg.Substring(0, separatore) : arg;
-                if (chiave != "--syvivel-config" && chiave != "--utente")
+                if (!valori.Comparer.Equals(chiave, "--syvivel-config") && !valori.Comparer.Equals(chiave, "--utente"))
                     throw new ConfigurationErrorsException("Parametro di avvio non riconosciuto: " + chiave);
 
                 var valore = separatore >= 0 ? arg.Substring(separatore + 1)

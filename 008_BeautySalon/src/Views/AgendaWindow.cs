@@ -365,6 +365,7 @@ namespace BeautySalon.Views {
                 BeautySalon.Payment.StampaAgenda.Stampa(agenda, clienti, InizioPeriodo, Settimanale ? 7 : 1, filtro);
             } catch (Exception ex) { MessageBox.Show(this, "Impossibile stampare l'agenda: " + ex.Message, "Stampa agenda"); }
         }
+        void ChiusuraSerale(object s, RoutedEventArgs e) { try { RegistratoreCassaFactory.Crea().ChiusuraSerale(); Esito.Text = "Chiusura serale inviata al registratore."; } catch (Exception ex) { Esito.Text = ex.Message; } }
         async void Aggiorna(object s, RoutedEventArgs e) => await Carica();
         void Precedente(object s, RoutedEventArgs e) => Giorno.SelectedDate = (Giorno.SelectedDate ?? DateTime.Today).AddDays(Settimanale ? -7 : -1);
         void Successivo(object s, RoutedEventArgs e) => Giorno.SelectedDate = (Giorno.SelectedDate ?? DateTime.Today).AddDays(Settimanale ? 7 : 1);

@@ -1,0 +1,92 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using SyviVel.Analytics.Data;
+using SyviVel.Classi;
+using SyviVel.Utili;
+
+namespace SyviVel
+{
+    /// <summary>
+    /// Main window: the MDI container of every screen (children set MdiParent = ActiveForm), with
+    /// the menu that opens them, the start-up settings, and the start of the restaurant (003) and
+    /// beauty-salon (008) programs for the logged-in user.
+    /// </summary>
+    public class frmMain : Form
+    {
+        private readonly MenuStrip menu = new MenuStrip { Name = "menu" };
+
+        public frmMain()
+        {
+            RegSettings rs = new RegSettings();
+            IsMdiContainer = true;
+            WindowState = FormWindowState.Maximized;
+            Text = "SyviVel" + Utility.ArrayAziendaInUso.Select(a => " - " + a.Ragione).FirstOrDefault();
+
+            Voce("File", Voce("mnuImpostazioni", "Impostazioni", () => Apri(new frmSettings())),
+                         Voce("mnuEsci", "Esci", Close));
+            Voce("Tabelle", Voce("mnuIva", "Aliquote IVA", () => Apri(new frm_Iva())),
+                            Voce("mnuPagamenti", "Tipi di pagamento", () => Apri(new frm_TPagamenti())),
+                            Voce("mnuPnota", "Prima nota", () => Apri(new Tabelle.frmPnota())));
+            Voce("Appuntamenti", Voce("mnuPlanner", "Planner", () => Apri(new frmPlanner())),
+                                 Voce("mnuPlanning", "Agenda del giorno", () => Apri(new frmPlanning())));
+            Voce("Statistiche", Voce("mnuAnalisi", "Analisi salvate", () => Apri(new AnalyzerForm())));
+            Voce("Ristorante", Voce("mnuRistorante", "Gestione ristorante", () => Avvia("GestioneRistorante.exe")),
+                               Voce("mnuStatRistorante", "Statistiche ristorante", () => Apri(new StatisticheRistoranteForm(Utility.ConString))))
+                .Visible = rs.ViewRistoMAIN;
+            Voce("Centro estetico", Voce("mnuBeauty", "Gestione centro estetico", () => Avvia("BeautySalon.exe")));
+            menu.MdiWindowListItem = Voce("Finestre");
+
+            MainMenuStrip = menu;
+            Controls.Add(menu);
+            Shown += frmMain_Shown;
+        }
+
+        /// <summary>
+        /// Opens at start the screens the settings ask for.
+        /// </summary>
+        private void frmMain_Shown(object sender, EventArgs e)
+        {
+            RegSettings rs = new RegSettings();
+            if (rs.AvvioAppunta) Apri(new frmPlanner());
+        }
+
+        private ToolStripMenuItem Voce(string testo, params ToolStripItem[] voci)
+        {
+            var voce = new ToolStripMenuItem(testo);
+            voce.DropDownItems.AddRange(voci);
+            menu.Items.Add(voce);
+            return voce;
+        }
+
+        private static ToolStripMenuItem Voce(string nome, string testo, Action azione)
+        {
+            return new ToolStripMenuItem(testo, null, (s, e) => azione()) { Name = nome };
+        }
+
+        private void Apri(Form finestra)
+        {
+            finestra.MdiParent = this;
+            finestra.Show();
+        }
+
+        /// <summary>
+        /// Starts a program of the suite beside this one with the shared configuration and the
+        /// logged-in user: --syvivel-config=&lt;SyviVel.exe.config&gt; --utente=&lt;idUtente&gt;.
+        /// </summary>
+        private void Avvia(string programma)
+        {
+            try
+            {
+                Process.Start(Path.Combine(Application.StartupPath, programma),
+                    "--syvivel-config=\"" + AppDomain.CurrentDomain.SetupInformation.ConfigurationFile + "\" --utente=" + Utility.idUtenteConnesso);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Impossibile avviare " + programma + ":\r\n\r\n" + ex.Message, "SyviVel", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Configuration;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using LormeVan;
+using LormeVan.Classi;
+using LormeVan.DC;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// LormeVan's tray cycle (TrayApplicationContext.EseguiCiclo, as the timer runs it) against the SQL Server
+// and tax agency portal stand-ins, with the browser login in headless chromium.
+public class CicloTrayTests : IClassFixture<SqlServerFixture>, IClassFixture<AdePortalFixture>
+{
+    const string Piva = "01234567890";
+    readonly AdePortalFixture ade;
+    readonly string cs;
+
+    public CicloTrayTests(SqlServerFixture db, AdePortalFixture ade)
+    {
+        this.ade = ade;
+        cs = db.ConnectionString;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
+        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+        config.ConnectionStrings.ConnectionStrings.Remove("SyviVel.Properties.Settings.ConnectionString");
+        config.ConnectionStrings.ConnectionStrings.Add(new ConnectionStringSettings("SyviVel.Properties.Settings.ConnectionString", cs));
+        config.Save();
+        ConfigurationManager.RefreshSection("connectionStrings");
+        SessioneHelper.IvaServizi = SessioneHelper.Portale = ade.Url;
+        new RegSettings { EnableDC = true, CaricaDC_DaWEB = true, ConfermaPRT = false, ForzaChromeLocaleFactoryDC = false };
+        // The cookie file is relative to the working folder: each test starts without one.
+        Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "lormevan-" + Guid.NewGuid().ToString("N"))).FullName;
+        Esegui(@"IF NOT EXISTS (SELECT 1 FROM Azienda WHERE ID = 1)
+INSERT INTO Azienda (ID, Ragione, Indirizzo, NCivico, CAP, Localita, PR, CodFiscale, PIva, PinAgenzia, PwdAgenzia, SocietaADE, EnableDC, StampaDCPDF)
+VALUES (1, 'Pizzeria Sole srl', 'Via Roma', '1', '00100', 'Roma', 'RM', @cf, @piva, @pin, @pwd, 1, 1, 0);
+IF NOT EXISTS (SELECT 1 FROM Tab_Iva WHERE CodiceIva = '22') INSERT INTO Tab_Iva (CodiceIva, Aliquota) VALUES ('22', 22);
+UPDATE Tab_Testa SET InsertDaPalm = 0;",
+            ("@cf", ade.Cf), ("@piva", Piva), ("@pin", SicurezzaPaasword.Encrypt(ade.Pin)), ("@pwd", SicurezzaPaasword.Encrypt(ade.Password)));
+    }
+
+    void Esegui(string sql, params (string, object)[] parametri)
+    {
+        using (var conn = new SqlConnection(cs))
+        using (var cmd = new SqlCommand(sql, conn))
+        {
+            conn.Open();
+            foreach (var p in parametri) cmd.Parameters.AddWithValue(p.Item1, p.Item2);
+            cmd.ExecuteNonQuery();
+        }
+    }
+
+    // A pending receipt as 003/008 write it: one line of 10,00 + 22% VAT, paid ImpRata.
+    int Scontrino(decimal impRata)
+    {
+        using (var conn = new SqlConnection(cs))
+        using (var cmd = new SqlCommand(@"INSERT INTO Tab_Testa (TipoDoc, NFattura, DataFattura, IdTab_TipoPagamento, ImpRata, TotImponibile, TotIva, InsertDaPalm)
+VALUES ('R', 7, GETDATE(), 1, @imp, 10, 2.2, 1);
+DECLARE @id int = SCOPE_IDENTITY();
+INSERT INTO Tab_Dettagli (IdTab_Fattura, Descrizione, Quantita, Unitario, UnitarioIva, Sconto, ImportoIVA, Iva, Importo)
+VALUES (@id, 'Pizza margherita', 1, 10, 12.2, 0, 2.2, '22', 10);
+SELECT @id;", conn))
+        {
+            conn.Open();
+            cmd.Parameters.AddWithValue("@imp", impRata);
+            return Convert.ToInt32(cmd.ExecuteScalar());
+        }
+    }
+
+    object[] Riga(int id)
+    {
+        using (var conn = new SqlConnection(cs))
+        using (var cmd = new SqlCommand("SELECT StatoSdi, idtrx, ProgDC, nomeFileDC, DescrEsitoSdi FROM Tab_Testa WHERE IdFattura = @id", conn))
+        {
+            conn.Open();
+            cmd.Parameters.AddWithValue("@id", id);
+            using (var rd = cmd.ExecuteReader()) { rd.Read(); var v = new object[5]; rd.GetValues(v); return v; }
+        }
+    }
+
+    static void Ciclo() =>
+        typeof(TrayApplicationContext).GetMethod("EseguiCiclo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new TrayApplicationContext(), new object[] { true });
+
+    [Fact]
+    public void CicloInviaLoScontrinoEMarcaInviato()
+    {
+        int id = Scontrino(12.2m);
+        Ciclo();
+        var doc = (JObject)JObject.Parse(ade.Stato())["documenti"].Last;
+        Assert.Equal(new object[] { "INVIATO", (string)doc["idtrx"], (string)doc["progressivo"], "DC_" + doc["idtrx"] + ".pdf", "Documento inviato correttamente." }, Riga(id));
+        Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DownloadPDF", "DC_" + doc["idtrx"] + ".pdf")));
+        Assert.Equal("Pizza margherita", (string)doc["documento"]["documentoCommerciale"]["elementiContabili"][0]["descrizioneProdotto"]);
+    }
+
+    [Fact]
+    public void DocumentoRifiutatoTornaDaInviareConLErroreDelPortale()
+    {
+        int id = Scontrino(15m);
+        Ciclo();
+        var riga = Riga(id);
+        Assert.Equal("DA_INVIARE", riga[0]);
+        Assert.Equal(DBNull.Value, riga[1]);
+        Assert.StartsWith("DC007 Totale degli elementi (12.2", (string)riga[4]);
+    }
+
+    [Fact]
+    public void SessioneScadutaRifaIlLoginUnaVoltaComeSocieta()
+    {
+        File.WriteAllText("cookie_ade.json", "[{\"Name\":\"JSESSIONID\",\"Value\":\"scaduto\",\"Domain\":\"127.0.0.1\",\"Path\":\"/\"}]");
+        int login = (int)JObject.Parse(ade.Stato())["login"];
+        int id = Scontrino(12.2m);
+        Ciclo();
+        var stato = JObject.Parse(ade.Stato());
+        Assert.Equal(login + 1, (int)stato["login"]);
+        Assert.Equal("INVIATO", Riga(id)[0]);
+        // Azienda.SocietaADE is set: the session acts for the company, not for the person.
+        Assert.Equal("incaricato|" + Piva, stato["sessioni"].Last["Tipo"] + "|" + stato["sessioni"].Last["Piva"]);
+    }
+}
