@@ -13,7 +13,8 @@ namespace GestioneRistorante
 {
     public static class PubblicatoreMenuOnline
     {
-        private const string UrlPubblicazione="https://www.menu-publisher.example/menudigitale/pubblica-menu.php";
+        // appSetting UrlPubblicazioneMenu, by default the service's own address.
+        private static string UrlPubblicazione=>System.Configuration.ConfigurationManager.AppSettings["UrlPubblicazioneMenu"]??"https://www.menu-publisher.example/menudigitale/pubblica-menu.php";
 
         /// <summary>
         /// Sends the active menu as JSON to the online menu service, with the same filters and

@@ -26,6 +26,8 @@ namespace SyviVel
             Text = "SyviVel" + Utility.ArrayAziendaInUso.Select(a => " - " + a.Ragione).FirstOrDefault();
 
             Voce("File", Voce("mnuImpostazioni", "Impostazioni", () => Apri(new frmSettings())),
+                         Voce("mnuAziende", "Gestione aziende", () => { using (var f = new GestioneAziendeSqlForm()) f.ShowDialog(this); }),
+                         Voce("mnuStatoRT", "Stato RT", () => Apri(new Form1())),
                          Voce("mnuEsci", "Esci", Close));
             Voce("Tabelle", Voce("mnuIva", "Aliquote IVA", () => Apri(new frm_Iva())),
                             Voce("mnuPagamenti", "Tipi di pagamento", () => Apri(new frm_TPagamenti())),

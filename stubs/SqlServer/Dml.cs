@@ -6,7 +6,7 @@ namespace SqlServerStandIn;
 partial class Session
 {
     // ---------------- results ----------------
-    void Result(List<Col> cols, List<object[]> rows)
+    void Result(List<Col> cols, List<object[]> rows, int cmd = 0xC1)
     {
         for (int i = 0; i < cols.Count; i++)
         {
@@ -18,9 +18,16 @@ partial class Session
                 byte[] => new TType("varbinary", -1), string s => TType.Str(true, s.Length > 4000 ? 99999 : 4000), _ => TType.Int
             };
         }
-        W.ColMeta(cols, browse);
-        foreach (var r in rows) W.Row(cols, cols.Select((c, i) => c.T.Net(r[i])).ToArray());
-        Done(0xC1, rows.Count);
+        for (int i = 0; i < cols.Count; i++) if (!cols[i].Nullable && rows.Any(r => r[i] == null)) cols[i] = new Col(cols[i].Name, cols[i].T) { Identity = cols[i].Identity, Key = cols[i].Key, BaseTable = cols[i].BaseTable, BaseCol = cols[i].BaseCol };
+        var vals = rows.Select(r => cols.Select((c, i) => c.T.Net(r[i])).ToArray()).ToList();
+        var mark = W.Mark;
+        try
+        {
+            W.ColMeta(cols, browse);
+            foreach (var v in vals) W.Row(cols, v);
+        }
+        catch (Exception e) when (e is not SqlError) { W.Truncate(mark); throw new SqlError(8115, "Arithmetic overflow or conversion error: " + e.Message); }
+        Done(cmd, rows.Count);
     }
 
     void Select(SelectStatement s)
@@ -31,7 +38,7 @@ partial class Session
         if (s.Into != null)
         {
             var name = Tr.TableName(s.Into);
-            Exec($"CREATE {(name.StartsWith("#") ? "TEMP " : "")}TABLE {Tr.Q(name)} ({string.Join(", ", cols.Select(c => Tr.Q(c.Name) + " " + (c.T?.ToString() ?? "") + (c.T?.IsStr == true ? " COLLATE CI" : "")))})");
+            Exec($"CREATE {(name.StartsWith("#") ? "TEMP " : "")}TABLE {Tr.Q(name)} ({string.Join(", ", cols.Select(c => Tr.Q(c.Name) + " " + (c.T?.Decl ?? "") + (c.T?.IsStr == true ? " COLLATE CI" : "")))})");
             using var c = Cmd($"INSERT INTO {Tr.Q(name)} {sql}", tr.Args);
             RowCount = c.ExecuteNonQuery(); Done(0xC3, RowCount); return;
         }
@@ -71,7 +78,7 @@ partial class Session
         var rows = Rows(sql, tr.Args, out var n);
         RowCount = outCols != null ? rows.Count : n;
         if (cmd == 0xC3 && RowCount > 0 && TableCols(table, true).Any(c => c.Identity)) Identity = Scalar("SELECT last_insert_rowid()", null);
-        if (outCols != null) Result(outCols, rows);
+        if (outCols != null) Result(outCols, rows, cmd);
         else Done(cmd, RowCount);
     }
 
@@ -85,7 +92,7 @@ partial class Session
             _ => throw new SqlError(102, "Unsupported INSERT target")
         };
         var tcols = TableCols(table, true);
-        var cols = spec.Columns.Count > 0 ? spec.Columns.Select(c => Find(tcols, c.MultiPartIdentifier[^1].Value, table)).ToList() : tcols.Where(c => !c.Identity).ToList();
+        var cols = spec.Columns.Count > 0 ? spec.Columns.Select(c => Find(tcols, c.MultiPartIdentifier[^1].Value, table)).ToList() : tcols.Where(c => !c.Identity && !c.Computed && c.T?.N != "timestamp").ToList();
         string src;
         switch (spec.InsertSource)
         {
@@ -128,15 +135,12 @@ partial class Session
             && qs.FromClause?.TableReferences.Count == 1 && qs.FromClause.TableReferences[0] is NamedTableReference bt)
         {
             var table = Tr.TableName(bt.SchemaObject);
-            var inner = new Tr(this);
             var alias = bt.Alias?.Value ?? table;
-            inner.Push(new Src { Alias = alias, Table = table, Cols = TableCols(table, true) });
-            var f = $"rowid IN (SELECT {Tr.Q(alias)}.rowid FROM {Tr.Q(table)} AS {Tr.Q(alias)}" + (qs.WhereClause != null ? " WHERE " + inner.Bool(qs.WhereClause.SearchCondition) : "")
-                + (qs.OrderByClause != null ? " ORDER BY " + string.Join(", ", qs.OrderByClause.OrderByElements.Select(o => inner.Expr(o.Expression, out _) + (o.SortOrder == SortOrder.Descending ? " DESC" : ""))) : "")
-                + (qs.TopRowFilter != null ? " LIMIT " + inner.Expr(qs.TopRowFilter.Expression, out _) : "") + ")";
-            foreach (var a in inner.Args) tr.Args.Add(a);
-            for (int i = 0; i < inner.Args.Count; i++) f = f.Replace("@a" + i + ")", "@a" + (tr.Args.Count - inner.Args.Count + i) + "§)").Replace("@a" + i + " ", "@a" + (tr.Args.Count - inner.Args.Count + i) + "§ ");
-            f = f.Replace("§", "");
+            tr.Push(new Src { Alias = alias, Table = table, Cols = TableCols(table, true) });
+            var f = $"rowid IN (SELECT {Tr.Q(alias)}.rowid FROM {Tr.Q(table)} AS {Tr.Q(alias)}" + (qs.WhereClause != null ? " WHERE " + tr.Bool(qs.WhereClause.SearchCondition) : "")
+                + (qs.OrderByClause != null ? " ORDER BY " + string.Join(", ", qs.OrderByClause.OrderByElements.Select(o => tr.Expr(o.Expression, out _) + (o.SortOrder == SortOrder.Descending ? " DESC" : ""))) : "")
+                + (qs.TopRowFilter != null ? " LIMIT " + tr.Expr(qs.TopRowFilter.Expression, out _) : "") + ")";
+            tr.Pop();
             var s = new Src { Alias = table, Table = table, Cols = TableCols(table, true) };
             tr.Push(s);
             return (table, s, null, f);
@@ -223,7 +227,9 @@ partial class Session
         var tpk = def.TableConstraints.OfType<UniqueConstraintDefinition>().FirstOrDefault(u => u.IsPrimaryKey);
         var parts = new List<string>();
         var tr = new Tr(this);
+        tr.Push(new Src { Alias = name, Bare = true, Cols = def.ColumnDefinitions.Where(c => c.DataType != null).Select(x => new Col(x.ColumnIdentifier.Value, Tr.TypeOf(x.DataType))).ToList() });
         foreach (var cd in def.ColumnDefinitions) parts.Add(ColumnDef(tr, cd, identity, tpk));
+        tr.Pop();
         foreach (var c in def.TableConstraints)
         {
             switch (c)
@@ -241,6 +247,8 @@ partial class Session
         }
         if (tr.Args.Count > 0) throw new SqlError(102, "Variables are not allowed in CREATE TABLE.");
         Exec($"CREATE {(temp ? "TEMP " : "")}TABLE {Tr.Q(name)} ({string.Join(", ", parts)})");
+        foreach (var rv in def.ColumnDefinitions.Where(c => c.DataType != null && Tr.TypeOf(c.DataType).N == "timestamp").Select(c => Tr.Q(c.ColumnIdentifier.Value)))
+            Exec($"CREATE TRIGGER {Tr.Q("__rv_" + name)} AFTER UPDATE ON {Tr.Q(name)} FOR EACH ROW WHEN NEW.{rv} IS OLD.{rv} BEGIN UPDATE {Tr.Q(name)} SET {rv} = nextver() WHERE rowid = NEW.rowid; END");
         var seed = identity?.IdentityOptions.IdentitySeed;
         if (seed != null && seed is IntegerLiteral il && il.Value != "1")
             Exec($"INSERT INTO {(temp ? "temp." : "")}sqlite_sequence(name, seq) VALUES (@a0, @a1)", name, long.Parse(il.Value) - 1);
@@ -255,10 +263,15 @@ partial class Session
     string ColumnDef(Tr tr, ColumnDefinition cd, ColumnDefinition identity, UniqueConstraintDefinition tpk, bool alter = false)
     {
         var n = Tr.Q(cd.ColumnIdentifier.Value);
-        if (cd.ComputedColumnExpression != null) return n;
+        if (cd.ComputedColumnExpression != null)
+        {
+            var x = tr.Expr(cd.ComputedColumnExpression, out var ct);
+            return n + " " + (ct?.Decl ?? "") + (ct?.IsStr == true ? " COLLATE CI" : "") + " GENERATED ALWAYS AS (" + x + ") VIRTUAL";
+        }
         var t = Tr.TypeOf(cd.DataType);
         if (cd == identity) return n + " INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL";
-        var s = n + " " + t + (t.IsStr ? " COLLATE CI" : "");
+        if (t.N == "timestamp") return n + " timestamp DEFAULT (nextver())";
+        var s = n + " " + t.Decl + (t.IsStr ? " COLLATE CI" : "");
         bool pkHere = false;
         foreach (var c in cd.Constraints)
         {
@@ -282,6 +295,7 @@ partial class Session
     {
         var table = Tr.TableName(at.SchemaObjectName); TableCols(table, true);
         var tr = new Tr(this);
+        tr.Push(new Src { Alias = table, Bare = true, Cols = TableCols(table, true) });
         foreach (var cd in at.Definition.ColumnDefinitions)
         {
             var def = ColumnDef(tr, cd, null, null, true);
@@ -294,8 +308,62 @@ partial class Session
                 if (dflt != "") Exec($"UPDATE {Tr.Q(table)} SET {Tr.Q(cd.ColumnIdentifier.Value)} = {dflt}");
             }
         }
-        foreach (var c in at.Definition.TableConstraints.OfType<UniqueConstraintDefinition>())
-            Exec($"CREATE UNIQUE INDEX IF NOT EXISTS {Tr.Q((c.ConstraintIdentifier?.Value ?? "UQ_" + table + "_" + Guid.NewGuid().ToString("N")))} ON {Tr.Q(table)} ({string.Join(", ", c.Columns.Select(x => Tr.Q(x.Column.MultiPartIdentifier[^1].Value)))})");
+        foreach (var c in at.Definition.TableConstraints)
+        {
+            switch (c)
+            {
+                case UniqueConstraintDefinition u:
+                    Exec($"CREATE UNIQUE INDEX IF NOT EXISTS {Tr.Q(u.ConstraintIdentifier?.Value ?? "UQ_" + table + "_" + Guid.NewGuid().ToString("N"))} ON {Tr.Q(table)} ({string.Join(", ", u.Columns.Select(x => Tr.Q(x.Column.MultiPartIdentifier[^1].Value)))})");
+                    break;
+                case DefaultConstraintDefinition d:
+                    {
+                        var col = TableCols(table, true).First(x => x.Name.Equals(d.Column.Value, StringComparison.OrdinalIgnoreCase));
+                        var x = Tr.Coerce(tr.Expr(d.Expression, out var dt), dt, col.T);
+                        EditTable(table, parts => parts.Select(p => ColOf(p, col.Name) ? System.Text.RegularExpressions.Regex.Replace(p, @" DEFAULT \(.*\)$", "") + " DEFAULT (" + x + ")" : p).ToList());
+                        break;
+                    }
+                case ForeignKeyConstraintDefinition fk:
+                    EditTable(table, parts => parts.Append("FOREIGN KEY (" + string.Join(", ", fk.Columns.Select(x => Tr.Q(x.Value))) + ") " + References(fk)).ToList());
+                    break;
+                case CheckConstraintDefinition ck:
+                    tr.Push(new Src { Alias = table, Cols = TableCols(table, true), Bare = true });
+                    var chk = "CHECK (" + tr.Bool(ck.CheckCondition) + ")"; tr.Pop();
+                    EditTable(table, parts => parts.Append(chk).ToList());
+                    break;
+            }
+        }
+    }
+    static bool ColOf(string part, string col) => part.StartsWith(Tr.Q(col) + " ", StringComparison.OrdinalIgnoreCase) || part.Equals(Tr.Q(col), StringComparison.OrdinalIgnoreCase);
+    // SQLite cannot alter a table's constraints: its CREATE TABLE text is edited in place (columns and constraints split at top-level commas)
+    void EditTable(string table, Func<List<string>, List<string>> edit)
+    {
+        var sql = (string)Scalar("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = @a0 COLLATE NOCASE", null, table);
+        int open = sql.IndexOf('('), depth = 0, start = open + 1; bool q = false;
+        var parts = new List<string>();
+        for (int i = open + 1; i < sql.Length - 1; i++)
+        {
+            char ch = sql[i];
+            if (ch == '\'' || ch == '"') q = !q;
+            else if (!q && ch == '(') depth++;
+            else if (!q && ch == ')') depth--;
+            else if (!q && depth == 0 && ch == ',') { parts.Add(sql[start..i].Trim()); start = i + 1; }
+        }
+        parts.Add(sql[start..^1].Trim());
+        var nsql = sql[..(open + 1)] + string.Join(", ", edit(parts)) + ")";
+        var ver = (long)Scalar("PRAGMA schema_version", null);
+        Exec("PRAGMA writable_schema = ON");
+        try { Exec("UPDATE sqlite_master SET sql = @a0 WHERE type = 'table' AND name = @a1 COLLATE NOCASE", nsql, table); Exec($"PRAGMA schema_version = {ver + 1}"); }
+        finally { Exec("PRAGMA writable_schema = OFF"); }
+    }
+    void AlterColumn(AlterTableAlterColumnStatement ac)
+    {
+        var table = Tr.TableName(ac.SchemaObjectName); TableCols(table, true);
+        if (ac.DataType == null) return;
+        var t = Tr.TypeOf(ac.DataType);
+        var n = Tr.Q(ac.ColumnIdentifier.Value);
+        EditTable(table, parts => parts.Select(p => !ColOf(p, ac.ColumnIdentifier.Value) || p.Contains(" INTEGER PRIMARY KEY") ? p
+            : n + " " + t.Decl + (t.IsStr ? " COLLATE CI" : "") + (ac.AlterTableAlterColumnOption == AlterTableAlterColumnOption.NoOptionDefined && !p.Contains(" NOT NULL") ? "" : "")
+              + System.Text.RegularExpressions.Regex.Replace(p.Substring(n.Length), @"^ \S+( COLLATE CI)?", "")).ToList());
     }
     void CreateView(ViewStatementBody v)
     {
@@ -325,14 +393,14 @@ partial class Session
         foreach (var r in Rows("SELECT col, type FROM __viewcols WHERE view = @a0", new object[] { name }, out _)) vt[(string)r[0]] = r[1] as string;
         var kind = Scalar("SELECT type FROM temp.sqlite_master WHERE name = @a0 COLLATE NOCASE UNION ALL SELECT type FROM main.sqlite_master WHERE name = @a0 COLLATE NOCASE", null, name) as string;
         if (kind != null)
-            foreach (var r in Rows("SELECT name, type, \"notnull\", pk FROM pragma_table_info(@a0)", new object[] { name }, out _))
+            foreach (var r in Rows("SELECT name, type, \"notnull\", pk, hidden FROM pragma_table_xinfo(@a0) WHERE hidden <> 1", new object[] { name }, out _))
             {
                 var cn = (string)r[0]; var ty = (string)r[1];
                 bool ident = ty == "INTEGER" && (long)r[3] == 1;
                 vt.TryGetValue(cn, out var vty);
                 cols.Add(new Col(cn, TType.Parse(vty ?? (ident ? "int" : ty)))
                 {
-                    Nullable = (long)r[2] == 0 && !ident, Identity = ident, Key = (long)r[3] > 0,
+                    Nullable = (long)r[2] == 0 && !ident, Identity = ident, Key = (long)r[3] > 0, Computed = (long)r[4] > 1,
                     BaseTable = kind == "table" ? name : null, BaseCol = kind == "table" ? cn : null
                 });
             }
@@ -453,6 +521,7 @@ partial class Session
             frame[p.VariableName.Value] = new Var { T = t, V = ConvVar(v, t) };
         }
         frames.Add(frame); returnValue = 0;
+        var saved = (noCount, DateFirst);
         try
         {
             Stmts(proc.StatementList, body);
@@ -464,6 +533,6 @@ partial class Session
             }
             return returnValue;
         }
-        finally { frames.RemoveAt(frames.Count - 1); }
+        finally { frames.RemoveAt(frames.Count - 1); (noCount, DateFirst) = saved; }
     }
 }

@@ -21,15 +21,27 @@ partial class Session : IDisposable
 
     public void Dispose() { ReleaseLocks(); Db?.Dispose(); }
 
+    string loginDb;
+    // a pooled connection handed out again (RESETCONNECTION): session state back to that of a new login
+    public void Reset()
+    {
+        noCount = fmtOnly = browse = false; DateFirst = 7; Identity = null; RowCount = 0;
+        frames.Clear(); frames.Add(new(StringComparer.OrdinalIgnoreCase));
+        foreach (var r in Rows("SELECT name FROM temp.sqlite_master WHERE type = 'table' AND name <> 'sys_databases' AND name NOT LIKE 'sqlite%'", null, out _))
+            Exec("DROP TABLE temp." + Tr.Q((string)r[0]));
+        if (!DbName.Equals(loginDb, StringComparison.OrdinalIgnoreCase) && TranCount == 0) Use(loginDb, new Tok());
+    }
+
     public void Use(string db, Tok w)
     {
+        loginDb ??= db;
         if (Regex.IsMatch(db, @"[\\/:*?""<>|]")) throw new SqlError(911, $"Database '{db}' does not exist.");
         var c = new SqliteConnection($"Data Source={Path.Combine(Program.DataDir, db + ".sqlite")};Pooling=False;Default Timeout=30");
         c.Open();
         Fn.Register(c, this);
         using (var cmd = c.CreateCommand())
         {
-            cmd.CommandText = "PRAGMA busy_timeout=30000; PRAGMA journal_mode=WAL; PRAGMA foreign_keys=ON; PRAGMA recursive_triggers=ON;" +
+            cmd.CommandText = "PRAGMA busy_timeout=30000; PRAGMA journal_mode=WAL; PRAGMA foreign_keys=ON;" +
                 "CREATE TABLE IF NOT EXISTS __procs(name TEXT PRIMARY KEY COLLATE NOCASE, body TEXT);" +
                 "CREATE TABLE IF NOT EXISTS __viewcols(view TEXT COLLATE NOCASE, col TEXT, type TEXT);" +
                 "CREATE TEMP VIEW sysobjects AS SELECT name, rowid AS id, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS xtype, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS type, 0 AS uid FROM main.sqlite_master WHERE type IN ('table','view') AND name NOT LIKE '\\_\\_%' ESCAPE '\\' AND name NOT LIKE 'sqlite%' UNION ALL SELECT name, 1000000 + rowid, 'P', 'P', 0 FROM main.__procs;" +
@@ -41,6 +53,10 @@ partial class Session : IDisposable
                 "CREATE TEMP VIEW information_schema_tables AS SELECT '" + db.Replace("'", "''") + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, CASE xtype WHEN 'U' THEN 'BASE TABLE' ELSE 'VIEW' END AS TABLE_TYPE FROM sysobjects WHERE xtype IN ('U','V');" +
                 "CREATE TEMP VIEW information_schema_columns AS SELECT 'dbo' AS TABLE_SCHEMA, o.name AS TABLE_NAME, p.name AS COLUMN_NAME, p.cid + 1 AS ORDINAL_POSITION, CASE WHEN p.type = 'INTEGER' THEN 'int' WHEN instr(p.type,'(') > 0 THEN substr(p.type, 1, instr(p.type,'(') - 1) ELSE p.type END AS DATA_TYPE, CASE WHEN p.\"notnull\" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE FROM sysobjects o JOIN pragma_table_info(o.name) p WHERE o.xtype IN ('U','V');";
             cmd.ExecuteNonQuery();
+            cmd.CommandText = "CREATE TEMP TABLE sys_databases(name TEXT COLLATE CI, database_id INTEGER)"; cmd.ExecuteNonQuery();
+            int id = 1;
+            foreach (var f in Directory.GetFiles(Program.DataDir, "*.sqlite").Select(Path.GetFileNameWithoutExtension).Prepend("master").Distinct(StringComparer.OrdinalIgnoreCase))
+            { cmd.CommandText = "INSERT INTO sys_databases VALUES (@n, " + id++ + ")"; cmd.Parameters.Clear(); cmd.Parameters.AddWithValue("@n", f); cmd.ExecuteNonQuery(); }
         }
         var old = DbName; Db?.Dispose(); Db = c; DbName = db;
         w.EnvChange(1, db, old ?? "master");
@@ -78,6 +94,7 @@ partial class Session : IDisposable
             return true;
         }
         catch (SqlError e) { Fail(e); return false; }
+        catch (Exception e) when (e is not IOException) { Fail(new SqlError(50000, "SQL Server stand-in: " + e.Message)); return false; }
     }
     static string Near(string sql, int off) { var m = Regex.Match(sql[Math.Min(off, sql.Length)..], @"^\s*(\w+|\S)"); return m.Success ? m.Groups[1].Value : ""; }
     void Fail(SqlError e) { LastError = e.Number; LastErrorMessage = e.Message; W.Error(e.Number, e.Message, e.Class); }
@@ -85,6 +102,11 @@ partial class Session : IDisposable
     public void Rpc(string name, List<Param> ps, Tok w)
     {
         W = w;
+        var saved = (fmtOnly, browse, noCount, DateFirst); // SET options made inside a module end with it
+        try { Rpc_(name, ps); } finally { (fmtOnly, browse, noCount, DateFirst) = saved; }
+    }
+    void Rpc_(string name, List<Param> ps)
+    {
         bool ok = true; int status = 0;
         try
         {
@@ -113,6 +135,7 @@ partial class Session : IDisposable
         }
         catch (SqlError e) { Fail(e); ok = false; }
         catch (SqliteException e) { Fail(Map(e)); ok = false; }
+        catch (Exception e) when (e is not IOException) { Fail(new SqlError(50000, "SQL Server stand-in: " + e.Message)); ok = false; }
         if (status != -1) W.ReturnStatus(status);
         W.Done(ok ? 0 : 2, 0, 0, 0xFE);
         inProc = false;
@@ -210,6 +233,7 @@ partial class Session : IDisposable
             case PredicateSetStatement ps:
                 if ((ps.Options & SetOptions.NoCount) != 0) noCount = ps.IsOn;
                 if ((ps.Options & SetOptions.FmtOnly) != 0) fmtOnly = ps.IsOn;
+                if (text.Substring(ps.StartOffset, ps.FragmentLength).Contains("NO_BROWSETABLE", StringComparison.OrdinalIgnoreCase)) browse = ps.IsOn;
                 break;
             case SetCommandStatement sc:
                 foreach (var c in sc.Commands.OfType<GeneralSetCommand>())
@@ -240,6 +264,7 @@ partial class Session : IDisposable
                 foreach (var e in ad.AlterTableDropTableElements.Where(e => e.TableElementType == TableElementType.Column))
                     Exec($"ALTER TABLE {Tr.Q(Tr.TableName(ad.SchemaObjectName))} DROP COLUMN {Tr.Q(e.Name.Value)}");
                 break;
+            case AlterTableAlterColumnStatement ac: AlterColumn(ac); break;
             case AlterTableConstraintModificationStatement: case AlterTableSetStatement: break;
             case DropTableStatement d: foreach (var o in d.Objects) Drop("TABLE", Tr.TableName(o), d.IsIfExists); break;
             case DropViewStatement d: foreach (var o in d.Objects) { Drop("VIEW", Tr.TableName(o), d.IsIfExists); Exec("DELETE FROM __viewcols WHERE view = @a0", Tr.TableName(o)); } break;
@@ -323,12 +348,12 @@ partial class Session : IDisposable
 
     static SqlError Map(SqliteException e)
     {
-        var m = e.Message; var obj = Regex.Match(m, @"(?:table|column|index|view): ?(\S+)").Groups[1].Value;
+        var m = e.Message; var obj = Regex.Match(m, @"failed: (\S+)").Groups[1].Value; var tbl = obj.Split('.')[0];
         return e.SqliteExtendedErrorCode switch
         {
-            1555 => new SqlError(2627, $"Violation of PRIMARY KEY constraint. Cannot insert duplicate key in object '{obj}'.", 14),
+            1555 => new SqlError(2627, $"Violation of PRIMARY KEY constraint. Cannot insert duplicate key in object 'dbo.{tbl}'.", 14),
             2067 => new SqlError(2601, $"Cannot insert duplicate key row in object with unique index ({obj}).", 14),
-            1299 => new SqlError(515, $"Cannot insert the value NULL into column '{obj}'; column does not allow nulls. INSERT fails."),
+            1299 => new SqlError(515, $"Cannot insert the value NULL into column '{obj.Split('.')[^1]}', table 'dbo.{tbl}'; column does not allow nulls. INSERT fails."),
             787 => new SqlError(547, "The statement conflicted with the FOREIGN KEY constraint."),
             275 => new SqlError(547, "The statement conflicted with the CHECK constraint."),
             _ when e.SqliteErrorCode is 5 or 6 => new SqlError(1222, "Lock request time out period exceeded."),

@@ -10,6 +10,7 @@ namespace SqlServerStandIn;
 static class Fn
 {
     static readonly CultureInfo CI = CultureInfo.InvariantCulture;
+    static long version = DateTime.UtcNow.Ticks / 1000;
     static readonly ConcurrentDictionary<string, Regex> Likes = new();
     static DateTime? D(object v) => TType.ParseDt(v);
     static string S(object v) => v is null or DBNull ? null : v is double d ? d.ToString("R", CI) : Convert.ToString(v, CI);
@@ -21,6 +22,7 @@ static class Fn
         c.CreateCollation("CI", (a, b) => string.Compare(a.TrimEnd(), b.TrimEnd(), StringComparison.OrdinalIgnoreCase));
         c.CreateFunction("getdate", () => TType.Dt(DateTime.Now), false);
         c.CreateFunction("getutcdate", () => TType.Dt(DateTime.UtcNow), false);
+        c.CreateFunction("nextver", () => { var b = BitConverter.GetBytes(Interlocked.Increment(ref version)); Array.Reverse(b); return b; }, false);
         c.CreateFunction("newid", () => Guid.NewGuid().ToString(), false);
         c.CreateFunction("dateadd", (string p, object n, object d) => Null(n, d) ? null : Dt(Add(p, Convert.ToDouble(n, CI), D(d).Value)), true);
         c.CreateFunction("datediff", (string p, object a, object b) => Null(a, b) ? null : (object)Diff(p, D(a).Value, D(b).Value), true);

@@ -9,13 +9,14 @@ class Conn
     readonly TcpClient client; readonly NetworkStream ns; int packetSize = 4096; Session s;
     public Conn(TcpClient c) { client = c; ns = c.GetStream(); }
 
-    byte[] ReadMessage(out byte type)
+    byte[] ReadMessage(out byte type, out bool reset)
     {
-        var ms = new MemoryStream(); type = 0; var h = new byte[8];
+        var ms = new MemoryStream(); type = 0; var h = new byte[8]; reset = false;
         while (true)
         {
             if (!ReadFull(h, 8)) return null;
             type = h[0]; int len = (h[2] << 8) | h[3];
+            if (ms.Length == 0) reset = (h[1] & 0x18) != 0;
             var b = new byte[len - 8];
             if (!ReadFull(b, b.Length)) return null;
             ms.Write(b);
@@ -48,8 +49,9 @@ class Conn
         {
             while (true)
             {
-                var m = ReadMessage(out var type);
+                var m = ReadMessage(out var type, out var reset);
                 if (m == null) break;
+                if (reset) s?.Reset();
                 var w = new Tok();
                 switch (type)
                 {
@@ -132,8 +134,8 @@ class Conn
             {
                 case 5: s.Begin(w); break;
                 case 7: s.Commit(w); break;
-                case 8: { int n = r.B(); var name = r.Str(n); if (name != "") s.RollbackTo(name, w); else s.Rollback(w); break; }
-                case 9: { int n = r.B(); s.Save(r.Str(n)); break; }
+                case 8: { int n = r.B(); var name = r.Str(n / 2); if (name != "") s.RollbackTo(name, w); else s.Rollback(w); break; }
+                case 9: { int n = r.B(); s.Save(r.Str(n / 2)); break; }
             }
             w.Done(0, 0, 0);
         }
@@ -178,6 +180,7 @@ class Rd
                     int l = U16(); P += 5; bool n = t == 0xE7 || t == 0xEF;
                     return new TType((t == 0xAF ? "char" : t == 0xEF ? "nchar" : n ? "nvarchar" : "varchar"), l == 0xFFFF ? -1 : n ? l / 2 : l);
                 }
+            case 0x23: case 0x63: case 0x22: { I32(); if (t != 0x22) P += 5; return new TType(t == 0x23 ? "text" : t == 0x63 ? "ntext" : "image") { Fx = true }; }
             case 0xA5: case 0xAD: { int l = U16(); return new TType(t == 0xA5 ? "varbinary" : "binary", l == 0xFFFF ? -1 : l); }
             default: throw new NotSupportedException("parameter type 0x" + t.ToString("X2"));
         }
@@ -185,6 +188,12 @@ class Rd
 
     public object Value(TType t)
     {
+        if (t.N is "text" or "ntext" or "image")
+        {
+            int n = I32(); if (n == -1) return null;
+            var d = Take(n);
+            return t.N == "image" ? d : t.N == "ntext" ? Encoding.Unicode.GetString(d) : Encoding.GetEncoding(1252).GetString(d);
+        }
         switch (t.N)
         {
             case "varchar": case "nvarchar": case "char": case "nchar": case "varbinary": case "binary":
@@ -252,6 +261,8 @@ class Tok
     readonly MemoryStream ms = new();
     public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
     public byte[] ToArray() => ms.ToArray();
+    public long Mark => ms.Length;
+    public void Truncate(long mark) => ms.SetLength(mark);
     public void B(int b) => ms.WriteByte((byte)b);
     public void U16(int v) { B(v); B(v >> 8); }
     public void I32(int v) => Bytes(BitConverter.GetBytes(v));
@@ -286,8 +297,8 @@ class Tok
         B(0x81); U16(cols.Count);
         foreach (var c in cols)
         {
-            I32(0);
-            int f = (c.Nullable ? 1 : 0) | (c.BaseTable != null && !c.Identity ? 4 : 8) | (c.Identity ? 0x10 : 0);
+            I32(c.T.N == "timestamp" ? 80 : 0);
+            int f = (c.Nullable ? 1 : 0) | (c.BaseTable != null && !c.Identity && !c.Computed ? 8 : 0) | (c.Identity ? 0x10 : 0) | (c.Computed ? 0x20 : 0);
             U16(f); c.T.WriteInfo(this); BVar(c.Name ?? "");
         }
         if (!browse) return;
@@ -308,12 +319,12 @@ class Tok
     public void Row(List<Col> cols, object[] vals)
     {
         B(0xD1);
-        for (int i = 0; i < cols.Count; i++) cols[i].T.WriteValue(this, vals[i]);
+        for (int i = 0; i < cols.Count; i++) cols[i].T.WriteValue(this, vals[i], !cols[i].Nullable);
     }
 }
 
 class Col
 {
-    public string Name; public TType T; public bool Nullable = true, Identity, Key, Hidden; public string BaseTable, BaseCol;
+    public string Name; public TType T; public bool Nullable = true, Identity, Key, Hidden, Computed; public string BaseTable, BaseCol;
     public Col(string n, TType t) { Name = n; T = t; }
 }

@@ -42,7 +42,7 @@ class Tr
         }
         return "WITH " + string.Join(", ", parts) + " ";
     }
-    static Col Rename(Col c, string n) => new(n, c.T) { Nullable = c.Nullable, Identity = c.Identity, Key = c.Key, BaseTable = c.BaseTable, BaseCol = c.BaseCol };
+    static Col Rename(Col c, string n) => new(n, c.T) { Nullable = c.Nullable, Identity = c.Identity, Key = c.Key, Computed = c.Computed, BaseTable = c.BaseTable, BaseCol = c.BaseCol };
 
     public string Query(QueryExpression q, out List<Col> cols, List<(VariableReference, TType)> setVars = null)
     {
@@ -494,6 +494,8 @@ class Tr
             case "scope_identity": case "ident_current": t = TType.Dec380; return Arg(name == "scope_identity" ? S.Identity : S.IdentCurrent(Lit(ps[0])));
             case "object_id": t = TType.Int; return Arg(S.ObjectId(Lit(ps[0]), ps.Count > 1 ? Lit(ps[1]) : null));
             case "col_length": t = new TType("smallint"); return Arg(S.ColLength(Lit(ps[0]), Lit(ps[1])));
+            case "db_id": t = new TType("smallint"); return ps.Count == 0 || File.Exists(Path.Combine(Program.DataDir, Lit(ps[0]) + ".sqlite")) ? "1" : "NULL";
+            case "serverproperty": t = null; return Lit(ps[0])?.ToString().ToLowerInvariant() switch { "engineedition" => "3", "productversion" => "'16.0.4096.0'", "edition" => "'Developer Edition (64-bit)'", "collation" => "'SQL_Latin1_General_CP1_CI_AS'", _ => "NULL" };
             case "db_name": t = TType.Str(true, 128); return "'" + S.DbName.Replace("'", "''") + "'";
             case "object_name": t = TType.Str(true, 128); return Arg(S.ObjectName(Lit(ps[0])));
             case "suser_sname": case "user_name": case "suser_name": case "host_name": case "app_name": t = TType.Str(true, 128); return "'sa'";

@@ -66,6 +66,7 @@ sealed class TType
         _ => N
     };
 
+    public string Decl => ToString().Replace("(max)", "(-1)");
     // ---- storage in SQLite ----
     public static string Dt(DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss.fff", CI);
     public static DateTime? ParseDt(object v)
@@ -154,7 +155,7 @@ sealed class TType
         }
     }
     int DecLen => P <= 9 ? 5 : P <= 19 ? 9 : P <= 28 ? 13 : 17;
-    public void WriteValue(Tok w, object v)
+    public void WriteValue(Tok w, object v, bool notNull = false)
     {
         v = v is null or DBNull ? null : v;
         bool plp = (IsStr || IsBin) && L < 0 && N != "timestamp";
@@ -166,17 +167,18 @@ sealed class TType
             else w.B(0);
             return;
         }
+        bool fx = notNull && N is "tinyint" or "smallint" or "int" or "bigint" or "bit" or "float" or "real" or "money" or "smallmoney" or "datetime" or "smalldatetime";
         switch (N)
         {
-            case "tinyint": w.B(1); w.B(Convert.ToByte(v)); return;
-            case "smallint": w.B(2); w.Bytes(BitConverter.GetBytes(Convert.ToInt16(v))); return;
-            case "int": w.B(4); w.I32(Convert.ToInt32(v)); return;
-            case "bigint": w.B(8); w.I64(Convert.ToInt64(v)); return;
-            case "bit": w.B(1); w.B((bool)v ? 1 : 0); return;
-            case "float": w.B(8); w.Bytes(BitConverter.GetBytes(Convert.ToDouble(v))); return;
-            case "real": w.B(4); w.Bytes(BitConverter.GetBytes(Convert.ToSingle(v))); return;
-            case "money": { long m = (long)(Convert.ToDecimal(v) * 10000); w.B(8); w.I32((int)(m >> 32)); w.I32((int)m); return; }
-            case "smallmoney": w.B(4); w.I32((int)(Convert.ToDecimal(v) * 10000)); return;
+            case "tinyint": if (!fx) w.B(1); w.B(Convert.ToByte(v)); return;
+            case "smallint": if (!fx) w.B(2); w.Bytes(BitConverter.GetBytes(Convert.ToInt16(v))); return;
+            case "int": if (!fx) w.B(4); w.I32(Convert.ToInt32(v)); return;
+            case "bigint": if (!fx) w.B(8); w.I64(Convert.ToInt64(v)); return;
+            case "bit": if (!fx) w.B(1); w.B((bool)v ? 1 : 0); return;
+            case "float": if (!fx) w.B(8); w.Bytes(BitConverter.GetBytes(Convert.ToDouble(v))); return;
+            case "real": if (!fx) w.B(4); w.Bytes(BitConverter.GetBytes(Convert.ToSingle(v))); return;
+            case "money": { long m = (long)(Convert.ToDecimal(v) * 10000); if (!fx) w.B(8); w.I32((int)(m >> 32)); w.I32((int)m); return; }
+            case "smallmoney": if (!fx) w.B(4); w.I32((int)(Convert.ToDecimal(v) * 10000)); return;
             case "decimal":
                 {
                     var d = Math.Round(Convert.ToDecimal(v), S, MidpointRounding.AwayFromZero);
@@ -187,11 +189,11 @@ sealed class TType
             case "datetime":
                 {
                     var d = (DateTime)v; var b = new DateTime(1900, 1, 1);
-                    w.B(8); w.I32((int)(d.Date - b).TotalDays); w.I32((int)Math.Round((d - d.Date).Ticks * 300.0 / 10000000)); return;
+                    if (!fx) w.B(8); w.I32((int)(d.Date - b).TotalDays); w.I32((int)Math.Round((d - d.Date).Ticks * 300.0 / 10000000)); return;
                 }
             case "smalldatetime":
                 {
-                    var d = (DateTime)v; w.B(4); w.U16((int)(d.Date - new DateTime(1900, 1, 1)).TotalDays); w.U16((int)(d - d.Date).TotalMinutes); return;
+                    var d = (DateTime)v; if (!fx) w.B(4); w.U16((int)(d.Date - new DateTime(1900, 1, 1)).TotalDays); w.U16((int)(d - d.Date).TotalMinutes); return;
                 }
             case "date": w.B(3); Date3(w, (DateTime)v); return;
             case "time": w.B(TimeLen); Time(w, ((TimeSpan)v).Ticks); return;

@@ -7,7 +7,6 @@ using GestioneRistorante.Models;
 using Xunit;
 
 // Settings, licence and register file: the parts of the start and of the bill that need no database.
-[Collection("GestioneRistorante")]
 public class ImpostazioniTests
 {
     public ImpostazioniTests()
@@ -46,7 +45,7 @@ public class ImpostazioniTests
     public void LicenzaSenzaDataNonValida()
     {
         StatoLicenza.Valida = true;
-        Database.ImpostaConnessioneDaConfigurazione(ScriviConfigurazione(null));
+        Database.ImpostaConnessioneDaConfigurazione(Ambiente.ConfigurazioneSyviVel(null));
         StatoLicenza.Verifica();
         Assert.False(StatoLicenza.Valida);
     }
@@ -69,20 +68,11 @@ public class ImpostazioniTests
 
     // The licence date is the test's own arrange step: written into the management program's
     // config, encrypted for this machine as the program reads it.
-    internal static bool Verifica(DateTime data)
+    static bool Verifica(DateTime data)
     {
         StatoLicenza.Valida = false;
-        Database.ImpostaConnessioneDaConfigurazione(ScriviConfigurazione(Sicurezza.Encrypt(data.ToString("dd/MM/yyyy HH:mm:ss"))));
+        Database.ImpostaConnessioneDaConfigurazione(Ambiente.ConfigurazioneSyviVel(Sicurezza.Encrypt(data.ToString("dd/MM/yyyy HH:mm:ss"))));
         StatoLicenza.Verifica();
         return StatoLicenza.Valida;
-    }
-
-    internal static string ScriviConfigurazione(string sqlData, string connessione = "Data Source=127.0.0.1,1;Initial Catalog=SyviVel")
-    {
-        string percorso = Path.Combine(Path.GetTempPath(), "syvivel-" + Guid.NewGuid().ToString("N") + ".config");
-        File.WriteAllText(percorso, "<?xml version=\"1.0\"?><configuration><connectionStrings><add name=\"SyviVel.Properties.Settings.ConnectionString\" connectionString=\""
-            + connessione + "\"/></connectionStrings><appSettings>"
-            + (sqlData == null ? string.Empty : "<add key=\"SQLData\" value=\"" + sqlData + "\"/>") + "</appSettings></configuration>");
-        return percorso;
     }
 }

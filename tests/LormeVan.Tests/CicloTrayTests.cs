@@ -1,5 +1,6 @@
 using System;
-using System.Configuration;
+using System.Collections.Generic;
+using System.Linq;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
@@ -7,8 +8,8 @@ using System.Reflection;
 using System.Threading;
 using LormeVan;
 using LormeVan.Classi;
-using LormeVan.DC;
 using Newtonsoft.Json.Linq;
+using Updater;
 using Xunit;
 
 // LormeVan's tray cycle (TrayApplicationContext.EseguiCiclo, as the timer runs it) against the SQL Server
@@ -18,25 +19,24 @@ public class CicloTrayTests : IClassFixture<SqlServerFixture>, IClassFixture<Ade
     const string Piva = "01234567890";
     readonly AdePortalFixture ade;
     readonly string cs;
+    static readonly HashSet<string> Schema = new HashSet<string>();
 
     public CicloTrayTests(SqlServerFixture db, AdePortalFixture ade)
     {
         this.ade = ade;
         cs = db.ConnectionString;
-        Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-        config.ConnectionStrings.ConnectionStrings.Remove("SyviVel.Properties.Settings.ConnectionString");
-        config.ConnectionStrings.ConnectionStrings.Add(new ConnectionStringSettings("SyviVel.Properties.Settings.ConnectionString", cs));
-        config.Save();
-        ConfigurationManager.RefreshSection("connectionStrings");
-        SessioneHelper.IvaServizi = SessioneHelper.Portale = ade.Url;
+        lock (Schema)
+            if (Schema.Add(cs))
+            {
+                var dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!File.Exists(Path.Combine(dir, "Enterprise.sln"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+                foreach (var f in Directory.GetFiles(Path.Combine(dir, "007_SyviVel", "Sql"), "*.sql").OrderBy(f => f)) ScriptRunner.ExecuteSqlScript(cs, f);
+            }
         new RegSettings { EnableDC = true, CaricaDC_DaWEB = true, ConfermaPRT = false, ForzaChromeLocaleFactoryDC = false };
         // The cookie file is relative to the working folder: each test starts without one.
         Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "lormevan-" + Guid.NewGuid().ToString("N"))).FullName;
-        Esegui(@"IF NOT EXISTS (SELECT 1 FROM Azienda WHERE ID = 1)
-INSERT INTO Azienda (ID, Ragione, Indirizzo, NCivico, CAP, Localita, PR, CodFiscale, PIva, PinAgenzia, PwdAgenzia, SocietaADE, EnableDC, StampaDCPDF)
-VALUES (1, 'Pizzeria Sole srl', 'Via Roma', '1', '00100', 'Roma', 'RM', @cf, @piva, @pin, @pwd, 1, 1, 0);
-IF NOT EXISTS (SELECT 1 FROM Tab_Iva WHERE CodiceIva = '22') INSERT INTO Tab_Iva (CodiceIva, Aliquota) VALUES ('22', 22);
+        Esegui(@"UPDATE Azienda SET Ragione = 'Pizzeria Sole srl', Indirizzo = 'Via Roma', NCivico = '1', CAP = '00100', Localita = 'Roma', PR = 'RM',
+CodFiscale = @cf, PIva = @piva, PinAgenzia = @pin, PwdAgenzia = @pwd, SocietaADE = 1, EnableDC = 1 WHERE ID = 1;
 UPDATE Tab_Testa SET InsertDaPalm = 0;",
             ("@cf", ade.Cf), ("@piva", Piva), ("@pin", SicurezzaPaasword.Encrypt(ade.Pin)), ("@pwd", SicurezzaPaasword.Encrypt(ade.Password)));
     }
@@ -80,8 +80,22 @@ SELECT @id;", conn))
         }
     }
 
-    static void Ciclo() =>
+    // One cycle in an application domain of its own, whose config file is LormeVan.exe.config pointing at the stand-ins.
+    void Ciclo()
+    {
+        string config = Path.GetFullPath("LormeVan.exe.config");
+        File.WriteAllText(config, $@"<configuration><connectionStrings><add name=""SyviVel.Properties.Settings.ConnectionString"" connectionString=""{cs}"" /></connectionStrings>
+<appSettings><add key=""AdeIvaServiziUrl"" value=""{ade.Url}"" /><add key=""AdePortaleUrl"" value=""{ade.Url}"" /></appSettings></configuration>");
+        var dominio = AppDomain.CreateDomain("LormeVan", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+        try { dominio.DoCallBack(EseguiCiclo); }
+        finally { AppDomain.Unload(dominio); }
+    }
+
+    static void EseguiCiclo()
+    {
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
         typeof(TrayApplicationContext).GetMethod("EseguiCiclo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new TrayApplicationContext(), new object[] { true });
+    }
 
     [Fact]
     public void CicloInviaLoScontrinoEMarcaInviato()
