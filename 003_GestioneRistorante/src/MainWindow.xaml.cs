@@ -35,7 +35,7 @@ namespace GestioneRistorante
             InitializeComponent();
             StatoLicenza.Verifica();
             Resources["LarghezzaPulsantiTavoli"] = (double)ImpostazioniProgramma.LarghezzaPulsantiTavoli;
-            Utente.Text = SessioneUtente.Corrente?.NomeCompleto ?? string.Empty;
+            UtenteCollegato.Text = SessioneUtente.Corrente?.NomeCompleto ?? string.Empty;
             ApplicaImpostazioni();
             timerSale.Tick += (s, e) => AggiornaSale();
             timerReparti.Tick += (s, e) => InviaComandeReparti();

@@ -27,6 +27,8 @@ CREATE TABLE dbo.Documenti (
     dare bit NOT NULL DEFAULT 0,
     Acquisto bit NOT NULL DEFAULT 0,
     MovMag bit NOT NULL DEFAULT 0,
+    MovDare bit NOT NULL DEFAULT 0,
+    MovAvere bit NOT NULL DEFAULT 0,
     Importabile bit NOT NULL DEFAULT 0,
     SegnoMeno bit NOT NULL DEFAULT 0,
     NoScadenziario bit NOT NULL DEFAULT 0,
@@ -107,6 +109,9 @@ CREATE TABLE dbo.Tab_Distinte (
     IdArticoliDistinta int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdArticolo int NOT NULL, IdArticoloDistinta int NOT NULL,
     Quantita real NOT NULL DEFAULT 1, Descrizione nvarchar(500) NULL
 );
+CREATE TABLE dbo.Tab_Matricole (
+    IdMatricola int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdArticolo int NOT NULL, Matricola nvarchar(100) NOT NULL, Note nvarchar(255) NULL
+);
 CREATE TABLE dbo.Tab_ComboCategorie (
     Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdArticoloCombo int NOT NULL, IdCategoria int NOT NULL,
     Quantita int NOT NULL DEFAULT 1, PrezzoMassimo money NULL, Ordinamento int NOT NULL DEFAULT 0
@@ -178,11 +183,13 @@ CREATE TABLE dbo.PNota (
 
 -- Jobs at customers' sites (frmClienti, frmLavorazioni) and staff certificates.
 CREATE TABLE dbo.Tab_Lavorazione (
-    idLavorazione int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdCliente int NOT NULL, IdMansione int NULL, IdCadenza int NULL,
+    idLavorazione int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdCliente int NULL, IdMansione int NULL, IdCadenza int NULL,
     IdMarca int NULL, DescrLavora nvarchar(500) NULL, NoteLavora nvarchar(max) NULL, DataInizio datetime NULL,
     IndirizzoLav nvarchar(255) NULL, LocalitaLav nvarchar(100) NULL, PRLav nvarchar(5) NULL, CAPLav nvarchar(10) NULL,
     Stop bit NOT NULL DEFAULT 0, Altro nvarchar(500) NULL, ConContratto bit NOT NULL DEFAULT 0, URLQRCODE nvarchar(500) NULL,
-    Stato nvarchar(50) NULL
+    -- RT cash register state read from URLQRCODE by 007 Form1.
+    Stato nvarchar(100) NULL, DataUltimaVisita datetime NULL, PivaLab nvarchar(11) NULL, DataUltimaTrasm datetime NULL,
+    DataUpdateFW datetime NULL, FW nvarchar(100) NULL, FWProduttore nvarchar(100) NULL, PosCollega nvarchar(4000) NULL
 );
 CREATE TABLE dbo.Tab_Lavorazione_Eseguita (
     idLavoriEseguiti int IDENTITY(1,1) NOT NULL PRIMARY KEY,
@@ -247,12 +254,12 @@ CREATE TABLE dbo.Tab_QrConti (
 CREATE TABLE dbo.Tab_Prenotazioni (
     IdPrenotazione int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdTav int NULL, DataOraInizio datetime NOT NULL, DataOraFine datetime NOT NULL,
     Nominativo nvarchar(255) NOT NULL, Telefono nvarchar(50) NULL, NumeroPersone int NOT NULL DEFAULT 1, Note nvarchar(max) NULL,
-    Stato nvarchar(20) NOT NULL DEFAULT 'Confermata'
+    Stato nvarchar(1) NOT NULL DEFAULT 'P'
 );
 CREATE TABLE dbo.Tab_PrenotazioniAsporto (
     IdPrenotazioneAsporto int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdOrdine int NULL, DataOraRitiro datetime NOT NULL,
     Nominativo nvarchar(255) NOT NULL, Telefono nvarchar(50) NULL, Note nvarchar(max) NULL, CaricoCucina int NOT NULL DEFAULT 0,
-    CaricoPizzeria int NOT NULL DEFAULT 0, Stato nvarchar(20) NOT NULL DEFAULT 'Confermata'
+    CaricoPizzeria int NOT NULL DEFAULT 0, Stato nvarchar(1) NOT NULL DEFAULT 'P'
 );
 CREATE TABLE dbo.Tab_AnnullamentiComanda (
     Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdOrdine int NOT NULL, IdMovimentoOriginale int NULL, IdPadreOriginale int NULL,

@@ -25,8 +25,8 @@ BEGIN
     FROM (
         SELECT t.DataFattura AS DataOrdine, t.IdFattura AS IdOrdine, 0 AS Riga, CAST(NULL AS nvarchar(50)) AS CodArt,
                CAST(NULL AS int) AS CodArticolo,
-               CAST('Rif. ' + ISNULL(doc.TipiFatture, t.TipoDoc) + ' n° ' + CONVERT(nvarchar(20), t.Nfattura)
-                    + ' del ' + CONVERT(nvarchar(10), t.DataFattura, 103) AS nvarchar(max)) AS Descrizione,
+               CAST(N'Rif. ' + ISNULL(doc.TipiFatture, t.TipoDoc) + N' n° ' + CONVERT(nvarchar(20), t.Nfattura)
+                    + N' del ' + CONVERT(nvarchar(10), t.DataFattura, 103) AS nvarchar(max)) AS Descrizione,
                CAST(0 AS real) AS Quantita, CAST(0 AS money) AS Acquisto, CAST(0 AS money) AS Unitario, CAST(0 AS money) AS Importo,
                CAST(0 AS bit) AS SoggettoRitAcc, CAST(NULL AS nvarchar(10)) AS Iva, CAST(0 AS bit) AS Mag,
                CAST(NULL AS nvarchar(max)) AS Note, CAST(0 AS real) AS Sconto, CAST(0 AS real) AS Sconto1, CAST(0 AS real) AS Sconto2,

@@ -34,7 +34,7 @@ namespace SyviVel
         // Metodo per popolare i dati
         public static void CreateDocumenti()
         {
-            SqlDataAdapter adapter = new SqlDataAdapter("Select Identificativo,TipiFatture,Numerazione,LetteraNum,dare From Documenti order by ID", Utility.ConnSQL);
+            SqlDataAdapter adapter = new SqlDataAdapter("Select Identificativo,TipiFatture,Numerazione,LetteraNum,dare,Acquisto From Documenti order by ID", Utility.ConnSQL);
             SqlCommandBuilder cb = new SqlCommandBuilder(adapter);
             DataTable row = new DataTable();
             adapter.Fill(row);
@@ -49,6 +49,7 @@ namespace SyviVel
                 // Field<bool> throws if the column is NULL. Field<string> accepts NULL and returns
                 // null.
                 doc.Dare = row1.Field<bool>("dare");
+                doc.Acquisto = row1.Field<bool>("Acquisto");
 
                 // Each call appends to the list without clearing it, so calling this twice
                 // duplicates every entry. FirstOrDefault then still returns the first one.
@@ -102,8 +103,6 @@ namespace SyviVel
                 case DocumentiEnumParametri.Dare:
                     return (doc != null) ? doc.Dare.ToString() : "";
                 case DocumentiEnumParametri.Acquisto:
-                    // Acquisto is never set by CreateDocumenti, so for a loaded type this returns
-                    // "False".
                     return (doc != null) ? doc.Acquisto.ToString() : "";
                 default:
                     return "";

@@ -7,7 +7,6 @@ using SyviVel.Report;
 using SyviVel.Classi;
 using SyviVel.Utili;
 using Image = System.Drawing.Image;
-using SyviVel.Utili.Form;
 using SyviVel.Tabelle;
 
 namespace SyviVel

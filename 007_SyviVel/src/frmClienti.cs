@@ -10,7 +10,6 @@ using System.Security.Policy;
 using SyviVel.Classi;
 using System.Linq;
 using System.Collections.Generic;
-using FromJson;
 using System.Text.RegularExpressions;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
@@ -831,8 +830,8 @@ namespace SyviVel
 		}        
 
         /// <summary>
-        /// Duplicates a job row directly in Tab_Lavorazione, using the designer's column order (0
-        /// customer, 2 to 4 lookups, 12 Stop, 14 contract). DataInizio, idLavorazione and the QR
+        /// Duplicates a job row directly in Tab_Lavorazione, reading the grid's columns by name
+        /// (nCliente, Tipo, IdCadenza, Fabbricante, Stop, Altro, Contratto). DataInizio, idLavorazione and the QR
         /// link are not copied. The grid is then reloaded so the new row appears with its database
         /// id.
         /// </summary>
@@ -846,10 +845,10 @@ namespace SyviVel
                     "@DescrLavora, @NoteLavora, @IndirizzoLav, @LocalitaLav,@PRLav,@CAPLav, @Stop, @Altro, @ConContratto)";
                 using (SqlCommand cmd = new SqlCommand(sql, Utility.ConnSQL))
                 {
-                    cmd.Parameters.AddWithValue("@IdCliente", row.Cells[0].Value.ToString());
-                    cmd.Parameters.AddWithValue("@IdMansione", row.Cells[2].Value.ToString());
-                    cmd.Parameters.AddWithValue("@IdCadenza", row.Cells[3].Value.ToString());
-                    cmd.Parameters.AddWithValue("@IdMarca", row.Cells[4].Value.ToString());
+                    cmd.Parameters.AddWithValue("@IdCliente", row.Cells["nCliente"].Value.ToString());
+                    cmd.Parameters.AddWithValue("@IdMansione", row.Cells["Tipo"].Value.ToString());
+                    cmd.Parameters.AddWithValue("@IdCadenza", row.Cells["IdCadenza"].Value.ToString());
+                    cmd.Parameters.AddWithValue("@IdMarca", row.Cells["Fabbricante"].Value.ToString());
                     cmd.Parameters.AddWithValue("@DescrLavora", row.Cells[5].Value.ToString());
                     cmd.Parameters.AddWithValue("@NoteLavora", row.Cells[6].Value.ToString());
                     cmd.Parameters.AddWithValue("@IndirizzoLav", row.Cells[8].Value.ToString());
@@ -858,9 +857,9 @@ namespace SyviVel
                     cmd.Parameters.AddWithValue("@CAPLav", row.Cells[11].Value.ToString());
                     // Stop and ConContratto are passed as raw cell values so the checkbox values
                     // reach the bit columns unconverted.
-                    cmd.Parameters.AddWithValue("@Stop", row.Cells[12].Value);
-                    cmd.Parameters.AddWithValue("@Altro", row.Cells[13].Value.ToString());
-                    cmd.Parameters.AddWithValue("@ConContratto", row.Cells[14].Value);
+                    cmd.Parameters.AddWithValue("@Stop", row.Cells["Stop"].Value);
+                    cmd.Parameters.AddWithValue("@Altro", row.Cells["Altro"].Value.ToString());
+                    cmd.Parameters.AddWithValue("@ConContratto", row.Cells["Contratto"].Value);
                     cmd.ExecuteNonQuery();
                     detailsBindingSourceLav.EndEdit();
                     SqlCommandBuilder cmdBuilder = new SqlCommandBuilder(LavorazioneDataAdapter);

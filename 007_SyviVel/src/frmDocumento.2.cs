@@ -18,12 +18,8 @@ using System.Data.Entity.Infrastructure;
 using System.Security.Policy;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
-using SyviVel.Controls;
-using SyviVel.Classi.SendMail;
 using System.Diagnostics.Eventing.Reader;
 using System.Net.Mime;
-using SyviVel.Reports;
-using SyviVel.Controls.Animation;
 using CrystalDecisions.Windows.Forms;
 
 namespace SyviVel
@@ -675,7 +671,7 @@ namespace SyviVel
 		}
 		private void scontoDocTextBox1_Leave(object sender, EventArgs e)
 		{
-			if (impRataTextBox.Text.IsNumeric() || scontoDocTextBox1.Text.IsNumeric())
+			if (impRataTextBox.Text.IsNumeric() && scontoDocTextBox1.Text.IsNumeric())
 			{
 				scontoDocTextBox.Text = Math.Round(decimal.Parse(impRataTextBox.Text) * decimal.Parse(scontoDocTextBox1.Text) / 100, 2).ToString();
 			}
@@ -683,7 +679,7 @@ namespace SyviVel
 
 		private void scontoDocTextBox_Leave(object sender, EventArgs e)
 		{
-			if (scontoDocTextBox.Text.IsNumeric() || impRataTextBox.Text.IsNumeric())
+			if (scontoDocTextBox.Text.IsNumeric() && impRataTextBox.Text.IsNumeric())
 			{
 				scontoDocTextBox1.Text = CalcoloPerc(scontoDocTextBox.Text, impRataTextBox.Text);
 			}

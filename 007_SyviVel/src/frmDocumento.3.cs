@@ -502,12 +502,10 @@ namespace SyviVel
                 if (riga.IsNewRow) continue;
 
                 object codArt = riga.Cells["CodArticolo"].Value;
+                // Rows without an article (free text lines) or with a negative code are skipped.
+                if (!(codArt is int) || (int)codArt < 0) continue;
                 decimal acquisto = (decimal)riga.Cells["acquistoDataGridViewTextBoxColumn"].Value;
                 decimal unitario = (decimal)riga.Cells["unitarioDataGridViewTextBoxColumn"].Value;
-
-                // Rows whose article code is negative are skipped. The direct casts of the code
-                // and prices throw when a cell is null or not of that type.
-                if ((int)codArt < 0) continue;
 
                 // InvariantCulture makes decimals use a dot in the SQL text. The Italian comma
                 // separator would break the statement.

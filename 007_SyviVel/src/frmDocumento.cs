@@ -20,16 +20,22 @@ namespace SyviVel
         string[,] arrayIVA;
 
         /// <summary>
-        /// Must be called before the form is shown: frmDocumento_Load reads IDDocumento and
-        /// TypeDocumento to choose between loading a document and creating a new one.
+        /// Called before the form is shown: frmDocumento_Load reads IDDocumento and
+        /// TypeDocumento to choose between loading a document and creating a new one. Called
+        /// after showing a new document (DocID 0), it keeps the new-document state and gives the
+        /// document the customer with its address and defaults.
         /// </summary>
         internal void LoadDocument(int DocID, int TypenDocumento = 0, int ClienteInd = 0)
         {
             IDDocumento = DocID;
-            NewDoc = false;
+            NewDoc = NewDoc && DocID <= 0;
             TypeDocumento = TypenDocumento;
             // The customer is selected only for a positive id; zero keeps the combo's default.
-            if (ClienteInd > 0) ragioneComboBox.SelectedValue = ClienteInd;
+            if (ClienteInd > 0)
+            {
+                ragioneComboBox.SelectedValue = ClienteInd;
+                if (Created) SelezionaCliente(ClienteInd);
+            }
         }
 
         private void frmDocumento_Load(object sender, EventArgs e)
@@ -47,41 +53,41 @@ namespace SyviVel
 
             // Each customer entry joins name, locality and VAT number with IsNull so a missing
             // part gives an empty text rather than making the whole label null.
-            ragioneComboBox = Extension.CaricaComboBox(ragioneComboBox, clsDB.TabellePerCombo.Tab_Clienti, false, "idcliente, Ragione + ' ' + IsNull(nome,'') + '    |    ' + IsNull(Localita,'') + '    |    ' + IsNull(Piva,'') as Ragione", "", "");
+            ragioneComboBox = Extension.CaricaComboBox(ragioneComboBox, TabellePerCombo.Tab_Clienti, false, "idcliente, Ragione + ' ' + IsNull(nome,'') + '    |    ' + IsNull(Localita,'') + '    |    ' + IsNull(Piva,'') as Ragione", "", "");
             ragioneComboBox.ValueMember = "IdCliente";
             ragioneComboBox.DisplayMember = "Ragione";
 
-            tipoDocComboBox = Extension.CaricaComboBox(tipoDocComboBox, clsDB.TabellePerCombo.Documenti, false, "Identificativo,TipiFatture", "", "ORDER BY TipiFatture");
+            tipoDocComboBox = Extension.CaricaComboBox(tipoDocComboBox, TabellePerCombo.Documenti, false, "Identificativo,TipiFatture", "", "ORDER BY TipiFatture");
             tipoDocComboBox.ValueMember = "Identificativo";
             tipoDocComboBox.DisplayMember = "TipiFatture";
 
-            agenteComboBox = Extension.CaricaComboBox(agenteComboBox, clsDB.TabellePerCombo.Tab_Agenti, false, "IdAgente,RagioneA", "", "");
+            agenteComboBox = Extension.CaricaComboBox(agenteComboBox, TabellePerCombo.Tab_Agenti, false, "IdAgente,RagioneA", "", "");
             agenteComboBox.ValueMember = "IdAgente";
             agenteComboBox.DisplayMember = "RagioneA";
 
-            idTab_TipoPagamentoComboBox = Extension.CaricaComboBox(idTab_TipoPagamentoComboBox, clsDB.TabellePerCombo.Tab_TipoPag, false, "IdTipoPag,Nome", "", "");
+            idTab_TipoPagamentoComboBox = Extension.CaricaComboBox(idTab_TipoPagamentoComboBox, TabellePerCombo.Tab_TipoPag, false, "IdTipoPag,Nome", "", "");
             idTab_TipoPagamentoComboBox.ValueMember = "IdTipoPag";
             idTab_TipoPagamentoComboBox.DisplayMember = "Nome";
 
             //carica le vaccili dalle tabelle
 
-            cboUtente = Extension.CaricaComboBox(cboUtente, clsDB.TabellePerCombo.Utenti, false, "IdUtente,Username", "", "");
+            cboUtente = Extension.CaricaComboBox(cboUtente, TabellePerCombo.Utenti, false, "IdUtente,Username", "", "");
             cboUtente.ValueMember = "IdUtente";
             cboUtente.DisplayMember = "Username";
 
-            cboCausale = Extension.CaricaComboBox(cboCausale, clsDB.TabellePerCombo.Tab_Causali, false, "IdCausale,NomeCausale", "", "");
+            cboCausale = Extension.CaricaComboBox(cboCausale, TabellePerCombo.Tab_Causali, false, "IdCausale,NomeCausale", "", "");
             cboCausale.ValueMember = "IdCausale";
             cboCausale.DisplayMember = "NomeCausale";
 
-            cboPorto = Extension.CaricaComboBox(cboPorto, clsDB.TabellePerCombo.Tab_Porto, false, "IdPorto,NomePorto", "", "");
+            cboPorto = Extension.CaricaComboBox(cboPorto, TabellePerCombo.Tab_Porto, false, "IdPorto,NomePorto", "", "");
             cboPorto.ValueMember = "IdPorto";
             cboPorto.DisplayMember = "NomePorto";
 
-            cboTrasporto = Extension.CaricaComboBox(cboTrasporto, clsDB.TabellePerCombo.Tab_IncTrasporto, false, "IdIncaricato,NomeIncaricato", "", "");
+            cboTrasporto = Extension.CaricaComboBox(cboTrasporto, TabellePerCombo.Tab_IncTrasporto, false, "IdIncaricato,NomeIncaricato", "", "");
             cboTrasporto.ValueMember = "IdIncaricato";
             cboTrasporto.DisplayMember = "NomeIncaricato";
 
-            cboAspetto = Extension.CaricaComboBox(cboAspetto, clsDB.TabellePerCombo.Tab_Aspetti, false, "IdAspetto,NomeAspetto", "", "");
+            cboAspetto = Extension.CaricaComboBox(cboAspetto, TabellePerCombo.Tab_Aspetti, false, "IdAspetto,NomeAspetto", "", "");
             cboAspetto.ValueMember = "IdAspetto";
             cboAspetto.DisplayMember = "NomeAspetto";
 

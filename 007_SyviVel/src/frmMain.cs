@@ -29,6 +29,15 @@ namespace SyviVel
                          Voce("mnuAziende", "Gestione aziende", () => { using (var f = new GestioneAziendeSqlForm()) f.ShowDialog(this); }),
                          Voce("mnuStatoRT", "Stato RT", () => Apri(new Form1())),
                          Voce("mnuEsci", "Esci", Close));
+            Voce("Documenti", Voce("mnuNuovoDocumento", "Nuovo documento", () => Apri(new frmDocumento())),
+                              Voce("mnuDocumenti", "Lista documenti", () => Apri(new frmListaDocumenti())),
+                              Voce("mnuScadenze", "Scadenziario", () => Apri(new frmScadenze())),
+                              Voce("mnuBanco", "Vendita banco", () => Apri(new Banco())),
+                              Voce("mnuLavorazioni", "Lavorazioni in scadenza", () => Apri(new frmLavorazioni())));
+            Voce("Anagrafiche", Voce("mnuClienti", "Clienti e fornitori", () => Apri(new frmListaClienti())),
+                                Voce("mnuNuovoCliente", "Nuovo cliente", () => Apri(new frmClienti())),
+                                Voce("mnuArticoli", "Articoli", () => Apri(new frmListaArticoli())),
+                                Voce("mnuNuovoArticolo", "Nuovo articolo", () => Apri(new frmArticolo())));
             Voce("Tabelle", Voce("mnuIva", "Aliquote IVA", () => Apri(new frm_Iva())),
                             Voce("mnuPagamenti", "Tipi di pagamento", () => Apri(new frm_TPagamenti())),
                             Voce("mnuPnota", "Prima nota", () => Apri(new Tabelle.frmPnota())));
@@ -53,6 +62,7 @@ namespace SyviVel
         {
             RegSettings rs = new RegSettings();
             if (rs.AvvioAppunta) Apri(new frmPlanner());
+            if (rs.AvvioBanco) Apri(new Banco());
         }
 
         private ToolStripMenuItem Voce(string testo, params ToolStripItem[] voci)

@@ -357,6 +357,8 @@ partial class Session : IDisposable
             787 => new SqlError(547, "The statement conflicted with the FOREIGN KEY constraint."),
             275 => new SqlError(547, "The statement conflicted with the CHECK constraint."),
             _ when e.SqliteErrorCode is 5 or 6 => new SqlError(1222, "Lock request time out period exceeded."),
+            _ when m.Contains("Divide by zero") => new SqlError(8134, "Divide by zero error encountered."),
+            _ when m.Contains("Conversion failed") => new SqlError(245, Regex.Match(m, @"Conversion failed.*").Value.TrimEnd('\'', '.') + "."),
             _ when m.Contains("no such table") => new SqlError(208, $"Invalid object name '{Regex.Match(m, @"no such table: (?:main\.|temp\.)?(\S+)").Groups[1].Value}'."),
             _ when m.Contains("no such column") => new SqlError(207, $"Invalid column name '{Regex.Match(m, @"no such column: (\S+)").Groups[1].Value}'."),
             _ when m.Contains("already exists") => new SqlError(2714, $"There is already an object named '{Regex.Match(m, @"(\S+) already exists").Groups[1].Value.Trim('"')}' in the database."),

@@ -23,6 +23,7 @@ static class Fn
         c.CreateFunction("getdate", () => TType.Dt(DateTime.Now), false);
         c.CreateFunction("getutcdate", () => TType.Dt(DateTime.UtcNow), false);
         c.CreateFunction("nextver", () => { var b = BitConverter.GetBytes(Interlocked.Increment(ref version)); Array.Reverse(b); return b; }, false);
+        c.CreateFunction("nz", (object y) => y is long l && l == 0 || y is double d && d == 0 ? throw new SqlError(8134, "Divide by zero error encountered.") : y, true);
         c.CreateFunction("newid", () => Guid.NewGuid().ToString(), false);
         c.CreateFunction("dateadd", (string p, object n, object d) => Null(n, d) ? null : Dt(Add(p, Convert.ToDouble(n, CI), D(d).Value)), true);
         c.CreateFunction("datediff", (string p, object a, object b) => Null(a, b) ? null : (object)Diff(p, D(a).Value, D(b).Value), true);

@@ -380,6 +380,7 @@ class Tr
             BinaryExpressionType.Modulo => "%", BinaryExpressionType.BitwiseAnd => "&", BinaryExpressionType.BitwiseOr => "|", _ => "^"
         };
         if (op == "^") return $"(({x}) | ({y})) - (({x}) & ({y}))";
+        if (op is "/" or "%") y = "nz(" + y + ")";
         if (op == "/" && t != null && !t.IsInt) return "(CAST(" + x + " AS REAL) / " + y + ")";
         return "(" + x + " " + op + " " + y + ")";
     }
@@ -485,7 +486,7 @@ class Tr
             case "patindex": t = TType.Int; return $"patindex({All()})";
             case "stuff": { var x = A(0); t = ts[0]; return $"stuff({x}, {A(1)}, {A(2)}, {A(3)})"; }
             case "concat": t = TType.NVarMax; return $"concat_({All()})";
-            case "str": t = TType.Str(false, 10); return $"tostr({A(0)}, 'float', 0, NULL, 10)";
+            case "str": { int len = ps.Count > 1 && ps[1] is IntegerLiteral l1 ? int.Parse(l1.Value) : 10, dec = ps.Count > 2 && ps[2] is IntegerLiteral l2 ? int.Parse(l2.Value) : 0; t = TType.Str(false, len); return $"printf('%{len}.{dec}f', {A(0)})"; }
             case "newid": t = new TType("uniqueidentifier"); return "newid()";
             case "abs": case "floor": case "ceiling": case "sign": { var x = A(0); t = ts[0]; return $"{name}_({x})"; }
             case "round": { var x = A(0); t = ts[0]; return $"round_({x}, {A(1)})"; }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using GestioneRistorante;
@@ -10,8 +9,9 @@ using GestioneRistorante.Data;
 using GestioneRistorante.Models;
 using Xunit;
 
-// The outgoing jobs MainWindow's timers and the articles window run: the department run queues the
-// ticket mail, the queue sender delivers it to the mail stand-in; the online menu goes to a loopback receiver.
+// The outgoing jobs MainWindow's timers and the articles window run: the department run prints the ticket
+// on the printer stand-in and queues its mail, the queue sender delivers the mail to the mail stand-in; the
+// online menu goes to a loopback receiver.
 [Collection("RistoranteDb")]
 public class InviiTests : IClassFixture<MailFixture>
 {
@@ -23,8 +23,8 @@ public class InviiTests : IClassFixture<MailFixture>
         this.posta = posta;
         this.banco = banco;
         banco.Avvia();
-        banco.Esegui("DELETE FROM dbo.Azienda; INSERT INTO dbo.Azienda (Ragione, PIva, Mail, SMTP, Pwd, PortaSMTP, MailSSL) VALUES ('Trattoria', 'IT 01234567890', 'cassa@trattoria.test', '"
-            + posta.Host + "', 'x', " + posta.SmtpPort + ", 1)");
+        banco.Esegui("UPDATE dbo.Azienda SET Ragione='Trattoria', PIva='IT 01234567890', Mail='cassa@trattoria.test', SMTP=@p0, Pwd='x', PortaSMTP=@p1, MailSSL=1 WHERE ID=1",
+            posta.Host, posta.SmtpPort);
     }
 
     [Fact]
@@ -44,16 +44,39 @@ public class InviiTests : IClassFixture<MailFixture>
     }
 
     [Fact]
+    public void ComandaStampataSullaStampanteDelReparto()
+    {
+        var archivio = new RistoranteRepository();
+        archivio.SalvaStampanteComanda(new StampanteComanda { NomeStampante = "PDF", IdMarca = banco.IdMarca, NomeMarca = banco.NomeMarca, InviaStampa = true });
+        int idOrdine = banco.SalvaComanda(1);
+        DateTime inizio = DateTime.Now.AddSeconds(-1);
+
+        Assert.Empty(InvioComandeReparti.InviaPendenti(archivio));
+
+        // The printer stand-in (stubs/Printers) turns the job into a PDF in $HOME/PDF.
+        string intestazione = "n. " + archivio.LeggiNumeroOrdine(idOrdine) + " - ";
+        string cartella = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+        for (int i = 0; i < 60 && !Directory.GetFiles(cartella, "*.pdf").Where(f => File.GetLastWriteTime(f) >= inizio).Select(TestoPdf)
+                 .Any(t => t.Contains("---- " + banco.NomeMarca.ToUpperInvariant()) && t.Contains(intestazione)); i++)
+            System.Threading.Thread.Sleep(500);
+        Assert.Contains(Directory.GetFiles(cartella, "*.pdf").Where(f => File.GetLastWriteTime(f) >= inizio).Select(TestoPdf), t => t.Contains(intestazione));
+        Assert.DoesNotContain(idOrdine, archivio.LeggiOrdiniConRigheDaStampare());
+    }
+
+    static string TestoPdf(string file)
+    {
+        var pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + file + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+        string testo = pdftotext.StandardOutput.ReadToEnd();
+        pdftotext.WaitForExit();
+        return testo;
+    }
+
+    [Fact]
     public void MenuPubblicatoConLaChiave()
     {
-        var ascolto = new TcpListener(IPAddress.Loopback, 0); ascolto.Start();
-        int porta = ((IPEndPoint)ascolto.LocalEndpoint).Port; ascolto.Stop();
-        var ricevitore = new HttpListener(); ricevitore.Prefixes.Add("http://127.0.0.1:" + porta + "/"); ricevitore.Start();
-        var config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
-        config.AppSettings.Settings.Remove("UrlPubblicazioneMenu");
-        config.AppSettings.Settings.Add("UrlPubblicazioneMenu", "http://127.0.0.1:" + porta + "/menudigitale/pubblica-menu.php");
-        config.Save();
-        System.Configuration.ConfigurationManager.RefreshSection("appSettings");
+        var ricevitore = new HttpListener();
+        ricevitore.Prefixes.Add("http://127.0.0.1:18093/");
+        ricevitore.Start();
         var richiesta = Task.Run(() =>
         {
             var contesto = ricevitore.GetContext();

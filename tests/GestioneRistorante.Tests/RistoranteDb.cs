@@ -29,34 +29,41 @@ public sealed class RistoranteDb : IDisposable
         var archivio = new RistoranteRepository();
         Esegui("INSERT INTO dbo.Utenti (Nome, Cognome, Username, Password, Ruolo, Ristorante) VALUES ('Anna', 'Rossi', 'anna', 'segreta', 'Cameriere', 1)");
         IdUtente = Convert.ToInt32(Valore("SELECT idUtente FROM dbo.Utenti WHERE Username='anna'"));
-        archivio.SalvaIva(new Iva { Codice = "10", Aliquota = 10, Descrizione = "Iva 10%", Plu = 2, Natura = 0 });
+        if (!archivio.LeggiIva().Any(i => i.Codice == "10"))
+            archivio.SalvaIva(new Iva { Codice = "10", Aliquota = 10, Descrizione = "Iva 10%", Plu = 2, Natura = 0 });
         archivio.SalvaMarca(new Marca { Descrizione = NomeMarca, ConcorreTempoAsporto = true });
-        IdMarca = archivio.LeggiMarche().Single().IdMarca;
-        archivio.SalvaSala(new Sala { Descrizione = "Sala" });
-        IdSala = archivio.LeggiSale().Single().IdSala;
+        IdMarca = archivio.LeggiMarche().Single(m => m.Descrizione == NomeMarca).IdMarca;
+        archivio.SalvaSala(new Sala { Descrizione = "Sala Test" });
+        IdSala = archivio.LeggiSale().Single(s => s.Descrizione == "Sala Test").IdSala;
         archivio.SalvaTavolo(new Tavolo { Descrizione = "T1", Posti = 4, IdSala = IdSala });
         IdTavolo = archivio.LeggiTavoli(IdSala, DateTime.Today).Single().IdTavolo;
         archivio.SalvaCategoria(new CategoriaArticolo { Descrizione = "Primi" });
-        var articolo = new Articolo { Descrizione = NomeArticolo, Iva = "10", PrezzoNetto = 10m, PrezzoLordo = 11m, Costo = 3m, IdMarca = IdMarca, IdCategoria = archivio.LeggiCategorie().Single().IdCategoria };
+        var articolo = new Articolo { Descrizione = NomeArticolo, Iva = "10", PrezzoNetto = 10m, PrezzoLordo = 11m, Costo = 3m, IdMarca = IdMarca, IdCategoria = archivio.LeggiCategorie().Single(c => c.Descrizione == "Primi").IdCategoria };
         archivio.SalvaArticolo(articolo);
         IdArticolo = articolo.IdArticolo;
     }
 
     /// <summary>
-    /// The start as SyviVel makes it: connection and licence from its config, the licence date
-    /// written there by the test itself, then the check the main window makes.
+    /// The start as App and MainWindow make it when SyviVel starts the program: settings, then
+    /// connection and licence from SyviVel's config (the licence date written there by the test
+    /// itself), then the licence check.
     /// </summary>
     public void Avvia()
     {
         Ambiente.Prepara();
+        GestioneRistorante.ImpostazioniProgramma.Carica();
         Database.ImpostaConnessioneDaConfigurazione(Ambiente.ConfigurazioneSyviVel(Sicurezza.Encrypt(DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss")), Connessione));
         StatoLicenza.Verifica();
         Assert.True(StatoLicenza.Valida);
     }
 
-    public void Esegui(string sql)
+    public void Esegui(string sql, params object[] valori)
     {
-        using (var cn = new SqlConnection(Connessione)) using (var cmd = new SqlCommand(sql, cn)) { cn.Open(); cmd.ExecuteNonQuery(); }
+        using (var cn = new SqlConnection(Connessione)) using (var cmd = new SqlCommand(sql, cn))
+        {
+            for (int i = 0; i < valori.Length; i++) cmd.Parameters.AddWithValue("@p" + i, valori[i]);
+            cn.Open(); cmd.ExecuteNonQuery();
+        }
     }
 
     public object Valore(string sql, int id = 0)

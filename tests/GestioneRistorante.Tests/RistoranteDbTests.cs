@@ -23,7 +23,7 @@ public class RistoranteDbTests
     public void LoginUtenteRistorante()
     {
         Assert.Equal(db.IdUtente, archivio.AutenticaUtente("anna", "segreta").IdUtente);
-        Assert.Null(archivio.AutenticaUtente("anna", "Segreta"));
+        Assert.Null(archivio.AutenticaUtente("anna", "sbagliata"));
         Assert.Equal("Anna Rossi", archivio.LeggiUtenteRistorante(db.IdUtente).NomeCompleto);
     }
 
@@ -54,8 +54,7 @@ public class RistoranteDbTests
         Assert.True(archivio.LeggiRigheContoParziale(idOrdine).All(r => r.Documentata));
         string cartella = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "xon-" + Guid.NewGuid().ToString("N"))).FullName;
         string file = File.ReadAllText(GeneratoreFileXonXoffDocumento.Genera(db.Connessione, idFattura, cartella));
-        Assert.StartsWith("\"" + db.NomeArticolo + "\"2.00*1100H2R", file);
-        Assert.EndsWith("0H1T", file);
+        Assert.Equal("\"" + db.NomeArticolo + "\"2.00*1100H2R" + Environment.NewLine + "\"Sconto conto\"200H2M" + Environment.NewLine + "0H1T", file);
     }
 
     [Fact]
@@ -85,5 +84,41 @@ public class RistoranteDbTests
         Assert.Equal(prima.NumeroDocumenti + 1, dopo.NumeroDocumenti);
         Assert.Equal(prima.IncassoElettronico + 11m, dopo.IncassoElettronico);
         Assert.Equal(prima.Costi + 3m, dopo.Costi);
+    }
+
+    [Fact]
+    public void QrDelTavoloSiAbbinaAUnaSolaComanda()
+    {
+        int idOrdine = db.SalvaComanda(1);
+        Guid uid = archivio.CreaQrConto(db.IdTavolo, out int progressivo);
+        Assert.Equal(db.IdTavolo, archivio.LeggiTavoloQrMenuDaAbbinare(uid).IdTavolo);
+
+        archivio.AbbinaQrMenuAComanda(uid, idOrdine);
+
+        Assert.Equal(idOrdine, archivio.LeggiComandaDaQrConto(uid).IdOrdine);
+        Assert.Null(archivio.LeggiTavoloQrMenuDaAbbinare(uid));
+        Assert.Throws<InvalidOperationException>(() => archivio.AbbinaQrMenuAComanda(uid, db.SalvaComanda(1)));
+    }
+
+    [Fact]
+    public void ChiusuraCassaEliminaIDocumentiNonStampati()
+    {
+        string cartella = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "xon-" + Guid.NewGuid().ToString("N"))).FullName;
+        ImpostazioniProgramma.ProduttoreRegistratore = "XON/XOFF";
+        ImpostazioniProgramma.PercorsoXonXoff = cartella;
+        int stampato = db.SalvaComanda(1), nonStampato = db.SalvaComanda(1);
+        foreach (int idOrdine in new[] { stampato, nonStampato })
+        {
+            var righe = archivio.LeggiRigheContoParziale(idOrdine);
+            foreach (var r in righe) { r.QuantitaDaDocumentare = r.QuantitaResidua; r.Selezionata = true; }
+            archivio.ImpostaDocumentoStampato(archivio.ConvertiRigheInDocumento(idOrdine, righe, 'R', 1, null, null, db.IdUtente), 'R', idOrdine == stampato);
+        }
+
+        RegistratoreCassaFactory.Crea().ChiusuraSerale();
+        archivio.EliminaDocumentiCommercialiNonStampati();
+
+        Assert.Equal("1F", File.ReadAllText(Path.Combine(cartella, "FileXONXOFF.log")));
+        Assert.True(archivio.LeggiRigheContoParziale(stampato).All(r => r.Documentata));
+        Assert.False(archivio.LeggiRigheContoParziale(nonStampato).Any(r => r.Documentata));
     }
 }

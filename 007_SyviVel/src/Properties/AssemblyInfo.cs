@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("SyviVel.Tests")]
+[assembly: InternalsVisibleTo("SyviVelDocumenti.Tests")]

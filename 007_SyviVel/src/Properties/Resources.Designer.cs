@@ -54,9 +54,9 @@ namespace SyviVel.Properties
             get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("cancella_OK", resourceCulture))); }
         }
 
-        internal static global::System.Drawing.Bitmap Barcode_27025_P
+        internal static global::System.Drawing.Icon Barcode_27025_P
         {
-            get { return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("Barcode_27025_P", resourceCulture))); }
+            get { return ((global::System.Drawing.Icon)(ResourceManager.GetObject("Barcode_27025_P", resourceCulture))); }
         }
 
         internal static global::System.Drawing.Bitmap Save_icon

@@ -1,0 +1,150 @@
+using System;
+using System.Configuration;
+using System.Data;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using CrystalDecisions.CrystalReports.Engine;
+using CrystalDecisions.Shared;
+using CrystalDecisions.Windows.Forms;
+using SyviVel.Classi;
+using SyviVel.Report;
+using SyviVel.Tabelle;
+using Updater;
+using Xunit;
+
+// SyviVel's reports (Report/frmreport as its screens open it) and the Prima nota screen, on the SQL Server stand-in
+// brought to the schema of 007_SyviVel/Sql, with one customer, article, invoice with an instalment, bank movement and job.
+public class ReportTests : IClassFixture<SqlServerFixture>
+{
+    static string cs;
+    string messaggio;
+
+    public ReportTests(SqlServerFixture db)
+    {
+        Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
+        if (cs != null) return;
+        cs = db.ConnectionString;
+        // Written before anything reads the configuration (Mono does not reload a section once read).
+        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+        config.ConnectionStrings.ConnectionStrings.Remove("SyviVel.Properties.Settings.ConnectionString");
+        config.ConnectionStrings.ConnectionStrings.Add(new ConnectionStringSettings("SyviVel.Properties.Settings.ConnectionString", cs));
+        config.Save();
+        var dir = AppDomain.CurrentDomain.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Enterprise.sln"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+        foreach (var f in Directory.GetFiles(Path.Combine(dir, "007_SyviVel", "Sql"), "*.sql").OrderBy(f => f)) ScriptRunner.ExecuteSqlScript(cs, f);
+        using (var c = new SqlConnection(cs))
+        using (var cmd = new SqlCommand(@"INSERT INTO Tab_Clienti (Ragione, Localita) VALUES ('Rossi Impianti', 'Roma');
+INSERT INTO Tab_Articoli (Cod, DescrArt, ArtIva) VALUES ('CAL1', 'Caldaia murale', '22');
+INSERT INTO Tab_testa (Nfattura, IdTab_Cliente, DataFattura, TipoDoc, Anno, ImpRata, TotImponibile, TotIVA, ConvertInFatt) VALUES (7, 1, '20260310', 'F', 2026, 1220, 1000, 220, 0);
+INSERT INTO Tab_Dettagli (IdTab_Fattura, CodArticolo, Descrizione, Quantita, Unitario, Importo, Iva) VALUES (1, 1, 'Caldaia murale', 1, 1000, 1000, '22');
+INSERT INTO Rate (IdTabTesta, ImportoRata, ImportoPagato, DataScadenza, NRata) VALUES (1, 1220, 200, '20260410', 1);
+INSERT INTO Tab_Banche (NomeBanca) VALUES ('Banca Etica');
+INSERT INTO PNota (IdBanca, NOperazione, Data, DescrPN, EB) VALUES (1, '1', '20260311', 'Incasso fattura 7', 200);
+INSERT INTO Tab_Lavorazione (IdCliente, DescrLavora, DataInizio) VALUES (1, 'Manutenzione caldaia', '20250401');
+INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '20260401');", c))
+        {
+            c.Open();
+            cmd.ExecuteNonQuery();
+        }
+    }
+
+    // Runs a screen; a message box it shows is closed and its text, or an error it does not handle, kept in messaggio.
+    void Schermo(Action azione)
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                messaggio = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text;
+                f.Close();
+            }
+        };
+        ThreadExceptionEventHandler errore = (s, e) => messaggio = e.Exception.ToString();
+        Application.ThreadException += errore;
+        timer.Start();
+        try { azione(); } finally { timer.Dispose(); Application.ThreadException -= errore; }
+    }
+
+    static string Pdf(string path) => File.ReadAllText(path, Encoding.GetEncoding(1252));
+
+    [Theory]
+    [InlineData(frmreport.TypeReport.rptListaClienti, " AND IdCliente=1", "", "Rossi Impianti")]
+    [InlineData(frmreport.TypeReport.rptContoCliente, "WHERE IdTab_Cliente=1", "Rossi Impianti", "ragione: Rossi Impianti")]
+    [InlineData(frmreport.TypeReport.rptArticolo, "WHERE IdArticolo=1", "", "Caldaia murale")]
+    [InlineData(frmreport.TypeReport.rptScadenze, " AND IdTab_Cliente=1", "", "1020")]
+    [InlineData(frmreport.TypeReport.RiepilogoDoc, " AND IdTab_Cliente=1", "", "Fattura")]
+    [InlineData(frmreport.TypeReport.pnota, "WHERE IDPN > 0 ", "", "Incasso fattura 7")]
+    public void Report_shows_its_rows_and_exports_them_as_pdf(frmreport.TypeReport tipo, string filtro, string altriDati, string atteso)
+    {
+        string pdf = Path.Combine(Path.GetTempPath(), "rpt-" + Guid.NewGuid().ToString("N") + ".pdf");
+        Schermo(() =>
+        {
+            using (var frm = new frmreport(filtro, tipo, altriDati))
+            {
+                frm.Show();
+                var report = (ReportDocument)((CrystalReportViewer)frm.Controls[0]).ReportSource;
+                report.ExportToDisk(ExportFormatType.PortableDocFormat, pdf);
+            }
+        });
+        Assert.Null(messaggio);
+        Assert.StartsWith("%PDF-", Pdf(pdf));
+        Assert.Contains(atteso, Pdf(pdf));
+    }
+
+    [Fact]
+    public void Document_for_mail_is_exported_to_PDFEsportati()
+    {
+        string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PDFEsportati", "Documento_1.pdf");
+        Schermo(() => { using (var frm = new frmreport("1", frmreport.TypeReport.rptDocumento, "", true)) frm.Show(); });
+        Assert.Null(messaggio);
+        Assert.Contains("Caldaia murale", Pdf(pdf));
+    }
+
+    [Fact]
+    public void Job_deadlines_for_mail_are_exported_in_landscape()
+    {
+        string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PDFEsportati", "Lavorazione.pdf");
+        Schermo(() => { using (var frm = new frmreport(" AND idCliente=1 order by DataScadenza", frmreport.TypeReport.rptScadeLav, "", true)) frm.Show(); });
+        Assert.Null(messaggio);
+        Assert.Contains("Manutenzione caldaia", Pdf(pdf));
+        Assert.Contains("/MediaBox [0 0 842 595]", Pdf(pdf));
+    }
+
+    [Theory]
+    [InlineData(1, 1)]
+    [InlineData(40, 0)]
+    public void PrimaNota_saves_a_new_movement_only_while_the_licence_is_recent(int giorniLicenza, int salvati)
+    {
+        new RegSettings().SetDataLicenza = DateTime.Now.AddDays(-giorniLicenza).ToString();
+        string descrizione = "Versamento " + giorniLicenza;
+        Schermo(() =>
+        {
+            using (var frm = new frmPnota())
+            {
+                frm.Show();
+                var grid = (DataGridView)frm.Controls.Find("dataGridView1", true)[0];
+                var tabella = (DataTable)((BindingSource)grid.DataSource).DataSource;
+                DataRow riga = tabella.NewRow();
+                riga["IdBanca"] = 1; riga["NOperazione"] = "2"; riga["Data"] = DateTime.Today; riga["DescrPN"] = descrizione;
+                riga["EC"] = 0m; riga["UC"] = 0m; riga["EB"] = 500m; riga["UB"] = 0m;
+                tabella.Rows.Add(riga);
+                ((Button)frm.Controls.Find("button1", true)[0]).PerformClick();
+            }
+        });
+        Assert.Null(messaggio);
+        using (var c = new SqlConnection(cs))
+        using (var cmd = new SqlCommand("SELECT COUNT(*) FROM PNota WHERE DescrPN = @d", c))
+        {
+            cmd.Parameters.AddWithValue("@d", descrizione);
+            c.Open();
+            Assert.Equal(salvati, (int)cmd.ExecuteScalar());
+        }
+    }
+}
