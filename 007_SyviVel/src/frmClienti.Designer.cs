@@ -458,8 +458,8 @@ namespace SyviVel
             // 
             // tab_CadenzeBindingSource
             // 
-            this.tab_CadenzeBindingSource.DataMember = "Tab_Cadenze";
             this.tab_CadenzeBindingSource.DataSource = this.v_Documenti;
+            this.tab_CadenzeBindingSource.DataMember = "Tab_Cadenze";
             // 
             // v_Documenti
             // 
@@ -1268,8 +1268,8 @@ namespace SyviVel
             // 
             // TabMansioneBinSource
             // 
-            this.TabMansioneBinSource.DataMember = "Tab_Mansione";
             this.TabMansioneBinSource.DataSource = this.v_Documenti;
+            this.TabMansioneBinSource.DataMember = "Tab_Mansione";
             // 
             // IdCadenza
             // 
@@ -1293,8 +1293,8 @@ namespace SyviVel
             // 
             // Tab_MarcheBindingSource
             // 
-            this.Tab_MarcheBindingSource.DataMember = "Tab_Marche";
             this.Tab_MarcheBindingSource.DataSource = this.v_Documenti;
+            this.Tab_MarcheBindingSource.DataMember = "Tab_Marche";
             // 
             // idLavorazione
             // 

@@ -394,6 +394,14 @@ namespace SyviVel
         public frmDocumento()
         {
             InitializeComponent();
+            // Mono drops a DataMember set before its DataSource (as the designer does): the lines and instalments
+            // get theirs back once the header source has a current document, and follow it from then on.
+            tab_testaBindingSource.CurrentChanged += (a, b) =>
+            {
+                if (tab_testaBindingSource.Current == null || tab_DettagliBindingSource.DataMember != "") return;
+                tab_DettagliBindingSource.DataMember = "Tab_Dettagli";
+                ratesBindingSource.DataMember = "Rates";
+            };
             ConfiguraAbbinamentoArticoli();
             button6.Click += AnteprimaXml_Click;
             tab_testaBindingSource.CurrentChanged += (a, b) => button6.Enabled = DocumentoFornitorePerAbbinamento();

@@ -32,6 +32,7 @@ namespace SyviVel
             Voce("Documenti", Voce("mnuNuovoDocumento", "Nuovo documento", () => Apri(new frmDocumento())),
                               Voce("mnuDocumenti", "Lista documenti", () => Apri(new frmListaDocumenti())),
                               Voce("mnuScadenze", "Scadenziario", () => Apri(new frmScadenze())),
+                              Voce("mnuRiepilogo", "Riepilogo documenti", () => Apri(new frmRiepilogo())),
                               Voce("mnuBanco", "Vendita banco", () => Apri(new Banco())),
                               Voce("mnuLavorazioni", "Lavorazioni in scadenza", () => Apri(new frmLavorazioni())));
             Voce("Anagrafiche", Voce("mnuClienti", "Clienti e fornitori", () => Apri(new frmListaClienti())),
@@ -43,6 +44,17 @@ namespace SyviVel
                             Voce("mnuPnota", "Prima nota", () => Apri(new Tabelle.frmPnota())));
             Voce("Appuntamenti", Voce("mnuPlanner", "Planner", () => Apri(new frmPlanner())),
                                  Voce("mnuPlanning", "Agenda del giorno", () => Apri(new frmPlanning())));
+            // PEC download only with IMAP enabled in the settings; supplier invoices only with their download enabled.
+            ToolStripMenuItem pecTutto = Voce("mnuPecTutto", "Scarica esiti e fatture passive da PEC", async () => await SDI.SDIADE.ProcessaPecCompleteAsync(SDI.SDIADE.FiltroPec.Tutto)),
+                              pecEsiti = Voce("mnuPecEsiti", "Scarica esiti da PEC", async () => await SDI.SDIADE.ProcessaPecCompleteAsync(SDI.SDIADE.FiltroPec.SoloEsiti)),
+                              pecPassive = Voce("mnuPecPassive", "Scarica fatture passive da PEC", async () => await SDI.SDIADE.ProcessaPecCompleteAsync(SDI.SDIADE.FiltroPec.SoloPassive));
+            pecTutto.Enabled = pecEsiti.Enabled = rs.AbilitaIMAP;
+            pecPassive.Enabled = rs.AbilitaIMAP && rs.DownloadFattXML;
+            Voce("Fatture elettroniche", pecTutto, pecEsiti, pecPassive,
+                                         Voce("mnuXmlFile", "Importa file da PC", async () => await SDI.SDIADE.ImportaFileDaPcAsync(SDI.SDIADE.FiltroPec.Tutto)),
+                                         Voce("mnuXmlCartella", "Importa cartella da PC", async () => await SDI.SDIADE.ImportaCartellaDaPcAsync(SDI.SDIADE.FiltroPec.Tutto)),
+                                         Voce("mnuErroriPassive", "Errori fatture passive", () => Apri(new SDI.frmErroriPassive())),
+                                         Voce("mnuLogPec", "Log PEC", SDI.SDIADE.ApriUltimoLOG));
             Voce("Statistiche", Voce("mnuAnalisi", "Analisi salvate", () => Apri(new AnalyzerForm())));
             Voce("Ristorante", Voce("mnuRistorante", "Gestione ristorante", () => Avvia("GestioneRistorante.exe")),
                                Voce("mnuStatRistorante", "Statistiche ristorante", () => Apri(new StatisticheRistoranteForm(Utility.ConString))))
@@ -63,6 +75,12 @@ namespace SyviVel
             RegSettings rs = new RegSettings();
             if (rs.AvvioAppunta) Apri(new frmPlanner());
             if (rs.AvvioBanco) Apri(new Banco());
+
+            // Invoices rejected by SDI (NS) ten or more days ago and not sent again.
+            var scartate = new NotifyFatturaNonInviata().GetFattureNonInviateSDI(Utility.ConString);
+            if (scartate.Count > 0)
+                MessageBox.Show("Fatture scartate dallo SDI e non ancora reinviate:\r\n\r\n" + string.Join("\r\n", scartate.Select(f => "n° " + f.NFattura + " del " + f.DataFattura.ToString("dd/MM/yyyy"))),
+                    "Fatture non inviate", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         private ToolStripMenuItem Voce(string testo, params ToolStripItem[] voci)

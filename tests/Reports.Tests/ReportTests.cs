@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
@@ -30,11 +29,10 @@ public class ReportTests : IClassFixture<SqlServerFixture>
         Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("it-IT");
         if (cs != null) return;
         cs = db.ConnectionString;
-        // Written before anything reads the configuration (Mono does not reload a section once read).
-        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-        config.ConnectionStrings.ConnectionStrings.Remove("SyviVel.Properties.Settings.ConnectionString");
-        config.ConnectionStrings.ConnectionStrings.Add(new ConnectionStringSettings("SyviVel.Properties.Settings.ConnectionString", cs));
-        config.Save();
+        // The program's connection (Utility, read once from the configuration) points at this test's database.
+        Type utility = typeof(frmreport).Assembly.GetType("SyviVel.Utility");
+        utility.GetField("ConString").SetValue(null, cs);
+        ((SqlConnection)utility.GetField("ConnSQL").GetValue(null)).ConnectionString = cs;
         var dir = AppDomain.CurrentDomain.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "Enterprise.sln"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
         foreach (var f in Directory.GetFiles(Path.Combine(dir, "007_SyviVel", "Sql"), "*.sql").OrderBy(f => f)) ScriptRunner.ExecuteSqlScript(cs, f);
@@ -79,6 +77,9 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
     [InlineData(frmreport.TypeReport.rptContoCliente, "WHERE IdTab_Cliente=1", "Rossi Impianti", "ragione: Rossi Impianti")]
     [InlineData(frmreport.TypeReport.rptArticolo, "WHERE IdArticolo=1", "", "Caldaia murale")]
     [InlineData(frmreport.TypeReport.rptScadenze, " AND IdTab_Cliente=1", "", "1020")]
+    [InlineData(frmreport.TypeReport.rptScadenzeRate, " AND IdTab_Cliente=1", "", "10/04/2026")]
+    [InlineData(frmreport.TypeReport.rptScadenzeClientiGroup, " AND IdTab_Cliente=1", "", "Rossi Impianti")]
+    [InlineData(frmreport.TypeReport.rptArtMovimenti, "1", "", "Rossi Impianti")]
     [InlineData(frmreport.TypeReport.RiepilogoDoc, " AND IdTab_Cliente=1", "", "Fattura")]
     [InlineData(frmreport.TypeReport.pnota, "WHERE IDPN > 0 ", "", "Incasso fattura 7")]
     public void Report_shows_its_rows_and_exports_them_as_pdf(frmreport.TypeReport tipo, string filtro, string altriDati, string atteso)
@@ -113,8 +114,8 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
         string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PDFEsportati", "Lavorazione.pdf");
         Schermo(() => { using (var frm = new frmreport(" AND idCliente=1 order by DataScadenza", frmreport.TypeReport.rptScadeLav, "", true)) frm.Show(); });
         Assert.Null(messaggio);
-        Assert.Contains("Manutenzione caldaia", Pdf(pdf));
         Assert.Contains("/MediaBox [0 0 842 595]", Pdf(pdf));
+        Assert.Contains("Manutenzione caldaia", Pdf(pdf));
     }
 
     [Theory]

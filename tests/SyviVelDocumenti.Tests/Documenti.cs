@@ -87,8 +87,12 @@ public class Archivio : IDisposable
                 f.Close();
             }
         };
+        System.Threading.ThreadExceptionEventHandler errore = (s, e) => messaggio += e.Exception + "\n";
+        Application.ThreadException += errore;
         timer.Start();
-        try { azione(); } finally { timer.Dispose(); }
+        try { azione(); }
+        catch (Exception ex) when (messaggio != null) { throw new Exception(messaggio, ex); }
+        finally { timer.Dispose(); Application.ThreadException -= errore; }
         return messaggio;
     }
 

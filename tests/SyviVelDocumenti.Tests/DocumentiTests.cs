@@ -23,12 +23,16 @@ public class DocumentiTests : IClassFixture<Archivio>
         {
             using (var frm = new frmDocumento())
             {
+                var diag = new System.Text.StringBuilder();
+                void Giro(Control c) { foreach (Binding b in c.DataBindings) { var pd = System.ComponentModel.TypeDescriptor.GetProperties(c)[b.PropertyName]; diag.Append(c.Name + "." + b.PropertyName + ":" + pd?.PropertyType.Name + "<-" + b.BindingMemberInfo.BindingField + "; "); } foreach (Control x in c.Controls) Giro(x); }
+                Giro(frm);
+                if (diag.Length > 0) throw new Exception("DIAG " + diag);
                 frm.Show();
                 Campo<DateTimePicker>(frm, "dataFatturaDateTimePicker").Value = data;
                 Campo<ComboBox>(frm, "tipoDocComboBox").SelectedValue = tipo;
                 frm.LoadDocument(0, 0, 1);
-                foreach (var r in righe) Campo<BindingSource>(frm, "tab_DettagliBindingSource").Add(r);
-                foreach (var r in rate) Campo<BindingSource>(frm, "ratesBindingSource").Add(r);
+                foreach (var r in righe) { Campo<BindingSource>(frm, "tab_DettagliBindingSource").CancelEdit(); Campo<BindingSource>(frm, "tab_DettagliBindingSource").Add(r); }
+                foreach (var r in rate) { Campo<BindingSource>(frm, "ratesBindingSource").CancelEdit(); Campo<BindingSource>(frm, "ratesBindingSource").Add(r); }
                 Clic(frm, "tab_testaBindingNavigatorSaveItem");
                 id = ((Tab_testa)Campo<BindingSource>(frm, "tab_testaBindingSource").Current).IdFattura;
             }
@@ -49,7 +53,7 @@ public class DocumentiTests : IClassFixture<Archivio>
         Assert.Null(esito[1]);
         Assert.True(id > 0);
         Assert.Equal("F 1 2026 1 Via Roma 1", Sql("SELECT TipoDoc + ' ' + CAST(Nfattura AS nvarchar) + ' ' + CAST(Anno AS nvarchar) + ' ' + CAST(IdTab_Cliente AS nvarchar) + ' ' + FIndirizzo FROM Tab_testa WHERE IdFattura = @p0", id));
-        Assert.Equal(new[] { 1000m, 220m, 1220m }, new[] { Sql("SELECT TotImponibile FROM Tab_testa WHERE IdFattura = @p0", id), Sql("SELECT TotIVA FROM Tab_testa WHERE IdFattura = @p0", id), Sql("SELECT ImpRata FROM Tab_testa WHERE IdFattura = @p0", id) });
+        Assert.Equal(new object[] { 1000m, 220m, 1220m }, new[] { Sql("SELECT TotImponibile FROM Tab_testa WHERE IdFattura = @p0", id), Sql("SELECT TotIVA FROM Tab_testa WHERE IdFattura = @p0", id), Sql("SELECT ImpRata FROM Tab_testa WHERE IdFattura = @p0", id) });
         Assert.Equal(900m, Sql("SELECT Importo FROM Tab_Dettagli WHERE IdTab_Fattura = @p0 AND CodArticolo = 1", id));
         Assert.Equal(2, Sql("SELECT COUNT(*) FROM Rate WHERE IdTabTesta = @p0 AND ImportoRata = 610", id));
     }

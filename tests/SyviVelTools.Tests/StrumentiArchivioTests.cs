@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using SyviVel;
 using Xunit;
@@ -12,15 +13,14 @@ public class StrumentiArchivioTests : IClassFixture<SqlServerFixture>
     public void ProprietaDocumenti_saves_a_changed_property()
     {
         string cs = Archivio.Nuovo(server);
-        Archivio.Esegui(cs, "INSERT INTO Documenti (Identificativo, TipiFatture, Numerazione, LetteraNum, dare) VALUES ('FT', 'Fattura', 'A', 'A', 1)");
         using (var form = new ProprietaDocumentiForm(cs))
         {
             form.Show();
-            var griglia = Archivio.Trova<DataGridView>(form, "griglia");
-            ((DataTable)griglia.DataSource).Rows[0]["TipiFatture"] = "Fattura immediata";
+            var documenti = (DataTable)Archivio.Trova<DataGridView>(form, "griglia").DataSource;
+            documenti.Rows.Cast<DataRow>().Single(r => (string)r["Identificativo"] == "P")["NomeReport"] = "rptPreventivo.rpt";
             Archivio.Trova<Button>(form, "btnSalva").PerformClick();
         }
-        Assert.Equal("Fattura immediata", Archivio.Esegui(cs, "SELECT TipiFatture FROM Documenti WHERE Identificativo = 'FT'"));
+        Assert.Equal("rptPreventivo.rpt", Archivio.Esegui(cs, "SELECT NomeReport FROM Documenti WHERE Identificativo = 'P'"));
     }
 
     [Fact]
@@ -32,14 +32,14 @@ public class StrumentiArchivioTests : IClassFixture<SqlServerFixture>
             form.Show();
             var testo = Archivio.Trova<TextBox>(form, "txtQuery");
             var esito = Archivio.Trova<Label>(form, "lblEsito");
-            testo.Text = "INSERT INTO Documenti (Identificativo, TipiFatture, Numerazione, LetteraNum, dare) VALUES ('FT', 'Fattura', 'A', 'A', 1), ('NC', 'Nota di credito', 'A', 'N', 0)";
+            testo.Text = "UPDATE Documenti SET NomeReport = 'rptFornitore.rpt' WHERE Acquisto = 1";
             Archivio.Trova<Button>(form, "btnEsegui").PerformClick();
             Assert.Equal("Righe interessate: 2", esito.Text);
 
-            testo.Text = "SELECT Identificativo, TipiFatture FROM Documenti ORDER BY Identificativo";
+            testo.Text = "SELECT Identificativo, TipiFatture FROM Documenti WHERE NomeReport = 'rptFornitore.rpt' ORDER BY Identificativo";
             Archivio.Trova<Button>(form, "btnEsegui").PerformClick();
             Assert.Equal("Righe: 2", esito.Text);
-            Assert.Equal("Nota di credito", Archivio.Trova<DataGridView>(form, "griglia").Rows[1].Cells["TipiFatture"].Value);
+            Assert.Equal("Nota di credito fornitore", Archivio.Trova<DataGridView>(form, "griglia").Rows[1].Cells["TipiFatture"].Value);
         }
     }
 }

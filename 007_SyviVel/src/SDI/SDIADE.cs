@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Security.Cryptography.Pkcs;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
@@ -17,6 +18,7 @@ using MailKit;
 using MailKit.Net.Imap;
 using MailKit.Search;
 using MimeKit;
+using UniqueId = MailKit.UniqueId;
 
 namespace SyviVel.SDI
 {
@@ -269,7 +271,7 @@ namespace SyviVel.SDI
                         if (codiceEsito == "NS")
                         {
                             GestoreNotifica notifica = new GestoreNotifica();
-                            notifica.MostraNotifica("Errore SdI: Fattura scartata", "File XML non valido " + GetCLienteId(idFatt), ToolTipIcon.Error);
+                            notifica.MostraNotifica("File XML non valido " + GetCLienteId(idFatt), "Errore SdI: Fattura scartata", ToolTipIcon.Error);
                         }
 
                     }
@@ -808,14 +810,12 @@ namespace SyviVel.SDI
             {
                 string xml = File.ReadAllText(filePath);
 
-                // FILE VERO
-                if (xml.Contains("<FatturaElettronica"))
+                // FILE VERO (root with or without a namespace prefix, e.g. <p:FatturaElettronica)
+                if (Regex.IsMatch(xml, @"<(\w+:)?FatturaElettronica\b"))
                     return TipoMessaggioPec.FatturaPassiva;
 
                 // ESITI / NOTIFICHE
-                if (xml.Contains("<RicevutaConsegna") ||
-                    xml.Contains("<NotificaScarto") ||
-                    xml.Contains("<NotificaMancataConsegna"))
+                if (Regex.IsMatch(xml, @"<(\w+:)?(RicevutaConsegna|NotificaScarto|NotificaMancataConsegna)\b"))
                 {
                     return TipoMessaggioPec.Esito;
                 }
@@ -851,6 +851,27 @@ namespace SyviVel.SDI
             string fileTemp;
             string tempDir = Path.Combine(baseDir, "Temp", Guid.NewGuid().ToString());
             Directory.CreateDirectory(tempDir);
+
+            // A .zip is unpacked and each file in it processed on its own.
+            if (ext == ".zip")
+            {
+                bool almenoUnoDaZip = false;
+                using (ZipArchive zip = new ZipArchive(File.OpenRead(fileOrigine), ZipArchiveMode.Read))
+                {
+                    foreach (ZipArchiveEntry voce in zip.Entries.Where(v => v.Name != ""))
+                    {
+                        using (Stream origine = voce.Open())
+                        using (FileStream estratto = File.Create(RendiNomeUnivoco(Path.Combine(tempDir, voce.Name))))
+                            origine.CopyTo(estratto);
+                    }
+                }
+                foreach (string estratto in Directory.GetFiles(tempDir))
+                {
+                    if (await ProcessaFileFisicoAsync(estratto, filtro, baseDir))
+                        almenoUnoDaZip = true;
+                }
+                return almenoUnoDaZip;
+            }
 
             fileTemp = Path.Combine(tempDir, Path.GetFileName(fileOrigine));
             File.Copy(fileOrigine, fileTemp, true);

@@ -1,5 +1,6 @@
 // Part of the stand-in for the Crystal Reports runtime: writes the PDF of ExportToDisk, text lines in Courier
-// (a standard PDF font, so nothing is embedded), A4, wrapped to the page width, as many pages as needed.
+// (a standard PDF font, so nothing is embedded), A4, wrapped to the page width between fields, as many pages as needed.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -16,8 +17,16 @@ namespace CrystalDecisions.CrystalReports.Engine
             int chars = (width - 2 * Margin) * 10 / (FontSize * 6), perPage = (height - 2 * Margin) / Leading;
             var wrapped = new List<string>();
             foreach (string line in lines)
-                for (int i = 0; i == 0 || i < line.Length; i += chars)
-                    wrapped.Add(line.Length - i > chars ? line.Substring(i, chars) : line.Substring(i));
+            {
+                string rest = line;
+                for (int cut; rest.Length > chars; rest = rest.Substring(cut))
+                {
+                    cut = rest.LastIndexOf(" | ", chars - 1, StringComparison.Ordinal);
+                    if (cut <= 0) cut = chars;
+                    wrapped.Add(rest.Substring(0, cut));
+                }
+                wrapped.Add(rest);
+            }
 
             var objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", null, "<< /Type /Font /Subtype /Type1 /BaseFont /Courier /Encoding /WinAnsiEncoding >>" };
             var kids = new StringBuilder();

@@ -1,0 +1,200 @@
+using System;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using SyviVel;
+using SyviVel.Classi;
+using SyviVel.SDI;
+using Updater;
+using Xunit;
+
+// The SyviVel archive on the SQL stand-in (schema of 007_SyviVel/Sql) and the PEC mailbox on the mail stand-in, set in
+// the company row as the program reads them; the program's shared connection open as after its start.
+public class Sdi : IDisposable
+{
+    public readonly SqlServerFixture Server = new SqlServerFixture();
+    public readonly MailFixture Mail = new MailFixture();
+
+    public Sdi()
+    {
+        Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
+        string cs = Server.NewDatabase("SyviVel");
+        foreach (string script in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sql"), "*.sql").OrderBy(f => f, StringComparer.Ordinal))
+            ScriptRunner.ExecuteSqlScript(cs, script);
+        Utility.ConString = cs;
+        Utility.ConnSQL = new SqlConnection(cs);
+        Utility.ConnSQL.Open();
+        Utility.CreateDocumenti();
+        SdiTests.Sql("UPDATE Azienda SET Ragione = 'Rossi srl', PIva = '01234567897', ImapPec = 'localhost', PortaIMAP = @p0, PEC = 'pec@localhost', PwdPEC = @p1, " +
+            "SMTPPEC = 'localhost', PortaSMTPPEC = @p2, destinatarioXMLADE = 'sdi01@pec.fatturapa.it' WHERE ID = 1", Mail.ImapsPort, Mail.ImapPassword, Mail.SmtpPort);
+    }
+
+    public void Dispose() { Utility.ConnSQL.Close(); Mail.Dispose(); Server.Dispose(); }
+}
+
+public class SdiTests : IClassFixture<Sdi>
+{
+    const string Sdi = "sdi01@pec.fatturapa.it";
+    readonly Sdi archivio;
+    static string cartella, messaggi;
+
+    public SdiTests(Sdi archivio) { this.archivio = archivio; }
+
+    public static object Sql(string sql, params object[] valori)
+    {
+        using (var cmd = new SqlCommand(sql, Utility.ConnSQL))
+        {
+            for (int i = 0; i < valori.Length; i++) cmd.Parameters.AddWithValue("@p" + i, valori[i]);
+            return cmd.ExecuteScalar();
+        }
+    }
+
+    // Runs a job on this thread as the program's window thread would (awaits come back here); message boxes are closed
+    // and their texts returned, a folder dialog is answered with `cartella`.
+    static string Esegui(Func<Task> lavoro)
+    {
+        messaggi = "";
+        var contesto = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+        var timer = new System.Windows.Forms.Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                if (f.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) is FolderBrowserDialog dialogo)
+                {
+                    dialogo.SelectedPath = cartella;
+                    ((Button)typeof(FolderBrowserDialog).GetField("okButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialogo)).PerformClick();
+                    continue;
+                }
+                messaggi += (f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text) + "\n";
+                f.Close();
+            }
+        };
+        timer.Start();
+        try
+        {
+            Task t = lavoro();
+            for (var fine = DateTime.Now.AddSeconds(60); !t.IsCompleted && DateTime.Now < fine; Thread.Sleep(20)) Application.DoEvents();
+            t.GetAwaiter().GetResult();
+        }
+        finally { timer.Dispose(); SynchronizationContext.SetSynchronizationContext(contesto); }
+        return messaggi;
+    }
+
+    static int Fattura(string univoco, string esito = null) =>
+        Convert.ToInt32(Sql("INSERT INTO Tab_testa (Nfattura, TipoDoc, UnivocoXML, EsitoSdi, DataFattura, XMLInviato) VALUES (@p0, 'F', @p0, @p1, @p2, 0); SELECT SCOPE_IDENTITY()",
+            univoco, (object)esito ?? DBNull.Value, DateTime.Today.AddDays(-12)));
+
+    static byte[] Ricevuta(string radice, string corpo) => Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
+        $"<ns3:{radice} xmlns:ns3=\"http://ivaservizi.agenziaentrate.gov.it/docs/xsd/fatture/v1.0\" versione=\"1.0\"><IdentificativoSdI>9</IdentificativoSdI>{corpo}</ns3:{radice}>");
+
+    // A supplier invoice as SDI delivers it (prefixed root, unqualified children); `numero` null leaves the number out.
+    static byte[] FatturaPassiva(string numero) => Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
+        "<p:FatturaElettronica versione=\"FPR12\" xmlns:p=\"http://ivaservizi.agenziaentrate.gov.it/docs/xsd/fatture/v1.2\"><FatturaElettronicaHeader><CedentePrestatore>" +
+        "<DatiAnagrafici><IdFiscaleIVA><IdPaese>IT</IdPaese><IdCodice>09876543210</IdCodice></IdFiscaleIVA><Anagrafica><Denominazione>Idraulica Bianchi srl</Denominazione></Anagrafica></DatiAnagrafici>" +
+        "<Sede><Indirizzo>Via Milano</Indirizzo><NumeroCivico>5</NumeroCivico><CAP>20100</CAP><Comune>Milano</Comune><Provincia>MI</Provincia><Nazione>IT</Nazione></Sede>" +
+        "</CedentePrestatore></FatturaElettronicaHeader><FatturaElettronicaBody><DatiGenerali><DatiGeneraliDocumento><TipoDocumento>TD01</TipoDocumento><Divisa>EUR</Divisa>" +
+        "<Data>2026-11-20</Data>" + (numero == null ? "" : "<Numero>" + numero + "</Numero>") + "<ImportoTotaleDocumento>183.00</ImportoTotaleDocumento></DatiGeneraliDocumento></DatiGenerali><DatiBeniServizi>" +
+        "<DettaglioLinee><NumeroLinea>1</NumeroLinea><CodiceArticolo><CodiceTipo>INT</CodiceTipo><CodiceValore>TUB20</CodiceValore></CodiceArticolo><Descrizione>Tubo rame</Descrizione>" +
+        "<Quantita>10.00</Quantita><UnitaMisura>PZ</UnitaMisura><PrezzoUnitario>12.50</PrezzoUnitario><PrezzoTotale>125.00</PrezzoTotale><AliquotaIVA>22.00</AliquotaIVA></DettaglioLinee>" +
+        "<DettaglioLinee><NumeroLinea>2</NumeroLinea><Descrizione>Raccordi</Descrizione><Quantita>1.00</Quantita><PrezzoUnitario>25.00</PrezzoUnitario><PrezzoTotale>25.00</PrezzoTotale>" +
+        "<AliquotaIVA>22.00</AliquotaIVA></DettaglioLinee><DatiRiepilogo><AliquotaIVA>22.00</AliquotaIVA><ImponibileImporto>150.00</ImponibileImporto><Imposta>33.00</Imposta></DatiRiepilogo>" +
+        "</DatiBeniServizi></FatturaElettronicaBody></p:FatturaElettronica>");
+
+    static string Documento(string nFornitore) => Convert.ToString(Sql("SELECT t.TipoDoc + ' ' + c.Ragione + ' ' + CAST(c.Fornitore AS nvarchar) + ' ' + CAST(t.TotImponibile AS nvarchar) + ' ' + " +
+        "CAST(t.ImpRata AS nvarchar) + ' ' + CAST(COUNT(d.IdDettaglioFattura) AS nvarchar) + ' ' + CAST(SUM(d.Importo) AS nvarchar) + ' ' + MIN(d.Iva) FROM Tab_testa t JOIN Tab_Clienti c ON c.IdCliente = t.IdTab_Cliente " +
+        "JOIN Tab_Dettagli d ON d.IdTab_Fattura = t.IdFattura WHERE t.NFornitore = @p0 GROUP BY t.TipoDoc, c.Ragione, c.Fornitore, t.TotImponibile, t.ImpRata", nFornitore));
+
+    [Fact]
+    public void Receipts_in_the_PEC_mailbox_set_the_invoices_SDI_state()
+    {
+        int consegnata = Fattura("00101"), scartata = Fattura("00102"), mancata = Fattura("00103");
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Ricevuta di consegna", "IT01234567897_00101_RC_001.xml", Ricevuta("RicevutaConsegna", "<NomeFile>IT01234567897_00101.xml</NomeFile>"));
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Notifica di scarto", "IT01234567897_00102_NS_001.xml",
+            Ricevuta("NotificaScarto", "<ListaErrori><Errore><Codice>00404</Codice><Descrizione>Fattura duplicata</Descrizione></Errore></ListaErrori>"));
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Mancata consegna", "IT01234567897_00103_MC_001.xml", Ricevuta("NotificaMancataConsegna", "<Descrizione>Casella piena</Descrizione>"));
+
+        string messaggi = Esegui(() => SDIADE.ProcessaPecCompleteAsync(SDIADE.FiltroPec.SoloEsiti));
+
+        Assert.Equal("", messaggi);
+        Assert.Equal("CONSEGNATA RC", Sql("SELECT StatoSdi + ' ' + EsitoSdi FROM Tab_testa WHERE IdFattura = @p0", consegnata));
+        Assert.Equal("SCARTATA NS SCARTO: [00404] Fattura duplicata", Sql("SELECT StatoSdi + ' ' + EsitoSdi + ' ' + DescrEsitoSdi FROM Tab_testa WHERE IdFattura = @p0", scartata));
+        Assert.Equal("MANCATA CONSEGNA MC", Sql("SELECT StatoSdi + ' ' + EsitoSdi FROM Tab_testa WHERE IdFattura = @p0", mancata));
+        Assert.Equal(3, archivio.Mail.Mailbox("Esiti").Length);
+        Assert.Empty(archivio.Mail.Mailbox("INBOX"));
+    }
+
+    [Fact]
+    public void A_supplier_invoice_mail_becomes_a_purchase_document()
+    {
+        new RegSettings { DownloadFattXML = true };
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Invio File 4242", "IT09876543210_A0001.xml", FatturaPassiva("FV/77"));
+
+        string messaggi = Esegui(() => SDIADE.ProcessaPecCompleteAsync(SDIADE.FiltroPec.SoloPassive));
+
+        Assert.Equal("", messaggi);
+        Assert.Equal("A Idraulica Bianchi srl 1 150.00 183.00 2 150.00 22", Documento("FV/77"));
+        Assert.Single(archivio.Mail.Mailbox("Passive"));
+        Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fatture_PEC", "Elaborati", "Passive", "IT09876543210_A0001.xml")));
+    }
+
+    [Fact]
+    public void An_invoice_without_number_lands_in_ErrXMLPassive_and_the_mail_in_ERRORI()
+    {
+        new RegSettings { DownloadFattXML = true };
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Invio File 4243", "IT09876543210_A0002.xml", FatturaPassiva(null));
+
+        string messaggi = Esegui(() => SDIADE.ProcessaPecCompleteAsync(SDIADE.FiltroPec.SoloPassive));
+
+        Assert.Contains("non contiene una fattura elettronica valida", messaggi);
+        Assert.Equal("IT09876543210_A0002.xml", Sql("SELECT NomeFile FROM ErrXMLPassive WHERE MessaggioErrore LIKE '%fattura elettronica valida%'"));
+        Assert.Single(archivio.Mail.Mailbox("ERRORI"));
+        using (var frm = new frmErroriPassive())
+        {
+            frm.Show();
+            Assert.Contains("IT09876543210_A0002.xml", ((DataGridView)frm.Controls.Find("dataGridView1", true)[0]).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["NomeFile"].Value)));
+        }
+    }
+
+    [Fact]
+    public void Import_from_a_folder_unpacks_zip_files_and_reads_prefixed_roots()
+    {
+        new RegSettings { DownloadFattXML = true };
+        int fattura = Fattura("00104");
+        cartella = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(cartella);
+        File.WriteAllBytes(Path.Combine(cartella, "IT01234567897_00104_RC_001.xml"), Ricevuta("RicevutaConsegna", "<NomeFile>IT01234567897_00104.xml</NomeFile>"));
+        using (var zip = ZipFile.Open(Path.Combine(cartella, "fatture.zip"), ZipArchiveMode.Create))
+        using (var voce = zip.CreateEntry("IT09876543210_A0003.xml").Open())
+            voce.Write(FatturaPassiva("FV/78"), 0, FatturaPassiva("FV/78").Length);
+
+        using (var main = new frmMain())
+            Esegui(async () =>
+            {
+                main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(v => v.DropDownItems.OfType<ToolStripItem>()).First(v => v.Name == "mnuXmlCartella").PerformClick();
+                while (!messaggi.Contains("File elaborati")) await Task.Delay(50);
+            });
+
+        Assert.Equal("File elaborati: 2\n", messaggi);
+        Assert.Equal("CONSEGNATA", Sql("SELECT StatoSdi FROM Tab_testa WHERE IdFattura = @p0", fattura));
+        Assert.Equal("A Idraulica Bianchi srl 1 150.00 183.00 2 150.00 22", Documento("FV/78"));
+    }
+
+    [Fact]
+    public void At_start_the_main_window_lists_invoices_rejected_ten_days_ago_and_not_sent_again()
+    {
+        Fattura("00105", "NS");
+        using (var main = new frmMain())
+            Esegui(async () => { main.Show(); while (!messaggi.Contains("Fatture scartate")) await Task.Delay(50); });
+
+        Assert.Contains("n° 105 del " + DateTime.Today.AddDays(-12).ToString("dd/MM/yyyy"), messaggi);
+    }
+}
