@@ -2,7 +2,7 @@
 # Builds the whole suite and runs every test (needs mono and an X display: see README).
 set -o pipefail
 cd "$(dirname "$0")"
-export MONO_IOMAP=all LANG=it_IT.UTF-8
+export MONO_IOMAP=all LANG=it_IT.UTF-8 DOTNET_CLI_UI_LANGUAGE=en  # English test summaries, counted below
 dotnet build Enterprise.sln -nologo -v q || exit 1
 log=$(mktemp)
 status=0

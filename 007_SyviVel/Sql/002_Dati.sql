@@ -31,3 +31,24 @@ INSERT INTO dbo.Tab_Iva (CodiceIva, Aliquota, DescrIva, PLU, Natura) VALUES ('0'
 
 -- Unit of measure written by 007 frmDocumento ("PZ").
 INSERT INTO dbo.Tab_Unita (IdUnita, Unita) VALUES ('PZ', 'Pezzi');
+
+-- Tax regimes of the e-invoice (FatturaPA RegimeFiscale): the only source of Azienda.RegimeFiscale (007 frmSettings combo, V_XML).
+INSERT INTO dbo.Tab_ClasseRegime (CodiceRegime, NomeRegime) VALUES
+    ('RF01', N'Ordinario'),
+    ('RF02', N'Contribuenti minimi (art. 1, c. 96-117, L. 244/07)'),
+    ('RF04', N'Agricoltura e attività connesse e pesca (artt. 34 e 34-bis, DPR 633/72)'),
+    ('RF05', N'Vendita sali e tabacchi (art. 74, c. 1, DPR 633/72)'),
+    ('RF06', N'Commercio fiammiferi (art. 74, c. 1, DPR 633/72)'),
+    ('RF07', N'Editoria (art. 74, c. 1, DPR 633/72)'),
+    ('RF08', N'Gestione servizi telefonia pubblica (art. 74, c. 1, DPR 633/72)'),
+    ('RF09', N'Rivendita documenti di trasporto pubblico e di sosta (art. 74, c. 1, DPR 633/72)'),
+    ('RF10', N'Intrattenimenti, giochi e altre attività (art. 74, c. 6, DPR 633/72)'),
+    ('RF11', N'Agenzie viaggi e turismo (art. 74-ter, DPR 633/72)'),
+    ('RF12', N'Agriturismo (art. 5, c. 2, L. 413/91)'),
+    ('RF13', N'Vendite a domicilio (art. 25-bis, c. 6, DPR 600/73)'),
+    ('RF14', N'Rivendita beni usati, oggetti d''arte, d''antiquariato o da collezione (art. 36, DL 41/95)'),
+    ('RF15', N'Agenzie di vendite all''asta di oggetti d''arte, antiquariato o da collezione (art. 40-bis, DL 41/95)'),
+    ('RF16', N'IVA per cassa P.A. (art. 6, c. 5, DPR 633/72)'),
+    ('RF17', N'IVA per cassa (art. 32-bis, DL 83/2012)'),
+    ('RF18', N'Altro'),
+    ('RF19', N'Regime forfettario (art. 1, c. 54-89, L. 190/2014)');

@@ -100,7 +100,8 @@ namespace SyviVel
 						}
 					}
 
-					data_ModificaDateTimePicker.Text = System.DateTime.Now.ToString();
+					// Through Value: Mono's picker parses Text only in its own display format.
+					data_ModificaDateTimePicker.Value = System.DateTime.Now;
 
 					// Rows the user confirmed for deletion are removed from the context here.
 					// Their ids were collected in the UserDeletingRow handlers.
@@ -125,6 +126,9 @@ namespace SyviVel
 					arrayIDRate.Clear();
 
 					_context.SaveChanges();
+					// Tab_testa raises no change events: the bound controls, the id box the loop checks among them, read
+					// the saved header again.
+					tab_testaBindingSource.ResetCurrentItem();
 
 					EnableDisable(false);
 
@@ -393,7 +397,9 @@ namespace SyviVel
 				if (Sconto > decimal.Zero)
 					ImpNetto += Unitario * Importo - ImpNettoRiga;
 
-				tab_DettagliDataGridView.Rows[i].Cells["importoDataGridViewTextBoxColumn"].Value = ImpNettoRiga;
+				// Written only when it changes: Mono raises CellValueChanged, which runs this method, on an equal value too.
+				if (!Equals(tab_DettagliDataGridView.Rows[i].Cells["importoDataGridViewTextBoxColumn"].Value, ImpNettoRiga))
+					tab_DettagliDataGridView.Rows[i].Cells["importoDataGridViewTextBoxColumn"].Value = ImpNettoRiga;
 				// VAT is taken on the rounded net line amount and left unrounded until it is
 				// formatted. Example: 83.79 at 22 gives 18.4338.
 				TotIva += ImpNettoRiga * IvaVal / 100;

@@ -394,14 +394,23 @@ namespace SyviVel
         public frmDocumento()
         {
             InitializeComponent();
-            // Mono drops a DataMember set before its DataSource (as the designer does): the lines and instalments
-            // get theirs back once the header source has a current document, and follow it from then on.
-            tab_testaBindingSource.CurrentChanged += (a, b) =>
+            // The lines and instalments are the current document's own lists. Mono drops a DataMember set before its
+            // DataSource (as the designer does) and does not follow the header source, so they are set here.
+            if (tab_DettagliBindingSource.DataMember == "")
             {
-                if (tab_testaBindingSource.Current == null || tab_DettagliBindingSource.DataMember != "") return;
-                tab_DettagliBindingSource.DataMember = "Tab_Dettagli";
-                ratesBindingSource.DataMember = "Rates";
-            };
+                tab_DettagliBindingSource.DataSource = new ObservableListSource<Tab_Dettagli>();
+                ratesBindingSource.DataSource = new ObservableListSource<Rate>();
+                tab_testaBindingSource.CurrentChanged += (a, b) =>
+                {
+                    if (!(tab_testaBindingSource.Current is Tab_testa testa)) return;
+                    tab_DettagliBindingSource.DataSource = testa.Tab_Dettagli;
+                    ratesBindingSource.DataSource = testa.Rates;
+                };
+            }
+            // Mono's Binding constructor drops its formattingEnabled argument: the designer's bindings get it back, so a
+            // value a control cannot take is reported to BindingComplete instead of thrown.
+            void Formattazione(Control c) { foreach (Binding b in c.DataBindings) b.FormattingEnabled = true; foreach (Control figlio in c.Controls) Formattazione(figlio); }
+            Formattazione(this);
             ConfiguraAbbinamentoArticoli();
             button6.Click += AnteprimaXml_Click;
             tab_testaBindingSource.CurrentChanged += (a, b) => button6.Enabled = DocumentoFornitorePerAbbinamento();

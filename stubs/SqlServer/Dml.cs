@@ -172,7 +172,7 @@ partial class Session
         {
             if (sc is not AssignmentSetClause a) throw new SqlError(102, "Unsupported SET clause");
             var x = tr.Expr(a.NewValue, out var t);
-            if (a.Column == null) { var v = GetVar(a.Variable.Name); continue; }
+            if (a.Column == null) throw new SqlError(102, "SET @variable in UPDATE is not supported by the SQL Server stand-in.");
             var col = Find(src.Cols, a.Column.MultiPartIdentifier[^1].Value, table);
             if (a.AssignmentKind != AssignmentKind.Equals) x = Tr.Q(src.Alias) + "." + Tr.Q(col.Name) + (a.AssignmentKind == AssignmentKind.AddEquals ? (col.T.IsStr ? " || " : " + ") : " - ") + x;
             sets.Add((col.Name, Tr.Coerce(x, t, col.T)));

@@ -348,6 +348,7 @@ partial class Session : IDisposable
 
     static SqlError Map(SqliteException e)
     {
+        if (SqlError.Last is { } last && e.Message.Contains(last.Message)) return last;
         var m = e.Message; var obj = Regex.Match(m, @"failed: (\S+)").Groups[1].Value; var tbl = obj.Split('.')[0];
         return e.SqliteExtendedErrorCode switch
         {

@@ -58,7 +58,46 @@ static class Fn
         c.CreateFunction("isdate", (object x) => { try { return x is string && D(x) != null ? 1L : 0L; } catch (SqlError) { return 0L; } }, true);
         c.CreateFunction("xmltext", (object x, string t) => Null(x) ? null : XmlText(x, t), true);
         c.CreateFunction("xmlvalue", (string x) => x == null ? null : WebUtility.HtmlDecode(x), true);
+        c.CreateFunction("toxml", (string x) => { if (x != null) Doc(x, out _); return x; }, true);
+        c.CreateFunction("xml_iso", (string x) => x == null || Regex.IsMatch(x, @"^\d{4}-\d{2}-\d{2}([T ]\d{2}:\d{2}(:\d{2}(\.\d+)?)?)?(Z|[+-]\d{2}:\d{2})?$") ? x?.Replace('T', ' ').TrimEnd('Z') : throw new SqlError(241, "Conversion failed when converting date and/or time from character string."), true);
+        c.CreateFunction("tonum", (object x, string k) => ToNum(x, k), true);
+        c.CreateFunction("xml_value", (string x, string p) => x == null ? null : XPathValue(x, p), true);
+        c.CreateFunction("xml_exist", (string x, string p) => x == null ? null : (object)(Eval(x, p) is System.Xml.XPath.XPathNodeIterator it ? (it.MoveNext() ? 1L : 0L) : 1L), true);
+        c.CreateFunction("xml_query", (string x, string p) => x == null ? null : Eval(x, p) is System.Xml.XPath.XPathNodeIterator it ? string.Concat(Iter(it).Select(n => n.OuterXml)) : null, true);
     }
+
+    // xml type: XQuery paths of the suite (wildcard namespaces, [n], text()) evaluated as XPath 1.0 over the text
+    static object ToNum(object x, string k)
+    {
+        if (x is not string s) return x is null ? null : k == "int" ? Convert.ToInt64(x is double dd ? Math.Truncate(dd) : x, CI) : Convert.ToDouble(x, CI);
+        s = s.Trim();
+        if (k == "int" && long.TryParse(s, NumberStyles.AllowLeadingSign, CI, out var l)) return l;
+        if (k != "int" && double.TryParse(s, NumberStyles.Float, CI, out var d)) return d;
+        throw k == "numeric" ? new SqlError(8114, "Error converting data type nvarchar to numeric.") : new SqlError(245, $"Conversion failed when converting the nvarchar value '{s}' to data type {k}.");
+    }
+    static System.Xml.XPath.XPathNavigator Doc(string x, out bool single)
+    {
+        var d = new System.Xml.XmlDocument();
+        try { d.LoadXml("<__r>" + Regex.Replace(x, @"^\s*<\?xml[^>]*\?>", "") + "</__r>"); }
+        catch (System.Xml.XmlException e) { throw new SqlError(9400, $"XML parsing: line {e.LineNumber}, character {e.LinePosition}, {e.Message}"); }
+        single = d.DocumentElement.ChildNodes.Count == 1 && d.DocumentElement.FirstChild is System.Xml.XmlElement;
+        return d.CreateNavigator();
+    }
+    static object Eval(string x, string path)
+    {
+        var nav = Doc(x, out bool single);
+        path = Regex.Replace(path, @"\*:([\w\-\.]+)", "*[local-name()='$1']");
+        path = Regex.Replace(path, @"(^|\()\s*/(?!/)", "$1/__r/");
+        var ctx = nav.SelectSingleNode(single && !path.StartsWith("/") && !path.StartsWith("(/") ? "/__r/*" : "/__r");
+        return ctx.Evaluate(path);
+    }
+    static IEnumerable<System.Xml.XPath.XPathNavigator> Iter(System.Xml.XPath.XPathNodeIterator it) { while (it.MoveNext()) yield return it.Current.Clone(); }
+    static string XPathValue(string x, string p) => Eval(x, p) switch
+    {
+        System.Xml.XPath.XPathNodeIterator it => it.MoveNext() ? it.Current.Value : null,
+        double d => d.ToString("R", CI), bool b => b ? "true" : "false", var o => o?.ToString()
+    };
+    public static List<string> Nodes(string x, string p) => x == null ? new() : Eval(x, p) is System.Xml.XPath.XPathNodeIterator it ? Iter(it).Select(n => n.OuterXml).ToList() : new();
 
     static object Num(object x, Func<long, long> fl, Func<double, double> fd) => Null(x) ? null : x is long l ? fl(l) : fd(Convert.ToDouble(x, CI));
 

@@ -182,6 +182,17 @@ class Tr
                     Scope.Add(new Src { Alias = d.Alias.Value, Cols = cols });
                     return "(" + sql + ") AS " + Q(d.Alias.Value);
                 }
+            case VariableMethodCallTableReference vm:
+                {
+                    var xml = S.GetVar(vm.Variable.Name).V as string;
+                    var col = vm.Columns.Count > 0 ? vm.Columns[0].Value : "c";
+                    var tname = "__nodes_" + vm.Alias.Value;
+                    S.Exec($"DROP TABLE IF EXISTS temp.{Q(tname)}");
+                    S.Exec($"CREATE TEMP TABLE {Q(tname)} ({Q(col)} TEXT)");
+                    foreach (var n in Fn.Nodes(xml, ((StringLiteral)vm.Parameters[0]).Value)) S.Exec($"INSERT INTO temp.{Q(tname)} VALUES (@a0)", n);
+                    Scope.Add(new Src { Alias = vm.Alias.Value, Cols = new List<Col> { new Col(col, new TType("xml")) } });
+                    return "temp." + Q(tname) + " AS " + Q(vm.Alias.Value);
+                }
             case JoinParenthesisTableReference jp: return "(" + From(jp.Join) + ")";
             case QualifiedJoin j:
                 {
@@ -406,14 +417,16 @@ class Tr
     }
     public static string Cast(string x, TType from, TType t, string style = "NULL")
     {
+        if (t.N == "xml") return $"toxml({x})";
         if (t.IsStr) return $"tostr({x}, '{from?.N}', {from?.S ?? 0}, {style}, {t.L})";
         if (t.IsDate) return $"todt({x}, '{t.N}', {style})";
         return t.N switch
         {
             "bit" => $"tobit({x})",
-            "int" or "bigint" or "smallint" or "tinyint" => from?.IsStr == true ? $"CAST(CAST({x} AS REAL) AS INTEGER)" : $"CAST({x} AS INTEGER)",
-            "decimal" or "money" or "smallmoney" => $"round(CAST({x} AS REAL), {(t.N == "decimal" ? t.S : 4)})",
-            "float" or "real" => $"CAST({x} AS REAL)",
+            "int" or "bigint" or "smallint" or "tinyint" => from?.IsStr == true ? $"tonum({x}, 'int')" : $"CAST({x} AS INTEGER)",
+            "decimal" or "money" or "smallmoney" => $"round({(from?.IsStr == true ? $"tonum({x}, 'numeric')" : $"CAST({x} AS REAL)")}, {(t.N == "decimal" ? t.S : 4)})",
+            "float" or "real" => from?.IsStr == true ? $"tonum({x}, 'float')" : $"CAST({x} AS REAL)",
+            "xml" => $"toxml({x})",
             "uniqueidentifier" => $"lower({x})",
             _ when t.IsBin => $"CAST({x} AS BLOB)",
             _ => x
@@ -434,11 +447,19 @@ class Tr
     {
         var name = f.FunctionName.Value.ToLowerInvariant();
         var ps = f.Parameters;
-        if (f.CallTarget is ExpressionCallTarget ect && (name == "value" || name == "query"))
+        if (f.CallTarget != null && name is "value" or "query" or "exist")
         {
-            var inner = Expr(ect.Expression, out _);
+            string target = f.CallTarget switch
+            {
+                ExpressionCallTarget ect => Expr(ect.Expression, out _),
+                MultiPartIdentifierCallTarget mc => Expr(new ColumnReferenceExpression { MultiPartIdentifier = mc.MultiPartIdentifier }, out _),
+                _ => throw new SqlError(102, "Unsupported method call")
+            };
+            var path = ps.Count > 0 ? Expr(ps[0], out _) : "'.'";
+            if (name == "exist") { t = TType.Bit; return $"xml_exist({target}, {path})"; }
+            if (name == "query") { t = new TType("xml"); return $"xml_query({target}, {path})"; }
             t = ps.Count > 1 && ps[1] is StringLiteral tl ? TType.Parse(tl.Value) : TType.NVarMax;
-            return "xmlvalue(" + inner + ")";
+            return Cast(t.IsDate ? $"xml_iso(xml_value({target}, {path}))" : $"xml_value({target}, {path})", TType.NVarMax, t);
         }
         string Id(int i) => ps[i] is ColumnReferenceExpression c ? c.MultiPartIdentifier[^1].Value.ToLowerInvariant() : ((Literal)ps[i]).Value.ToLowerInvariant();
         var ts = new TType[ps.Count];

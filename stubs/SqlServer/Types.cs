@@ -224,5 +224,6 @@ sealed class TType
 class SqlError : Exception
 {
     public int Number; public int Class;
-    public SqlError(int n, string m, int cls = 16) : base(m) { Number = n; Class = cls; }
+    [ThreadStatic] public static SqlError Last; // raised inside a SQLite function: SQLite passes on only its text
+    public SqlError(int n, string m, int cls = 16) : base(m) { Number = n; Class = cls; Last = this; }
 }

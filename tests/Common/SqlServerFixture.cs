@@ -32,7 +32,7 @@ public sealed class SqlServerFixture : IDisposable
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start(); Port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
         dataDir = Path.Combine(Path.GetTempPath(), "sqlstandin-" + Guid.NewGuid().ToString("N"));
-        process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port {Port} --data \"{dataDir}\"") { UseShellExecute = false, RedirectStandardOutput = true });
+        process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port {Port} --data \"{dataDir}\" --parent {Process.GetCurrentProcess().Id}") { UseShellExecute = false, RedirectStandardOutput = true });
         process.BeginOutputReadLine();
         for (int i = 0; ; i++)
         {

@@ -111,6 +111,14 @@ public class StandInTests : IClassFixture<SqlServerFixture>
             Assert.Equal(3, da.Update(dt));
             Assert.Equal("Neri,Verdi", Scalar("SELECT STUFF((SELECT ',' + Nome FROM Cli ORDER BY Nome FOR XML PATH(''), TYPE).value('.', 'nvarchar(max)'), 1, 1, '')"));
             Assert.False(dt.Select("Nome = 'Neri'")[0].Field<bool>("Attivo"));
+
+            Scalar("CREATE TABLE Det(Id int IDENTITY PRIMARY KEY, Descr nvarchar(20), Ver rowversion); INSERT INTO Det(Descr) VALUES ('a')");
+            var dd = new SqlDataAdapter("SELECT * FROM Det", c);
+            new SqlCommandBuilder(dd) { ConflictOption = ConflictOption.CompareRowVersion };
+            var det = new DataTable(); dd.Fill(det);
+            Scalar("UPDATE Det SET Descr = 'altro'");
+            det.Rows[0]["Descr"] = "b";
+            Assert.Throws<DBConcurrencyException>(() => dd.Update(det));
         }
     }
 

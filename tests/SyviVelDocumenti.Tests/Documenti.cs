@@ -39,9 +39,11 @@ public class Archivio : IDisposable
         programma.DoCallBack(Avvio);
     }
 
+    static void Cultura() => Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
+
     static void Avvio()
     {
-        Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
+        Cultura();
         Utility.ConnSQL.Open();
         Utility.CreateDocumenti();
         string[] sSplit = RegSettings.RicavaCFPIVA(Utility.ConnSQL).Split(' ');
@@ -56,6 +58,7 @@ public class Archivio : IDisposable
     {
         programma.SetData("dato", dato);
         programma.SetData("esito", null);
+        programma.DoCallBack(Cultura);
         programma.DoCallBack(lavoro);
         return programma.GetData("esito");
     }

@@ -23,21 +23,29 @@ public class DocumentiTests : IClassFixture<Archivio>
         {
             using (var frm = new frmDocumento())
             {
-                var diag = new System.Text.StringBuilder();
-                void Giro(Control c) { foreach (Binding b in c.DataBindings) { var pd = System.ComponentModel.TypeDescriptor.GetProperties(c)[b.PropertyName]; diag.Append(c.Name + "." + b.PropertyName + ":" + pd?.PropertyType.Name + "<-" + b.BindingMemberInfo.BindingField + "; "); } foreach (Control x in c.Controls) Giro(x); }
-                Giro(frm);
-                if (diag.Length > 0) throw new Exception("DIAG " + diag);
                 frm.Show();
                 Campo<DateTimePicker>(frm, "dataFatturaDateTimePicker").Value = data;
                 Campo<ComboBox>(frm, "tipoDocComboBox").SelectedValue = tipo;
                 frm.LoadDocument(0, 0, 1);
-                foreach (var r in righe) { Campo<BindingSource>(frm, "tab_DettagliBindingSource").CancelEdit(); Campo<BindingSource>(frm, "tab_DettagliBindingSource").Add(r); }
-                foreach (var r in rate) { Campo<BindingSource>(frm, "ratesBindingSource").CancelEdit(); Campo<BindingSource>(frm, "ratesBindingSource").Add(r); }
+                Aggiungi(frm, "tab_DettagliDataGridView", "tab_DettagliBindingSource", righe);
+                Aggiungi(frm, "ratesDataGridView", "ratesBindingSource", rate);
                 Clic(frm, "tab_testaBindingNavigatorSaveItem");
                 id = ((Tab_testa)Campo<BindingSource>(frm, "tab_testaBindingSource").Current).IdFattura;
             }
         });
         Esito(new object[] { id, messaggio });
+    }
+
+    // Adds rows to a grid's source with the grid unbound, then binds it again on the first row (Mono's grid loses
+    // its current row when told of each one).
+    static void Aggiungi(Form frm, string griglia, string origine, object[] righe)
+    {
+        var grid = Campo<DataGridView>(frm, griglia);
+        var bs = Campo<BindingSource>(frm, origine);
+        grid.DataSource = null;
+        foreach (var r in righe) bs.Add(r);
+        bs.Position = 0;
+        grid.DataSource = bs;
     }
 
     [Fact]

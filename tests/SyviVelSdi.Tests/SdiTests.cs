@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
@@ -6,6 +7,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -26,13 +28,28 @@ public class Sdi : IDisposable
     {
         Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
         string cs = Server.NewDatabase("SyviVel");
-        foreach (string script in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sql"), "*.sql").OrderBy(f => f, StringComparer.Ordinal))
-            ScriptRunner.ExecuteSqlScript(cs, script);
-        Utility.ConString = cs;
-        Utility.ConnSQL = new SqlConnection(cs);
+        // The test host has read App.config already: its two connection strings are pointed at the new database here.
+        foreach (ConnectionStringSettings c in ConfigurationManager.ConnectionStrings)
+        {
+            typeof(ConfigurationElement).GetField("readOnly", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, false);
+            c.ConnectionString = Regex.Replace(c.ConnectionString, "Data Source=[^\"]*", cs);
+        }
+        try
+        {
+            foreach (string script in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sql"), "*.sql").OrderBy(f => f, StringComparer.Ordinal))
+                ScriptRunner.ExecuteSqlScript(cs, script);
+            Avvio();
+        }
+        catch { Mail.Dispose(); Server.Dispose(); throw; }
+    }
+
+    // Apart from the constructor, so that Mono initialises Utility (reading the connection string) only now.
+    void Avvio()
+    {
         Utility.ConnSQL.Open();
         Utility.CreateDocumenti();
-        SdiTests.Sql("UPDATE Azienda SET Ragione = 'Rossi srl', PIva = '01234567897', ImapPec = 'localhost', PortaIMAP = @p0, PEC = 'pec@localhost', PwdPEC = @p1, " +
+        Utility.Piva = Utility.CF = "01234567897";
+        SdiTests.Sql("UPDATE Azienda SET Ragione = 'Rossi srl', PIva = '01234567897', CodFiscale = '01234567897', ImapPec = 'localhost', PortaIMAP = @p0, PEC = 'pec@localhost', PwdPEC = @p1, " +
             "SMTPPEC = 'localhost', PortaSMTPPEC = @p2, destinatarioXMLADE = 'sdi01@pec.fatturapa.it' WHERE ID = 1", Mail.ImapsPort, Mail.ImapPassword, Mail.SmtpPort);
     }
 
@@ -109,8 +126,8 @@ public class SdiTests : IClassFixture<Sdi>
         "<AliquotaIVA>22.00</AliquotaIVA></DettaglioLinee><DatiRiepilogo><AliquotaIVA>22.00</AliquotaIVA><ImponibileImporto>150.00</ImponibileImporto><Imposta>33.00</Imposta></DatiRiepilogo>" +
         "</DatiBeniServizi></FatturaElettronicaBody></p:FatturaElettronica>");
 
-    static string Documento(string nFornitore) => Convert.ToString(Sql("SELECT t.TipoDoc + ' ' + c.Ragione + ' ' + CAST(c.Fornitore AS nvarchar) + ' ' + CAST(t.TotImponibile AS nvarchar) + ' ' + " +
-        "CAST(t.ImpRata AS nvarchar) + ' ' + CAST(COUNT(d.IdDettaglioFattura) AS nvarchar) + ' ' + CAST(SUM(d.Importo) AS nvarchar) + ' ' + MIN(d.Iva) FROM Tab_testa t JOIN Tab_Clienti c ON c.IdCliente = t.IdTab_Cliente " +
+    static string Documento(string nFornitore) => Convert.ToString(Sql("SELECT t.TipoDoc + ' ' + c.Ragione + ' ' + CAST(c.Fornitore AS nvarchar(30)) + ' ' + CAST(t.TotImponibile AS nvarchar(30)) + ' ' + " +
+        "CAST(t.ImpRata AS nvarchar(30)) + ' ' + CAST(COUNT(d.IdDettaglioFattura) AS nvarchar(30)) + ' ' + CAST(SUM(d.Importo) AS nvarchar(30)) + ' ' + MIN(d.Iva) FROM Tab_testa t JOIN Tab_Clienti c ON c.IdCliente = t.IdTab_Cliente " +
         "JOIN Tab_Dettagli d ON d.IdTab_Fattura = t.IdFattura WHERE t.NFornitore = @p0 GROUP BY t.TipoDoc, c.Ragione, c.Fornitore, t.TotImponibile, t.ImpRata", nFornitore));
 
     [Fact]
@@ -186,6 +203,50 @@ public class SdiTests : IClassFixture<Sdi>
         Assert.Equal("File elaborati: 2\n", messaggi);
         Assert.Equal("CONSEGNATA", Sql("SELECT StatoSdi FROM Tab_testa WHERE IdFattura = @p0", fattura));
         Assert.Equal("A Idraulica Bianchi srl 1 150.00 183.00 2 150.00 22", Documento("FV/78"));
+    }
+
+    [Fact]
+    public void The_same_supplier_invoice_imported_twice_is_refused_the_second_time()
+    {
+        new RegSettings { DownloadFattXML = true };
+        cartella = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(cartella);
+        File.WriteAllBytes(Path.Combine(cartella, "IT09876543210_A0004.xml"), FatturaPassiva("FV/79"));
+        File.WriteAllBytes(Path.Combine(cartella, "IT09876543210_A0005.xml"), FatturaPassiva("FV/79"));
+
+        Esegui(() => SDIADE.ImportaCartellaDaPcAsync(SDIADE.FiltroPec.Tutto));
+
+        Assert.EndsWith("File elaborati: 1\n", messaggi);
+        Assert.Contains("già importata", messaggi);
+        Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_testa WHERE NFornitore = 'FV/79'"));
+    }
+
+    [Fact]
+    public void An_invoice_sent_by_PEC_reaches_the_mail_server_with_its_XML_and_is_marked_sent()
+    {
+        int cliente = Convert.ToInt32(Sql("INSERT INTO Tab_Clienti (Ragione, Indirizzo, Localita, Provincia, Cap, PIva, CodiceCliFE) VALUES ('Verdi spa', 'Via Po 3', 'Torino', 'TO', '10100', '07643520567', '0000000'); SELECT SCOPE_IDENTITY()"));
+        int id = Convert.ToInt32(Sql("INSERT INTO Tab_testa (Nfattura, TipoDoc, IdTab_Cliente, IdTab_TipoPagamento, UnivocoXML, TotImponibile, TotIVA, ImpRata) VALUES (7, 'F', @p0, 1, '00201', 100, 22, 122); SELECT SCOPE_IDENTITY()", cliente));
+        Sql("INSERT INTO Tab_Dettagli (IdTab_Fattura, Descrizione, Quantita, Unitario, Importo, Iva, Unitam) VALUES (@p0, 'Consulenza', 1, 100, 100, '22', 'PZ')", id);
+        cartella = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(cartella);
+
+        string segnata;
+        using (var frm = new frmDocumento())
+        {
+            Esegui(async () => { frm.LoadDocument(id, 0, 0); frm.Show(); await frm.EseguiElaborazioneXMLINVIO(); });
+            // The sent mark as the form keeps it. On .NET, BindingSource.EndEdit also pulls these control values into the
+            // saved header; Mono's does not, so the saved row is not looked at here.
+            Func<string, Control> campo = n => (Control)typeof(frmDocumento).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+            segnata = ((CheckBox)campo("ckeXMLInviato")).CheckState + " " + campo("txtStatosdi").Text;
+        }
+
+        Assert.Equal("Fattura inviata correttamente tramite PEC.\n", messaggi);
+        var mail = MimeKit.MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(archivio.Mail.Received().Last())));
+        Assert.Equal("sdi01@pec.fatturapa.it", mail.To.Mailboxes.Single().Address);
+        var allegato = (MimeKit.MimePart)mail.Attachments.Single();
+        Assert.Equal("IT01234567897_00201.xml", allegato.FileName);
+        using (var xml = new MemoryStream()) { allegato.Content.DecodeTo(xml); Assert.Contains("<Numero>7-2026</Numero>", Encoding.UTF8.GetString(xml.ToArray())); }
+        Assert.Equal("Checked INVIATA", segnata);
     }
 
     [Fact]
