@@ -178,7 +178,7 @@ CREATE TABLE dbo.ErrXMLPassive (
 );
 CREATE TABLE dbo.PNota (
     IDPN int IDENTITY(1,1) NOT NULL PRIMARY KEY, IdBanca int NULL, NOperazione nvarchar(20) NULL, Data datetime NOT NULL DEFAULT GETDATE(),
-    DescrPN nvarchar(500) NULL, EC money NOT NULL DEFAULT 0, UC money NOT NULL DEFAULT 0, EB money NOT NULL DEFAULT 0, UB money NOT NULL DEFAULT 0
+    DescrPN nvarchar(500) NULL, EC money NULL DEFAULT 0, UC money NULL DEFAULT 0, EB money NULL DEFAULT 0, UB money NULL DEFAULT 0
 );
 
 -- Jobs at customers' sites (frmClienti, frmLavorazioni) and staff certificates.

@@ -1,6 +1,6 @@
 -- Scheduled jobs (executions) of the active jobs at customers' sites: 007 frmLavorazioni, Report/frmreport.
 CREATE VIEW dbo.V_Lavorazione AS
-SELECT e.idLavoriEseguiti, l.idLavorazione, l.idCliente, c.Ragione, c.Tel, c.Cell, c.Mail, c.IdAgente,
+SELECT e.idLavoriEseguiti, l.idLavorazione, l.idCliente, c.Ragione, c.Tel, c.Cell, c.Mail, c.IdAgente, c.PA,
        e.DataScadenza, e.DataEseguito, e.Noteeseguito, e.DataIntervento, e.UtilizzaDataAttuale,
        l.IdMansione, ma.DescrMansione, l.IdCadenza, ca.Descrizione AS DescrCadenza, l.IdMarca, m.NomeMarca,
        l.DescrLavora, l.NoteLavora, l.DataInizio, l.IndirizzoLav, l.LocalitaLav, l.PRLav, l.CAPLav, l.ConContratto, l.Stop,

@@ -1,6 +1,6 @@
 -- Scheduled jobs of every job, stopped ones included (007 frmLavorazioni "all" search).
 CREATE VIEW dbo.V_LavorazioneAll AS
-SELECT e.idLavoriEseguiti, l.idLavorazione, l.idCliente, c.Ragione, c.Tel, c.Cell, c.Mail, c.IdAgente,
+SELECT e.idLavoriEseguiti, l.idLavorazione, l.idCliente, c.Ragione, c.Tel, c.Cell, c.Mail, c.IdAgente, c.PA,
        e.DataScadenza, e.DataEseguito, e.Noteeseguito, e.DataIntervento, e.UtilizzaDataAttuale,
        l.IdMansione, ma.DescrMansione, l.IdCadenza, ca.Descrizione AS DescrCadenza, l.IdMarca, m.NomeMarca,
        l.DescrLavora, l.NoteLavora, l.DataInizio, l.IndirizzoLav, l.LocalitaLav, l.PRLav, l.CAPLav, l.ConContratto, l.Stop,

@@ -128,7 +128,7 @@ namespace SyviVel
 					_context.SaveChanges();
 					// Tab_testa raises no change events: the bound controls, the id box the loop checks among them, read
 					// the saved header again.
-					tab_testaBindingSource.ResetCurrentItem();
+					tab_testaBindingSource.ResetBindings(false);
 
 					EnableDisable(false);
 

@@ -22,6 +22,8 @@ namespace SyviVel
         {
             RegSettings rs = new RegSettings();
             IsMdiContainer = true;
+            // The whole screen also where no window manager maximizes the window.
+            Bounds = Screen.PrimaryScreen.WorkingArea;
             WindowState = FormWindowState.Maximized;
             Text = "SyviVel" + Utility.ArrayAziendaInUso.Select(a => " - " + a.Ragione).FirstOrDefault();
 

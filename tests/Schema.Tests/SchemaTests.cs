@@ -16,7 +16,7 @@ public class SchemaTests : IClassFixture<SchemaDb>
     {
         Assert.Contains("successo", db.Messaggio);
         Assert.Equal(string.Join(",", db.Scripts), db.Scalar("SELECT STUFF((SELECT ',' + ScriptName FROM DBVersion ORDER BY Id FOR XML PATH('')), 1, 1, '')"));
-        Assert.Equal("RFPBDOAZ", db.Scalar("SELECT STUFF((SELECT '' + Identificativo FROM Documenti ORDER BY ID FOR XML PATH('')), 1, 0, '')"));
+        Assert.Equal("RFPBDOAZ", db.Scalar("SELECT (SELECT Identificativo + '' FROM Documenti ORDER BY ID FOR XML PATH(''))"));
         Assert.Equal(5, (int)db.Scalar("SELECT COUNT(*) FROM Tab_TipoPag WHERE IDTipoPag BETWEEN 1 AND 5"));
     }
 

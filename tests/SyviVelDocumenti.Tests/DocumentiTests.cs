@@ -48,6 +48,8 @@ public class DocumentiTests : IClassFixture<Archivio>
         grid.DataSource = bs;
     }
 
+    static object[] Testata(int id, params string[] colonne) => Array.ConvertAll(colonne, c => Sql("SELECT " + c + " FROM Tab_testa WHERE IdFattura = @p0", id));
+
     [Fact]
     public void Invoice_with_lines_discount_and_instalments_is_saved_and_read_back()
     {
@@ -60,8 +62,7 @@ public class DocumentiTests : IClassFixture<Archivio>
 
         Assert.Null(esito[1]);
         Assert.True(id > 0);
-        Assert.Equal("F 1 2026 1 Via Roma 1", Sql("SELECT TipoDoc + ' ' + CAST(Nfattura AS nvarchar) + ' ' + CAST(Anno AS nvarchar) + ' ' + CAST(IdTab_Cliente AS nvarchar) + ' ' + FIndirizzo FROM Tab_testa WHERE IdFattura = @p0", id));
-        Assert.Equal(new object[] { 1000m, 220m, 1220m }, new[] { Sql("SELECT TotImponibile FROM Tab_testa WHERE IdFattura = @p0", id), Sql("SELECT TotIVA FROM Tab_testa WHERE IdFattura = @p0", id), Sql("SELECT ImpRata FROM Tab_testa WHERE IdFattura = @p0", id) });
+        Assert.Equal(new object[] { "F", 1, 2026, 1, "Via Roma 1", 1000m, 220m, 1220m }, Testata(id, "TipoDoc", "Nfattura", "Anno", "IdTab_Cliente", "FIndirizzo", "TotImponibile", "TotIVA", "ImpRata"));
         Assert.Equal(900m, Sql("SELECT Importo FROM Tab_Dettagli WHERE IdTab_Fattura = @p0 AND CodArticolo = 1", id));
         Assert.Equal(2, Sql("SELECT COUNT(*) FROM Rate WHERE IdTabTesta = @p0 AND ImportoRata = 610", id));
     }
