@@ -77,16 +77,19 @@ namespace SyviVel
             Aggiorna();
         }
 
-        private void Aggiorna()
+        // Line amounts are net (the price list's), the total shown is with VAT.
+        private decimal Aggiorna()
         {
             foreach (var r in Righe) r.Importo = Math.Round(r.Unitario * (decimal)r.Quantita, 2);
             dgvRighe.Refresh();
-            lblTotale.Text = "Totale € " + Righe.Sum(r => r.Importo).ToString("N2");
+            decimal totale = Righe.Sum(r => r.Importo + Math.Round(r.Importo * Aliquota(r.Iva) / 100, 2));
+            lblTotale.Text = "Totale € " + totale.ToString("N2");
+            return totale;
         }
 
         /// <summary>
-        /// Saves the sale as a type R document (net amounts and VAT from each line's rate) and
-        /// returns its id, 0 when nothing was saved.
+        /// Saves the sale as a type R document (net lines, VAT from each line's rate) and returns
+        /// its id, 0 when nothing was saved.
         /// </summary>
         internal int ChiudiVendita()
         {
@@ -94,19 +97,12 @@ namespace SyviVel
             if ((DateTime.Now - DateTime.Parse(rs.SetDataLicenza)).TotalDays > 30)
                 return 0;
             if (Righe.Count == 0) return 0;
-            Aggiorna();
-            decimal imponibile = 0, iva = 0;
-            foreach (var r in Righe)
-            {
-                decimal netto = Extension.ScorporaIva(r.Importo, Aliquota(r.Iva));
-                imponibile += netto;
-                iva += r.Importo - netto;
-            }
+            decimal totale = Aggiorna();
             var testa = new Tab_testa
             {
                 TipoDoc = "R", NDocumento = Utility.RicavaParametriDoc("R", Utility.DocumentiEnumParametri.Numerazione), DataFattura = DateTime.Now, Data_Modifica = DateTime.Now, Anno = DateTime.Now.Year,
                 IdTab_Cliente = cboCliente.SelectedValue is int cliente && cliente > 0 ? cliente : (int?)null, IdTab_TipoPagamento = 1, idUtente = Utility.idUtenteConnesso,
-                TotImponibile = Math.Round(imponibile, 2), TotIVA = Math.Round(iva, 2), ImpRata = Righe.Sum(r => r.Importo), ImpPagato = Righe.Sum(r => r.Importo), Saldato = true, Evasa = true
+                TotImponibile = Righe.Sum(r => r.Importo), TotIVA = totale - Righe.Sum(r => r.Importo), ImpRata = totale, ImpPagato = totale, Saldato = true, Evasa = true
             };
             testa.Nfattura = Utility.RicavaNumero(testa.NDocumento ?? "", testa.DataFattura);
             foreach (var r in Righe) testa.Tab_Dettagli.Add(r);

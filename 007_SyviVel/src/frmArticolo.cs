@@ -424,11 +424,11 @@ namespace SyviVel
                     }
                 }
                 
-                // When Utility.Piva is blank, saving a record whose id is above 50 returns with no
-                // message and no write.
+                // When Utility.Piva is blank, saving a record whose id is above 50 (a new one takes the
+                // next id) returns with no message and no write.
                 if(Utility.Piva.Trim().Length==0)
                 {
-                    if(Extension.ReturnIntero(this.txtId.Text)>50)
+                    if((this.txtId.Text == "" ? Utility.RicavaValoreIntero("Select Max(IdArticolo) From Tab_Articoli") + 1 : Extension.ReturnIntero(this.txtId.Text))>50)
                     {
                         return;
                     }                    
@@ -437,6 +437,11 @@ namespace SyviVel
                 // commits the row, so both must run before Update.
                 this.Validate();
                 CodANDBarcode();
+                // Every control's value is written to the row first, as .NET's EndEdit does and Mono's does not (a
+                // value its column cannot take is left out, as there).
+                foreach (Binding campo in bindingSource.CurrencyManager.Bindings)
+                    if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
+                        try { campo.WriteValue(); } catch (Exception) { }
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 // Re-reads the table after the write, so values set by the server are in dt.

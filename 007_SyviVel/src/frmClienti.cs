@@ -100,11 +100,24 @@ namespace SyviVel
 				MessageBox.Show("ATTENZIONE! Campo CAP Vuoto.", "Attenzione", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
+            // When no VAT number is configured, no customer past id 50 is saved (a new one would take the next id).
+            if (Utility.Piva.Trim().Length == 0)
+            {
+                if ((txtId.Text == "" ? Utility.RicavaValoreIntero("Select Max(IdCliente) From Tab_Clienti") + 1 : Extension.ReturnIntero(txtId.Text)) > 50)
+                {
+                    return;
+                }
+            }
 			try
 			{
 				{
 					// EndEdit pushes any pending control edits into dt before the adapter writes;
 					// without it the last edited field can be left out of the update.
+					// Every control's value is written to the row first, as .NET's EndEdit does and Mono's does not (a
+					// value its column cannot take is left out, as there).
+					foreach (Binding campo in bindingSource.CurrencyManager.Bindings)
+						if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
+							try { campo.WriteValue(); } catch (Exception) { }
 					bindingSource.EndEdit();
 					da1.Update(dt);
 					// An empty id means the row was just inserted. The new key is read back as the
@@ -116,16 +129,6 @@ namespace SyviVel
 						txtId.Text = idCliente.ToString();
 						REGE();
 					}
-                    // When no VAT number is configured and the customer id is above 50, the method
-                    // returns after the customer row is saved, so job rows and the confirmation
-                    // message are skipped.
-                    if (Utility.Piva.Trim().Length == 0)
-                    {
-                        if (Extension.ReturnIntero(txtId.Text) > 50)
-                        {
-                            return;
-                        }
-                    }
 					// Job edits are committed to the details source before the Lavorazione table
 					// is written back.
 					detailsBindingSourceLav.EndEdit();

@@ -368,10 +368,10 @@ namespace SyviVel
 						IvaVal = AliquotaIva(tab_DettagliDataGridView.Rows[i].Cells["ivaDataGridViewTextBoxColumn"].Value.ToString());
 					}
 					else
-						tab_DettagliDataGridView.Rows[i].Cells["ivaDataGridViewTextBoxColumn"].Value = 0;
+						tab_DettagliDataGridView.Rows[i].Cells["ivaDataGridViewTextBoxColumn"].Value = "0";
 				}
 				else
-					tab_DettagliDataGridView.Rows[i].Cells["ivaDataGridViewTextBoxColumn"].Value = 0;
+					tab_DettagliDataGridView.Rows[i].Cells["ivaDataGridViewTextBoxColumn"].Value = "0";
 
 				if (tab_DettagliDataGridView.Rows[i].Cells["idMagDataGridViewTextBoxColumn"].Value != null)
 				{

@@ -403,8 +403,12 @@ namespace SyviVel
                 tab_testaBindingSource.CurrentChanged += (a, b) =>
                 {
                     if (!(tab_testaBindingSource.Current is Tab_testa testa)) return;
+                    // The grids are bound again: Mono's grid keeps the old column order for a new list.
+                    tab_DettagliDataGridView.DataSource = ratesDataGridView.DataSource = null;
                     tab_DettagliBindingSource.DataSource = testa.Tab_Dettagli;
                     ratesBindingSource.DataSource = testa.Rates;
+                    tab_DettagliDataGridView.DataSource = tab_DettagliBindingSource;
+                    ratesDataGridView.DataSource = ratesBindingSource;
                 };
             }
             // Mono's Binding constructor drops its formattingEnabled argument: the designer's bindings get it back, so a

@@ -145,6 +145,8 @@ namespace SyviVel
             }
             else
             {
+                // Closed here too: the shared connection takes no other command while a reader is open.
+                dr.Close();
                 dtgridDocument.DataSource = null;
             }
         }

@@ -7,18 +7,16 @@ namespace SyviVel
 {
     /// <summary>
     /// Serial numbers of one article (table Tab_Matricole): a grid to add, change or delete them,
-    /// written back with "Salva".
+    /// written back with "Salva" (blank lines are left out).
     /// </summary>
     public class frmMatricoleART : Form
     {
-        private readonly int idArticolo;
         private readonly SqlDataAdapter adapter;
         private readonly DataTable tabella = new DataTable();
         private readonly DataGridView griglia = new DataGridView { Name = "griglia", Dock = DockStyle.Fill };
 
         public frmMatricoleART(int idArticolo)
         {
-            this.idArticolo = idArticolo;
             Text = "Matricole articolo";
             adapter = new SqlDataAdapter("SELECT IdMatricola, IdArticolo, Matricola, Note FROM Tab_Matricole WHERE IdArticolo = @IdArticolo ORDER BY IdMatricola", Utility.ConString);
             adapter.SelectCommand.Parameters.AddWithValue("@IdArticolo", idArticolo);
@@ -39,6 +37,8 @@ namespace SyviVel
             {
                 griglia.EndEdit();
                 BindingContext[tabella].EndCurrentEdit();
+                // A blank line (the grid's new row) is no serial number.
+                foreach (DataRow vuota in tabella.Select("Matricola IS NULL OR Matricola = ''")) vuota.Delete();
                 adapter.Update(tabella);
                 Close();
             }

@@ -47,6 +47,7 @@ static class Fn
         c.CreateFunction("ceiling_", (object x) => Num(x, l => l, Math.Ceiling), true);
         c.CreateFunction("sign_", (object x) => Num(x, l => Math.Sign(l), d => Math.Sign(d)), true);
         c.CreateFunction("round_", (object x, long n) => Null(x) ? null : x is long l ? (n >= 0 ? l : (object)(long)(Math.Round(l / Math.Pow(10, -n), MidpointRounding.AwayFromZero) * Math.Pow(10, -n))) : (object)(n >= 0 ? (double)Math.Round((decimal)Convert.ToDouble(x, CI), (int)n, MidpointRounding.AwayFromZero) : Math.Round(Convert.ToDouble(x, CI) / Math.Pow(10, -n), MidpointRounding.AwayFromZero) * Math.Pow(10, -n)), true);
+        c.CreateFunction("trunc_", (object x, long n) => Null(x) ? null : x is long l ? l : (object)(Math.Truncate(Convert.ToDouble(x, CI) * Math.Pow(10, n)) / Math.Pow(10, n)), true);
         c.CreateFunction("power_", (object x, object y) => Null(x, y) ? null : x is long l && y is long e && e >= 0 ? (object)(long)Math.Pow(l, e) : Math.Pow(Convert.ToDouble(x, CI), Convert.ToDouble(y, CI)), true);
         c.CreateFunction("sqrt_", (double? x) => x == null ? null : (double?)Math.Sqrt(x.Value), true);
         c.CreateFunction("exp_", (double? x) => x == null ? null : (double?)Math.Exp(x.Value), true);

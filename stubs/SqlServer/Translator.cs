@@ -411,6 +411,7 @@ class Tr
     string Convert(DataTypeReference dt, ScalarExpression arg, ScalarExpression style, out TType t)
     {
         t = TypeOf(dt);
+        if (dt is SqlDataTypeReference { Parameters.Count: 0 } && (t.IsStr || t.IsBin) && t.L == 1) t = new TType(t.N, 30); // CAST/CONVERT default length
         var x = Expr(arg, out var from);
         var st = style == null ? "NULL" : Expr(style, out _);
         return Cast(x, from, t, st);
@@ -510,7 +511,7 @@ class Tr
             case "str": { int len = ps.Count > 1 && ps[1] is IntegerLiteral l1 ? int.Parse(l1.Value) : 10, dec = ps.Count > 2 && ps[2] is IntegerLiteral l2 ? int.Parse(l2.Value) : 0; t = TType.Str(false, len); return $"printf('%{len}.{dec}f', {A(0)})"; }
             case "newid": t = new TType("uniqueidentifier"); return "newid()";
             case "abs": case "floor": case "ceiling": case "sign": { var x = A(0); t = ts[0]; return $"{name}_({x})"; }
-            case "round": { var x = A(0); t = ts[0]; return $"round_({x}, {A(1)})"; }
+            case "round": { var x = A(0); t = ts[0]; return ps.Count > 2 ? $"CASE WHEN {A(2)} <> 0 THEN trunc_({x}, {A(1)}) ELSE round_({x}, {A(1)}) END" : $"round_({x}, {A(1)})"; }
             case "power": { var x = A(0); t = ts[0]?.IsInt == true ? TType.Int : TType.Float; return $"power_({x}, {A(1)})"; }
             case "sqrt": case "exp": case "log": case "log10": t = TType.Float; return $"{name}_({A(0)})";
             case "scope_identity": case "ident_current": t = TType.Dec380; return Arg(name == "scope_identity" ? S.Identity : S.IdentCurrent(Lit(ps[0])));

@@ -54,9 +54,10 @@ public class Archivio : IDisposable
     public void Dispose() { AppDomain.Unload(programma); server.Dispose(); }
 
     // Runs a job in the program with the given value (Dato() in there) and returns what the job gave back.
-    public object Esegui(CrossAppDomainDelegate lavoro, object dato = null)
+    public object Esegui(CrossAppDomainDelegate lavoro, object dato = null, object anno = null)
     {
         programma.SetData("dato", dato);
+        programma.SetData("anno", anno);
         programma.SetData("esito", null);
         programma.DoCallBack(Cultura);
         programma.DoCallBack(lavoro);
@@ -77,7 +78,7 @@ public class Archivio : IDisposable
         }
     }
 
-    // Runs a screen; each message box it shows is closed and its text kept (null: none).
+    // Runs a screen; each message box it shows is answered Yes (or closed) and its text kept (null: none).
     public static string Schermo(Action azione)
     {
         string messaggio = null;
@@ -87,7 +88,8 @@ public class Archivio : IDisposable
             foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
             {
                 messaggio += (f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) as string ?? f.Text) + "\n";
-                f.Close();
+                var si = f.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+                if (si != null) si.PerformClick(); else f.Close();
             }
         };
         System.Threading.ThreadExceptionEventHandler errore = (s, e) => messaggio += e.Exception + "\n";

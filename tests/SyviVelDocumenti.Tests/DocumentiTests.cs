@@ -66,4 +66,168 @@ public class DocumentiTests : IClassFixture<Archivio>
         Assert.Equal(900m, Sql("SELECT Importo FROM Tab_Dettagli WHERE IdTab_Fattura = @p0 AND CodArticolo = 1", id));
         Assert.Equal(2, Sql("SELECT COUNT(*) FROM Rate WHERE IdTabTesta = @p0 AND ImportoRata = 610", id));
     }
+
+    [Fact]
+    public void Numbers_run_per_document_type_and_year()
+    {
+        var numeri = new object[4];
+        int i = 0;
+        foreach (var (tipo, anno) in new[] { ("F", 2024), ("F", 2024), ("D", 2024), ("F", 2023) })
+        {
+            int tipoAnno = anno;
+            string t = tipo;
+            var esito = (object[])archivio.Esegui(() => NuovoDocumento((string)Dato(), new DateTime((int)AppDomain.CurrentDomain.GetData("anno"), 6, 1),
+                new[] { new Tab_Dettagli { Descrizione = "Riga", Quantita = 1, Unitario = 10, Iva = "22" } }, new Rate[0]), t, tipoAnno);
+            Assert.Null(esito[1]);
+            numeri[i++] = Sql("SELECT Nfattura FROM Tab_testa WHERE IdFattura = @p0", esito[0]);
+        }
+        Assert.Equal(new object[] { 1, 2, 1, 1 }, numeri);
+    }
+
+    // In the program: the open invoice includes the customer's DDT ticked in frmIncludiDoc, as its toolbar opens it
+    // (Dato: invoice and DDT ids).
+    static void Includi()
+    {
+        int fattura = ((int[])Dato())[0], ddt = ((int[])Dato())[1];
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmDocumento())
+            {
+                frm.LoadDocument(fattura);
+                frm.Show();
+                using (var includi = new frmIncludiDoc())
+                {
+                    includi.InsertDoc(frm, 1, "F", fattura, "-->Fattura n° 1");
+                    includi.Show();
+                    var griglia = Campo<DataGridView>(includi, "dgvInformation");
+                    foreach (DataGridViewRow riga in griglia.Rows) if ((int)riga.Cells["IdFattura"].Value == ddt) riga.Cells["Seleziona"].Value = true;
+                    Clic(includi, "button1");
+                }
+            }
+        }));
+    }
+
+    [Fact]
+    public void Invoice_includes_a_delivery_note_with_INSERTINDOC()
+    {
+        var ddt = (object[])archivio.Esegui(() => NuovoDocumento("D", new DateTime(2025, 2, 1),
+            new[] { new Tab_Dettagli { CodArt = "CAL1", CodArticolo = 1, Descrizione = "Caldaia murale", Quantita = 1, Unitario = 500, Iva = "22", Mag = true } }, new Rate[0]));
+        var fattura = (object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2025, 2, 10), new Tab_Dettagli[0], new Rate[0]));
+
+        Assert.Null(archivio.Esegui(Includi, new[] { (int)fattura[0], (int)ddt[0] }));
+        Assert.Equal(2, Sql("SELECT COUNT(*) FROM Tab_Dettagli WHERE IdTab_Fattura = @p0", fattura[0]));
+        Assert.Equal(500m, Sql("SELECT Importo FROM Tab_Dettagli WHERE IdTab_Fattura = @p0 AND CodArticolo = 1", fattura[0]));
+        Assert.Equal(new object[] { true, fattura[0] }, new[] { Sql("SELECT Evasa FROM Tab_testa WHERE IdFattura = @p0", ddt[0]), Sql("SELECT IdInseritoIn FROM Tab_testa WHERE IdFattura = @p0", ddt[0]) });
+    }
+
+    // In the program: the document Dato opened and deleted with the toolbar's Delete, confirmed; gives back the messages.
+    static void Elimina()
+    {
+        new RegSettings().CHECKNUMDOCELIMINA = false;
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmDocumento())
+            {
+                frm.LoadDocument((int)Dato());
+                frm.Show();
+                Clic(frm, "bindingNavigatorDeleteItem");
+            }
+        }));
+    }
+
+    [Fact]
+    public void Only_the_last_document_of_its_type_and_year_is_deleted()
+    {
+        int primo = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2022, 5, 1), new[] { new Tab_Dettagli { Descrizione = "Riga", Quantita = 1, Unitario = 10, Iva = "22" } }, new Rate[0])))[0];
+        int ultimo = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2022, 5, 2), new[] { new Tab_Dettagli { Descrizione = "Riga", Quantita = 1, Unitario = 10, Iva = "22" } }, new Rate[0])))[0];
+
+        Assert.EndsWith("E' possibile eliminare l'ultimo documento emesso per rispettare la numerazione.\n", (string)archivio.Esegui(Elimina, primo));
+        Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_testa WHERE IdFattura = @p0", primo));
+        archivio.Esegui(Elimina, ultimo);
+        Assert.Equal(new object[] { 0, 0 }, new[] { Sql("SELECT COUNT(*) FROM Tab_testa WHERE IdFattura = @p0", ultimo), Sql("SELECT COUNT(*) FROM Tab_Dettagli WHERE IdTab_Fattura = @p0", ultimo) });
+    }
+
+    // In the program: the schedule (frmScadenze) with the document Dato's row selected and "Salda Riga" chosen from its
+    // right-click menu; gives back whether the row was listed.
+    static void Salda()
+    {
+        bool trovata = false;
+        Schermo(() =>
+        {
+            using (var frm = new frmScadenze())
+            {
+                frm.Show();
+                var griglia = Campo<DataGridView>(frm, "dgvInformation");
+                foreach (DataGridViewRow riga in griglia.Rows)
+                    if (!riga.IsNewRow && Convert.ToInt32(riga.Cells["idFattura"].Value) == (int)Dato()) { griglia.CurrentCell = riga.Cells["idFattura"]; trovata = true; }
+                if (trovata) griglia.ContextMenuStrip.Items[1].PerformClick();
+            }
+        });
+        Esito(trovata);
+    }
+
+    [Fact]
+    public void Deadline_marked_paid_from_the_schedule()
+    {
+        int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2021, 9, 1), new[] { new Tab_Dettagli { Descrizione = "Riga", Quantita = 1, Unitario = 100, Iva = "22" } },
+            new[] { new Rate { NRata = 1, ImportoRata = 122, DataScadenza = new DateTime(2021, 10, 1), IdPagamento = 1 } })))[0];
+
+        Assert.Equal(true, archivio.Esegui(Salda, id));
+        Assert.Equal(true, Sql("SELECT Evasa FROM Tab_testa WHERE IdFattura = @p0", id));
+    }
+
+    // In the program: the document Dato opened and its line prices pushed to the articles ("Aggiorna prezzi").
+    static void AggiornaPrezzi()
+    {
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmDocumento())
+            {
+                frm.LoadDocument((int)Dato());
+                frm.Show();
+                Clic(frm, "toolStripButton8");
+            }
+        }));
+    }
+
+    [Fact]
+    public void Update_prices_skips_free_text_lines_and_updates_the_articles()
+    {
+        int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2020, 1, 15),
+            new[] { new Tab_Dettagli { Descrizione = "Trasferta", Quantita = 1, Unitario = 30, Iva = "22" },
+                    new Tab_Dettagli { CodArt = "CAL1", CodArticolo = 1, Descrizione = "Caldaia murale", Quantita = 1, Unitario = 480, Acquisto = 310, Iva = "22", Mag = true } }, new Rate[0])))[0];
+
+        Assert.Null(archivio.Esegui(AggiornaPrezzi, id));
+        Assert.Equal(new object[] { 480m, 310m }, new[] { Sql("SELECT ListA FROM Tab_Articoli WHERE IdArticolo = 1"), Sql("SELECT PrezzoForn FROM Tab_Articoli WHERE IdArticolo = 1") });
+    }
+
+    [Fact]
+    public void Supplier_invoice_without_the_supplier_number_is_not_saved()
+    {
+        var esito = (object[])archivio.Esegui(() => NuovoDocumento("A", new DateTime(2019, 4, 1), new[] { new Tab_Dettagli { Descrizione = "Ricambi", Quantita = 1, Unitario = 50, Iva = "22" } }, new Rate[0]));
+
+        Assert.Equal("Inserire i dati acquisto - Fattura Fornitore\n", esito[1]);
+        Assert.Equal(0, Sql("SELECT COUNT(*) FROM Tab_testa WHERE TipoDoc = 'A'"));
+    }
+
+    // In the program: a new document of 100 whose percentage discount box is left empty (its Leave handler runs).
+    static void ScontoVuoto()
+    {
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmDocumento())
+            {
+                frm.Show();
+                Campo<TextBox>(frm, "impRataTextBox").Text = "100";
+                Campo<TextBox>(frm, "scontoDocTextBox1").Text = "";
+                typeof(frmDocumento).GetMethod("scontoDocTextBox1_Leave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(frm, new object[] { null, EventArgs.Empty });
+            }
+        }));
+    }
+
+    [Fact]
+    public void Leaving_an_empty_discount_box_computes_nothing()
+    {
+        Assert.Null(archivio.Esegui(ScontoVuoto));
+    }
 }

@@ -30,6 +30,7 @@ public class ConnessioneAziendeTests
         riavviato.DoCallBack(Leggi);
         Assert.Equal(nuova, riavviato.GetData("cs"));
         AppDomain.Unload(riavviato);
+        File.Delete(config);
     }
 
     [Fact]

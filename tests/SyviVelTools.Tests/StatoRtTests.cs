@@ -68,9 +68,11 @@ public class StatoRtTests : IClassFixture<SqlServerFixture>
                 catch (Exception) { }
             }) { IsBackground = true }.Start();
             Archivio.Esegui(cs, "INSERT INTO Tab_Lavorazione (URLQRCODE) VALUES (@p0); INSERT INTO Tab_Lavorazione (URLQRCODE, Stato) VALUES (@p1, 'Vecchio')", url + "ok", url + "troncata");
-            var programma = Archivio.Riavvio(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config"), "cs", cs);
+            string config = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");
+            var programma = Archivio.Riavvio(config, "cs", cs);
             programma.DoCallBack(ScegliAziendaEApriStatoRt);
             AppDomain.Unload(programma);
+            File.Delete(config);
         }
 
         var rt = Archivio.Riga(cs, "SELECT * FROM Tab_Lavorazione WHERE URLQRCODE LIKE '%/ok'");

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Linq;
 using System.Windows.Forms;
 using SyviVel.Classi;
 using ZXing;
@@ -9,8 +10,8 @@ using ZXing.Common;
 namespace SyviVel.Utili
 {
     /// <summary>
-    /// Barcode label of an article: description, barcode (EAN-13 for a 13-digit code, Code 128
-    /// otherwise; the article id when it has no barcode) and price when not zero. With anteprima
+    /// Barcode label of an article: description, barcode (EAN-13 for a 13-digit code with its check digit,
+    /// Code 128 otherwise; the article id when it has no barcode) and price when not zero. With anteprima
     /// the label is shown with a "Stampa" button, otherwise it is printed at once; the printer is
     /// the barcode printer of the settings, or the default one.
     /// </summary>
@@ -33,7 +34,8 @@ namespace SyviVel.Utili
 
         internal static Bitmap DisegnaEtichetta(string codice, string descrizione, string prezzo)
         {
-            bool ean = codice.Length == 13 && long.TryParse(codice, out _);
+            bool ean = codice.Length == 13 && codice.All(char.IsDigit)
+                && (10 - codice.Take(12).Select((c, i) => (c - '0') * (i % 2 == 0 ? 1 : 3)).Sum() % 10) % 10 == codice[12] - '0';
             var writer = new BarcodeWriter { Format = ean ? BarcodeFormat.EAN_13 : BarcodeFormat.CODE_128, Options = new EncodingOptions { Width = 360, Height = 100, Margin = 2 } };
             var etichetta = new Bitmap(380, 190);
             using (Bitmap barcode = writer.Write(codice))

@@ -1,0 +1,121 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using SyviVel;
+using SyviVel.Classi;
+using Xunit;
+using static Archivio;
+
+public class AnagraficheTests : IClassFixture<Archivio>
+{
+    readonly Archivio archivio;
+
+    public AnagraficheTests(Archivio archivio) { this.archivio = archivio; }
+
+    // In the program: a new customer typed into frmClienti (Dato: name, fiscal code), the fiscal code checked on
+    // leaving its box, saved with the card's Save after setting the licence date; gives back the messages shown.
+    static void NuovoCliente()
+    {
+        var dati = (string[])Dato();
+        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmClienti())
+            {
+                frm.Show();
+                foreach (var (campo, valore) in new[] { ("txtRagione", dati[0]), ("txtIndirizzo", "Via Po 2"), ("txtLocalita", "Torino"), ("txtProvincia", "TO"), ("txtCap", "10100"), ("txtCF", dati[1]) })
+                    Campo<TextBox>(frm, campo).Text = valore;
+                typeof(frmClienti).GetMethod("txtCF_Leave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { null, EventArgs.Empty });
+                Clic(frm, "button2");
+            }
+        }));
+    }
+
+    [Fact]
+    public void Customer_is_saved_after_the_fiscal_code_check_and_refused_past_the_demo_cap_without_VAT_number()
+    {
+        Assert.Equal("Codice fiscale non valido\nRegistrazione completata.\n", archivio.Esegui(NuovoCliente, new[] { "Bianchi Srl", "RSSMRA85T10A562X" }));
+        Assert.Equal("Registrazione completata.\n", archivio.Esegui(NuovoCliente, new[] { "Verdi Mario", "RSSMRA85T10A562S" }));
+        Assert.Equal("RSSMRA85T10A562S", Sql("SELECT CodFiscale FROM Tab_Clienti WHERE Ragione = 'Verdi Mario'"));
+
+        while ((int)Sql("SELECT MAX(IdCliente) FROM Tab_Clienti") < 50) Sql("INSERT INTO Tab_Clienti (Ragione) VALUES ('Riempimento')");
+        Assert.Null(archivio.Esegui(NuovoCliente, new[] { "Oltre il limite", "" }));
+        Assert.Equal(0, Sql("SELECT COUNT(*) FROM Tab_Clienti WHERE Ragione = 'Oltre il limite'"));
+    }
+
+    // In the program: a new article typed into frmArticolo and saved with its Save button.
+    static void NuovoArticolo()
+    {
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmArticolo())
+            {
+                frm.Show();
+                foreach (var (campo, valore) in new[] { ("txtNome", "Valvola termostatica"), ("txtCod", "VT1"), ("txtListinoA", "25,5"), ("txtListinoB", "24"), ("txtListinoC", "23"), ("txtPrezzoForn", "12") })
+                    Campo<TextBox>(frm, campo).Text = valore;
+                Campo<ComboBox>(frm, "cboIVA").SelectedValue = "22";
+                Clic(frm, "button2");
+            }
+        }));
+    }
+
+    [Fact]
+    public void Article_is_saved()
+    {
+        Assert.Equal("Registrazione completata.\n", archivio.Esegui(NuovoArticolo));
+        Assert.Equal(new object[] { "Valvola termostatica", "22", 25.5m, 12m }, new[] { "DescrArt", "ArtIva", "ListA", "PrezzoForn" }.Select(c => Sql("SELECT " + c + " FROM Tab_Articoli WHERE Cod = 'VT1'")).ToArray());
+    }
+
+    // In the program: customer 1's card, its maintenance tab, the first job selected and cloned ("Clona").
+    static void ClonaLavorazione()
+    {
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmClienti())
+            {
+                frm.LoadOrders(1);
+                frm.Show();
+                Campo<TabControl>(frm, "tabControl1").SelectedIndex = 2;
+                var griglia = Campo<DataGridView>(frm, "dataGridLav");
+                griglia.Rows[0].Selected = true;
+                Clic(frm, "btnClonaManut");
+            }
+        }));
+    }
+
+    [Fact]
+    public void Cloned_maintenance_job_keeps_customer_type_frequency_make_and_flags()
+    {
+        Sql("INSERT INTO Tab_Mansione (DescrMansione) VALUES ('Caldaie'), ('Condizionatori');" +
+            "INSERT INTO Tab_Cadenze (Descrizione) VALUES ('Annuale');" +
+            "INSERT INTO Tab_Marche (NomeMarca) VALUES ('A'), ('B'), ('C');" +
+            "INSERT INTO Tab_Lavorazione (IdCliente, IdMansione, IdCadenza, IdMarca, DescrLavora, NoteLavora, IndirizzoLav, LocalitaLav, PRLav, CAPLav, Stop, Altro, ConContratto) " +
+            "VALUES (1, 2, 1, 3, 'Manutenzione', 'M-1', 'Via Roma 1', 'Roma', 'RM', '00100', 0, 'piano 2', 1)");
+
+        Assert.Null(archivio.Esegui(ClonaLavorazione));
+        Assert.Equal(new object[] { 2, 2, 2, 2, 2 }, Array.ConvertAll(new[] { "IdCliente = 1", "IdMansione = 2", "IdCadenza = 1", "IdMarca = 3", "Altro = 'piano 2' AND ConContratto = 1 AND Stop = 0" }, w => Sql("SELECT COUNT(*) FROM Tab_Lavorazione WHERE " + w)));
+    }
+
+    // In the program: the serial numbers of article 1 (its "Matricole" button), two typed in and saved.
+    static void Matricole()
+    {
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmMatricoleART(1))
+            {
+                frm.Show();
+                var tabella = Campo<System.Data.DataTable>(frm, "tabella");
+                foreach (string matricola in new[] { "SN-001", "SN-002" }) { var riga = tabella.NewRow(); riga["Matricola"] = matricola; tabella.Rows.Add(riga); }
+                frm.Salva();
+            }
+        }));
+    }
+
+    [Fact]
+    public void Article_serial_numbers_are_saved()
+    {
+        Assert.Null(archivio.Esegui(Matricole));
+        Assert.Equal(2, Sql("SELECT COUNT(*) FROM Tab_Matricole WHERE IdArticolo = 1 AND Matricola LIKE 'SN-00%'"));
+    }
+}
