@@ -33,7 +33,7 @@ namespace SyviVel
             try
             {
                 Stato("Aggiornamento database...");
-                Updater.DatabaseUpdater.AggiornaDatabase(Utility.ConString, Path.Combine(Application.StartupPath, "Sql"));
+                Updater.DatabaseUpdater.AggiornaDatabase(Utility.ConString, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sql"));
 
                 Stato("Connessione al database...");
                 if (Utility.ConnSQL.State != System.Data.ConnectionState.Open) Utility.ConnSQL.Open();

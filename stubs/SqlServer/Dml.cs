@@ -77,7 +77,11 @@ partial class Session
         if (fmtOnly) return;
         var rows = Rows(sql, tr.Args, out var n);
         RowCount = outCols != null ? rows.Count : n;
-        if (cmd == 0xC3 && RowCount > 0 && TableCols(table, true).Any(c => c.Identity)) Identity = Scalar("SELECT last_insert_rowid()", null);
+        if (cmd == 0xC3 && RowCount > 0 && TableCols(table, true).Any(c => c.Identity))
+        {
+            Identity = Scalar("SELECT last_insert_rowid()", null);
+            if (TranCount > 0) identities[table] = (long)Identity;
+        }
         if (outCols != null) Result(outCols, rows, cmd);
         else Done(cmd, RowCount);
     }

@@ -370,6 +370,16 @@ partial class Session : IDisposable
 
     // ---------------- transactions ----------------
     readonly List<string> savepoints = new();
+    readonly Dictionary<string, long> identities = new(StringComparer.OrdinalIgnoreCase);
+    // as in SQL Server, identity values handed out in a transaction stay used when it rolls back
+    void KeepIdentities()
+    {
+        foreach (var (t, v) in identities.Where(x => x.Key[0] != '@' && x.Key[0] != '#'))
+        {
+            if (Exec("UPDATE main.sqlite_sequence SET seq = @a1 WHERE name = @a0 AND seq < @a1", t, v) == 0)
+                Exec("INSERT INTO main.sqlite_sequence(name, seq) SELECT @a0, @a1 WHERE NOT EXISTS (SELECT 1 FROM main.sqlite_sequence WHERE name = @a0)", t, v);
+        }
+    }
     byte[] TranBytes => BitConverter.GetBytes(tranId);
     public void Begin(Tok w) { W = w; BeginT(); }
     void BeginT()
@@ -383,7 +393,7 @@ partial class Session : IDisposable
     {
         if (TranCount == 0) throw new SqlError(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
         if (--TranCount > 0) return;
-        Exec("COMMIT"); savepoints.Clear(); ReleaseLocks();
+        Exec("COMMIT"); savepoints.Clear(); identities.Clear(); ReleaseLocks();
         w.EnvChange(9, new byte[0], TranBytes);
     }
     public void Rollback(Tok w)
@@ -391,13 +401,14 @@ partial class Session : IDisposable
         if (TranCount == 0) throw new SqlError(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
         TranCount = 0; savepoints.Clear();
         if (!Db.AutoCommit()) Exec("ROLLBACK");
+        KeepIdentities(); identities.Clear();
         ReleaseLocks();
         w.EnvChange(10, new byte[0], TranBytes);
     }
     public void RollbackTo(string name, Tok w)
     {
         if (!savepoints.Contains(name)) { Rollback(w); return; }
-        Exec("ROLLBACK TO " + Tr.Q(name));
+        Exec("ROLLBACK TO " + Tr.Q(name)); KeepIdentities();
         savepoints.RemoveRange(savepoints.LastIndexOf(name) + 1, savepoints.Count - savepoints.LastIndexOf(name) - 1);
     }
     public void Save(string name)

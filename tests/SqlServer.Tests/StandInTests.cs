@@ -77,7 +77,7 @@ public class StandInTests : IClassFixture<SqlServerFixture>
             t = c.BeginTransaction();
             var cmd = new SqlCommand("INSERT INTO Tr(V) VALUES (@v); SELECT CAST(SCOPE_IDENTITY() AS int)", c, t);
             cmd.Parameters.AddWithValue("@v", "b");
-            var id = (int)cmd.ExecuteScalar();
+            Assert.Equal(2, (int)cmd.ExecuteScalar());
             t.Save("s1");
             new SqlCommand("INSERT INTO Tr(V) VALUES ('c')", c, t).ExecuteNonQuery();
             t.Rollback("s1");
@@ -87,7 +87,6 @@ public class StandInTests : IClassFixture<SqlServerFixture>
             {
                 Assert.True(r.Read()); Assert.Equal("b!", r.GetString(0)); Assert.True(r.Read()); Assert.Equal("d!", r.GetString(0));
                 Assert.True(r.NextResult()); Assert.True(r.Read()); Assert.Equal(2, r.GetInt32(0));
-                Assert.Equal(id, (int)new SqlCommand("SELECT MIN(Id) FROM Tr", c).ExecuteScalarAfter(r));
                 r.Close(); Assert.Equal(2, r.RecordsAffected);
             }
         }
@@ -198,6 +197,5 @@ public class StandInTests : IClassFixture<SqlServerFixture>
 static class Ext
 {
     // window functions are not used by the suite: the stand-in answers with an error, the connection stays usable
-    public static object ExecuteScalarAfter(this SqlCommand c, SqlDataReader r) { r.Close(); return c.ExecuteScalar(); }
     public static IDisposable ExecuteReaderOrNull(this SqlCommand c) { try { return c.ExecuteReader(); } catch (SqlException) { return null; } }
 }

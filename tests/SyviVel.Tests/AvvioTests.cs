@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using SyviVel;
+using Xunit;
+
+[Collection("SyviVel")]
+public class AvvioTests
+{
+    readonly Programma p;
+    public AvvioTests(Programma p) { this.p = p; }
+
+    [Fact]
+    public void LoadingForm_brings_the_empty_archive_to_the_schema_and_loads_the_document_types()
+    {
+        int script = Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sql"), "*.sql").Length;
+        Assert.Equal(script, p.Sql("SELECT COUNT(*) FROM DBVersion"));
+        Assert.Equal("Fattura|True", p.Esegui(() => Programma.Esito(
+            Utility.RicavaParametriDoc("F", Utility.DocumentiEnumParametri.TipiFatture) + "|" + (Utility.ConnSQL.State == System.Data.ConnectionState.Open))));
+    }
+
+    [Fact]
+    public void Login_accepts_a_stored_user_and_refuses_a_wrong_password()
+    {
+        int id = Convert.ToInt32(p.Sql("INSERT INTO dbo.Utenti (Username, Password) OUTPUT INSERTED.idUtente VALUES ('mario', 'Pwd-1')"));
+        Assert.Equal("Utente o password errati.|0|True", p.Esegui(() => Programma.Esito(Accedi("mario", "pwd-1"))));
+        Assert.Equal("|" + id + "|False", p.Esegui(() => Programma.Esito(Accedi("mario", "Pwd-1"))));
+    }
+
+    static string Accedi(string utente, string password)
+    {
+        Utility.idUtenteConnesso = 0;
+        using (var login = new frmLogin())
+        {
+            login.Show();
+            Programma.Trova<TextBox>(login, "txtUtente").Text = utente;
+            Programma.Trova<TextBox>(login, "txtPassword").Text = password;
+            Programma.Trova<Button>(login, "btnAccedi").PerformClick();
+            return Programma.Trova<Label>(login, "lblErrore").Text + "|" + Utility.idUtenteConnesso + "|" + login.Visible;
+        }
+    }
+
+    [Fact]
+    public void FrmMain_opens_a_screen_of_its_menu_as_an_MDI_child()
+    {
+        Assert.Equal("frm_Iva", p.Esegui(() =>
+        {
+            using (var main = new frmMain())
+            {
+                main.Show();
+                main.MainMenuStrip.Items.Find("mnuIva", true).Single().PerformClick();
+                Programma.Esito(main.MdiChildren.Single().Name);
+            }
+        }));
+    }
+}
