@@ -77,8 +77,9 @@ namespace SyviVel
             string appPath = Application.StartupPath + "\\LormeVan.exe";
             // The value is written under the current user's Run key, so Windows starts
             // LormeVan.exe at that user's next logon. Passing false to DeleteValue means no
-            // exception is thrown when the value is not there.
-            RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+            // exception is thrown when the value is not there. CreateSubKey opens the key, or makes it
+            // where it is missing (Mono's registry).
+            RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run");
 
             if (ckeAutoLormeVan.Checked)
             {

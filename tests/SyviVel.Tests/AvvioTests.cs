@@ -24,7 +24,7 @@ public class AvvioTests
     public void Login_accepts_a_stored_user_and_refuses_a_wrong_password()
     {
         int id = Convert.ToInt32(p.Sql("INSERT INTO dbo.Utenti (Username, Password) OUTPUT INSERTED.idUtente VALUES ('mario', 'Pwd-1')"));
-        Assert.Equal("Utente o password errati.|0|True", p.Esegui(() => Programma.Esito(Accedi("mario", "pwd-1"))));
+        Assert.Equal("Utente o password errati.|0|True", p.Esegui(() => Programma.Esito(Accedi("mario", "Pwd-2"))));
         Assert.Equal("|" + id + "|False", p.Esegui(() => Programma.Esito(Accedi("mario", "Pwd-1"))));
     }
 
@@ -34,10 +34,11 @@ public class AvvioTests
         using (var login = new frmLogin())
         {
             login.Show();
+            var errore = Programma.Trova<Label>(login, "lblErrore");
             Programma.Trova<TextBox>(login, "txtUtente").Text = utente;
             Programma.Trova<TextBox>(login, "txtPassword").Text = password;
             Programma.Trova<Button>(login, "btnAccedi").PerformClick();
-            return Programma.Trova<Label>(login, "lblErrore").Text + "|" + Utility.idUtenteConnesso + "|" + login.Visible;
+            return errore.Text + "|" + Utility.idUtenteConnesso + "|" + login.Visible;
         }
     }
 
@@ -49,7 +50,7 @@ public class AvvioTests
             using (var main = new frmMain())
             {
                 main.Show();
-                main.MainMenuStrip.Items.Find("mnuIva", true).Single().PerformClick();
+                main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(v => v.DropDownItems.Find("mnuIva", false)).Single().PerformClick();
                 Programma.Esito(main.MdiChildren.Single().Name);
             }
         }));

@@ -1,0 +1,147 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using SyviVel;
+using SyviVel.Analytics.Data;
+using SyviVel.Classi;
+using SyviVel.Utili;
+using Xunit;
+
+[Collection("SyviVel")]
+public class SchermateTests
+{
+    readonly Programma p;
+    public SchermateTests(Programma p) { this.p = p; }
+
+    [Fact]
+    public void Settings_saves_the_user_settings()
+    {
+        Assert.Equal("True|45", p.Esegui(() =>
+        {
+            using (var impostazioni = new frmSettings())
+            using (var messaggi = new Timer { Interval = 200 })
+            {
+                messaggi.Tick += (s, e) => Programma.Risposta(DialogResult.OK);
+                messaggi.Start();
+                impostazioni.Show();
+                Programma.Trova<CheckBox>(impostazioni, "ckeRisto").Checked = true;
+                Programma.Trova<TextBox>(impostazioni, "txtGiorniScade").Text = "45";
+                Programma.Trova<Button>(impostazioni, "button1").PerformClick();
+            }
+            var rs = new RegSettings();
+            Programma.Esito(rs.ViewRistoMAIN + "|" + rs.GiorniScadenza);
+            rs.ViewRistoMAIN = false;
+        }));
+    }
+
+    [Fact]
+    public void Iva_saves_a_new_VAT_code()
+    {
+        p.Esegui(() =>
+        {
+            using (var iva = new frm_Iva())
+            {
+                iva.Show();
+                var righe = (DataTable)((BindingSource)Programma.Trova<DataGridView>(iva, "dataGridView1").DataSource).DataSource;
+                righe.Rows.Add(null, "10", 10, "Aliquota ridotta 10%", null, null, null, 1);
+                Programma.Trova<Button>(iva, "button1").PerformClick();
+            }
+        });
+        Assert.Equal(10, p.Sql("SELECT Aliquota FROM Tab_Iva WHERE CodiceIva = '10'"));
+    }
+
+    [Fact]
+    public void Planning_adds_edits_and_deletes_an_appointment()
+    {
+        p.Esegui(() => Agenda("Aggiungi", "button1", "Taglio"));
+        Assert.Equal("Taglio", p.Sql("SELECT Titolo FROM Appuntamenti"));
+        p.Esegui(() => Agenda("Modificia", "button1", "Taglio e piega"));
+        Assert.Equal("Taglio e piega", p.Sql("SELECT Titolo FROM Appuntamenti"));
+        p.Esegui(() => Agenda("Modificia", "button2", null));
+        Assert.Equal(0, p.Sql("SELECT COUNT(*) FROM Appuntamenti"));
+    }
+
+    [Fact]
+    public void Delete_in_a_new_appointment_adds_nothing()
+    {
+        p.Esegui(() => Agenda("Aggiungi", "button2", "Mai salvato"));
+        Assert.Equal(0, p.Sql("SELECT COUNT(*) FROM Appuntamenti WHERE Titolo = 'Mai salvato'"));
+    }
+
+    // Opens today's agenda, selects its first appointment, presses the button and, in the appointment
+    // dialog, writes the title (if any) and presses the dialog's button.
+    static void Agenda(string pulsante, string pulsanteDialogo, string titolo)
+    {
+        using (var agenda = new frmPlanning())
+        using (var dialogo = new Timer { Interval = 100 })
+        {
+            agenda.Show();
+            var lista = Programma.Trova<ListBox>(agenda, "lstAppuntamenti");
+            if (lista.Items.Count > 0) lista.SelectedIndex = 0;
+            dialogo.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.OfType<FormAppuntamento>().FirstOrDefault();
+                if (f == null) return;
+                dialogo.Stop();
+                if (titolo != null) Programma.Trova<TextBox>(f, "txtTitolo").Text = titolo;
+                Programma.Trova<Button>(f, pulsanteDialogo).PerformClick();
+            };
+            dialogo.Start();
+            Programma.Trova<Button>(agenda, pulsante).PerformClick();
+        }
+    }
+
+    [Fact]
+    public void Analyzer_runs_a_saved_analysis_through_the_grid()
+    {
+        p.Sql("INSERT INTO dbo.AnalisiSalvate (Nome, QuerySql, ConfigurazioneJson) VALUES ('Aliquote', 'SELECT CodiceIva, Aliquota FROM Tab_Iva', @p0)",
+            "{\"Groups\":[],\"Aggregates\":[{\"ColumnName\":\"Aliquota\",\"AggregateType\":0}]}");
+        var celle = (string)p.Esegui(() =>
+        {
+            using (var analisi = new AnalyzerForm())
+            {
+                analisi.Show();
+                Application.DoEvents();
+                Programma.Trova<Button>(analisi, "_runButton").PerformClick();
+                var griglie = analisi.Controls.Find("_grid", true).Single().Controls.OfType<DataGridView>();
+                Programma.Esito(string.Join("|", griglie.SelectMany(g => g.Rows.Cast<DataGridViewRow>()).SelectMany(r => r.Cells.Cast<DataGridViewCell>()).Select(c => Convert.ToString(c.Value))));
+            }
+        });
+        Assert.Contains("22", celle.Split('|'));
+    }
+
+    [Fact]
+    public void InitSum_counts_NULL_cells_as_zero()
+    {
+        Assert.Equal(12.5m, p.Esegui(() =>
+        {
+            var tabella = new DataTable();
+            tabella.Columns.Add("EC", typeof(decimal));
+            tabella.Rows.Add(12.5m);
+            tabella.Rows.Add(DBNull.Value);
+            using (var f = new Form())
+            {
+                var griglia = new DataGridView { DataSource = tabella };
+                f.Controls.Add(griglia);
+                f.Show();
+                Programma.Esito(griglia.InitSum("EC"));
+            }
+        }));
+    }
+
+    [Fact]
+    public void Licence_date_is_kept_encrypted_in_SQLData_and_cleared_with_an_empty_value()
+    {
+        string data = DateTime.Today.ToString("dd/MM/yyyy");
+        Assert.Equal(data + "|", p.Esegui(() =>
+        {
+            var rs = new RegSettings();
+            rs.SetDataLicenza = (string)Programma.Dato();
+            string letta = new RegSettings().SetDataLicenza;
+            if (System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SyviVel.exe.config")).Contains(letta)) letta = "in chiaro";
+            rs.SetDataLicenza = "";
+            Programma.Esito(letta + "|" + new RegSettings().SetDataLicenza);
+        }, data));
+    }
+}
