@@ -10,9 +10,9 @@ CREATE TABLE dbo.Azienda (
     Logo nvarchar(500) NULL, LogoAllegato nvarchar(500) NULL, RegimeFiscale nvarchar(10) NULL, CodTrasmittente nvarchar(30) NULL,
     CausaleRitenuta nvarchar(10) NULL, TipoRitenuta nvarchar(10) NULL, RifAmministrazione nvarchar(50) NULL,
     cartellaserver nvarchar(500) NULL, Message nvarchar(max) NULL, NoteAzienda nvarchar(max) NULL, PercorsoXML nvarchar(500) NULL,
-    SMTP nvarchar(255) NULL, Pwd nvarchar(255) NULL, PortaSMTP int NULL, MailSSL bit NULL, EmailAmministra nvarchar(255) NULL,
+    SMTP nvarchar(255) NULL, Pwd nvarchar(255) NULL, PortaSMTP int NULL, MailSSL bit NOT NULL DEFAULT 0, EmailAmministra nvarchar(255) NULL,
     ImapPec nvarchar(255) NULL, PortaIMAP int NULL, SMTPPEC nvarchar(255) NULL, PortaSMTPPEC int NULL, PwdPEC nvarchar(255) NULL,
-    MailSSLPEC bit NULL, destinatarioXMLADE nvarchar(255) NULL, CambioPWDAde datetime NULL, Univoco nvarchar(10) NULL,
+    MailSSLPEC bit NOT NULL DEFAULT 0, destinatarioXMLADE nvarchar(255) NULL, CambioPWDAde datetime NULL, Univoco nvarchar(10) NULL,
     AbbinamentoManualeArticoliXML bit NOT NULL DEFAULT 0,
     PinAgenzia nvarchar(500) NULL, PwdAgenzia nvarchar(500) NULL, PwdInizialeAgenzia nvarchar(500) NULL,
     SocietaADE bit NOT NULL DEFAULT 0, EnableDC bit NOT NULL DEFAULT 0, StampaDCPDF bit NOT NULL DEFAULT 0

@@ -13,7 +13,7 @@ SELECT t.IdFattura, t.Nfattura, t.Anno, t.DataFattura, t.LetteraNumerazione, t.U
        az.Tel AS TelAziendale, az.Mail AS MailAziendale, az.RifAmministrazione,
        d.IdDettaglioFattura, d.Descrizione, d.Quantita, d.Unitam, d.Importo, d.SoggettoRitAcc, d.NumeroDDT, d.DataDDT, d.FECT, d.FECV,
        d.Iva AS CodiceIva, ISNULL(i.Aliquota, 0) AS Aliquota, ci.NaturaDC AS Natura, i.RifNorma,
-       ISNULL(d.ImportoIva, ROUND(d.Importo * ISNULL(i.Aliquota, 0) / 100, 2)) AS IvaImporto,
+       ISNULL(NULLIF(d.ImportoIva, 0), ROUND(d.Importo * ISNULL(i.Aliquota, 0) / 100, 2)) AS IvaImporto,
        cp.CondizionePag, tp.ModPag, tp.IBAN, tp.Nome
 FROM dbo.Tab_testa t
 INNER JOIN dbo.Tab_Dettagli d ON d.IdTab_Fattura = t.IdFattura
