@@ -15,7 +15,7 @@ namespace Updater
             // Dividi i batch usando "GO" come separatore (case-insensitive)
             string[] batches = Regex.Split(
                 script,
-                @"^\s*GO\s*($|\-\-.*$)",
+                @"^\s*GO\s*(?:$|\-\-.*$)",
                 RegexOptions.Multiline | RegexOptions.IgnoreCase
             );
 
@@ -60,7 +60,7 @@ namespace Updater
 
             string[] batches = Regex.Split(
                 script,
-                @"^\s*GO\s*($|\-\-.*$)",
+                @"^\s*GO\s*(?:$|\-\-.*$)",
                 RegexOptions.Multiline | RegexOptions.IgnoreCase
             );
 

@@ -579,7 +579,8 @@ namespace SyviVel
                         mail.Body = corpoMail;
 
                         // Aggiungi l'allegato PDF
-                        mail.Attachments.Add(new System.Net.Mail.Attachment(filePath));
+                        using var allegato = new System.Net.Mail.Attachment(filePath);
+                        mail.Attachments.Add(allegato);
 
                         SmtpClient smtp = new SmtpClient();
                         smtp.Host = SyviVel.Classi.RegSettings.RicavaCampoAzienda("SMTP");

@@ -57,6 +57,8 @@ namespace SyviVel
                                          Voce("mnuXmlCartella", "Importa cartella da PC", async () => await SDI.SDIADE.ImportaCartellaDaPcAsync(SDI.SDIADE.FiltroPec.Tutto)),
                                          Voce("mnuErroriPassive", "Errori fatture passive", () => Apri(new SDI.frmErroriPassive())),
                                          Voce("mnuLogPec", "Log PEC", SDI.SDIADE.ApriUltimoLOG));
+            Voce("Documento commerciale", Voce("mnuAccessoAde", "Accesso ADE", () => AccessoADE(true)),
+                                          Voce("mnuCredenzialiAde", "Credenziali ADE", () => { using (var f = new DC.frmCredenzialiADE()) f.ShowDialog(this); }));
             Voce("Statistiche", Voce("mnuAnalisi", "Analisi salvate", () => Apri(new AnalyzerForm())));
             Voce("Ristorante", Voce("mnuRistorante", "Gestione ristorante", () => Avvia("GestioneRistorante.exe")),
                                Voce("mnuStatRistorante", "Statistiche ristorante", () => Apri(new StatisticheRistoranteForm(Utility.ConString))))
@@ -77,12 +79,30 @@ namespace SyviVel
             RegSettings rs = new RegSettings();
             if (rs.AvvioAppunta) Apri(new frmPlanner());
             if (rs.AvvioBanco) Apri(new Banco());
+            // "Se ricorda Password connetti automaticamente": the ADE login with the saved credentials.
+            if (rs.ConnettiAuto) AccessoADE(false);
 
             // Invoices rejected by SDI (NS) ten or more days ago and not sent again.
             var scartate = new NotifyFatturaNonInviata().GetFattureNonInviateSDI(Utility.ConString);
             if (scartate.Count > 0)
                 MessageBox.Show("Fatture scartate dallo SDI e non ancora reinviate:\r\n\r\n" + string.Join("\r\n", scartate.Select(f => "n° " + f.NFattura + " del " + f.DataFattura.ToString("dd/MM/yyyy"))),
                     "Fatture non inviate", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        /// <summary>
+        /// The ADE login splash (saved cookies or browser login); an error is shown, and the outcome
+        /// too when asked from the menu.
+        /// </summary>
+        private void AccessoADE(bool mostraEsito)
+        {
+            using (var ade = new DC.LoadADE())
+            {
+                ade.ShowDialog(this);
+                if (ade.Errore != null)
+                    MessageBox.Show(ade.Errore.Message, "Accesso ADE", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                else if (mostraEsito)
+                    MessageBox.Show(ade.SessioneValida ? "Sessione ADE attiva." : "Sessione ADE non attiva (documento commerciale disabilitato?).", "Accesso ADE");
+            }
         }
 
         private ToolStripMenuItem Voce(string testo, params ToolStripItem[] voci)

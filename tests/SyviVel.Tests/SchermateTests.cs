@@ -36,6 +36,25 @@ public class SchermateTests
     }
 
     [Fact]
+    public void Settings_saves_the_company_name()
+    {
+        p.Esegui(() =>
+        {
+            using (var impostazioni = new frmSettings())
+            using (var messaggi = new Timer { Interval = 200 })
+            {
+                messaggi.Tick += (s, e) => Programma.Risposta(DialogResult.OK);
+                messaggi.Start();
+                impostazioni.Show();
+                impostazioni.OpenTab(2);
+                Programma.Trova<TextBox>(impostazioni, "txtRagione").Text = "Syvi Srl";
+                Programma.Trova<Button>(impostazioni, "button1").PerformClick();
+            }
+        });
+        Assert.Equal("Syvi Srl", p.Sql("SELECT Ragione FROM Azienda WHERE ID = 1"));
+    }
+
+    [Fact]
     public void Iva_saves_a_new_VAT_code()
     {
         p.Esegui(() =>

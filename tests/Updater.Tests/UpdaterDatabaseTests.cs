@@ -33,7 +33,7 @@ public class UpdaterDatabaseTests : IClassFixture<SqlServerFixture>
 
         File.WriteAllText(Path.Combine(dir, "bad.sql"), "SELECT 1\r\nGO\r\nINSERT INTO dbo.Manca VALUES (1)\r\nGO\r\n");
         var ex = Assert.Throws<Exception>(() => ScriptRunner.ExecuteSqlScript(cs, Path.Combine(dir, "bad.sql")));
-        Assert.Contains("INSERT INTO dbo.Manca VALUES (1)", ex.Message);
+        Assert.Contains("n. 2:" + Environment.NewLine + "INSERT INTO dbo.Manca VALUES (1)", ex.Message);
         Assert.Equal(208, ((SqlException)ex.InnerException).Number);
     }
 

@@ -17,6 +17,10 @@ namespace SyviVel.Classi
         public static string newpw { get; set; }
         public static string newpwf { get; set; }
         public static string Piva { get; set; }
+        /// <summary>
+        /// Base address of the password service; the appSetting AdeTelematiciUrl points it elsewhere.
+        /// </summary>
+        public static string Telematici = System.Configuration.ConfigurationManager.AppSettings["AdeTelematiciUrl"] ?? "https://telematici.agenziaentrate.gov.it";
 
         /// <summary>
         /// The static properties must be set before the call. Returns true only for a 2xx reply to
@@ -31,7 +35,7 @@ namespace SyviVel.Classi
                 using (var client = new HttpClient())
                 {
                     // 1. Chiamata GET
-                    var response = await client.GetAsync("https://telematici.agenziaentrate.gov.it/Abilitazione/RipristinaPassword/IRipristinaPassword.jsp");
+                    var response = await client.GetAsync(Telematici + "/Abilitazione/RipristinaPassword/IRipristinaPassword.jsp");
                     string content = await response.Content.ReadAsStringAsync();
                     Console.WriteLine("Risposta GET: " + content);
 
@@ -47,7 +51,7 @@ namespace SyviVel.Classi
 
                     // The form field names must match those the portal expects. Renaming a key
                     // changes what is submitted.
-                    var postResponse = await client.PostAsync("https://telematici.agenziaentrate.gov.it/Abilitazione/RipristinaPassword/RipristinaPassword.do", postContent);
+                    var postResponse = await client.PostAsync(Telematici + "/Abilitazione/RipristinaPassword/RipristinaPassword.do", postContent);
                     string postResult = await postResponse.Content.ReadAsStringAsync();
                     Console.WriteLine("Risposta POST: " + postResult);
 

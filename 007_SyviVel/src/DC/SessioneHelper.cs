@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 using System.Net.Http;
 
@@ -9,6 +10,13 @@ namespace SyviVel.DC
     /// </summary>
     public static class SessioneHelper
     {
+        /// <summary>
+        /// Base addresses of the tax agency's services and login portal; the appSettings
+        /// AdeIvaServiziUrl and AdePortaleUrl point them elsewhere.
+        /// </summary>
+        public static string IvaServizi = ConfigurationManager.AppSettings["AdeIvaServiziUrl"] ?? "https://ivaservizi.agenziaentrate.gov.it";
+        public static string Portale = ConfigurationManager.AppSettings["AdePortaleUrl"] ?? "https://portale.agenziaentrate.gov.it";
+
         public static bool TestInfoMe(CookieContainer cookieJar)
         {
             try
@@ -24,11 +32,11 @@ namespace SyviVel.DC
                     {
                         client.DefaultRequestHeaders.Clear();
                         client.DefaultRequestHeaders.TryAddWithoutValidation("Accept", "application/json, text/plain, */*");
-                        client.DefaultRequestHeaders.TryAddWithoutValidation("Origin", "https://ivaservizi.agenziaentrate.gov.it");
-                        client.DefaultRequestHeaders.TryAddWithoutValidation("Referer", "https://ivaservizi.agenziaentrate.gov.it/ser/documenticommercialionline/");
+                        client.DefaultRequestHeaders.TryAddWithoutValidation("Origin", IvaServizi);
+                        client.DefaultRequestHeaders.TryAddWithoutValidation("Referer", IvaServizi + "/ser/documenticommercialionline/");
                         client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", "Mozilla/5.0");
 
-                        string url = "https://ivaservizi.agenziaentrate.gov.it/common/testata/v1/info/me?v="
+                        string url = IvaServizi + "/common/testata/v1/info/me?v="
                                      + DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
                         // Blocks on the async calls; this method is synchronous and returns a

@@ -35,8 +35,8 @@ namespace SyviVel.DC
             string percorsoExe = System.Windows.Forms.Application.StartupPath + @"\LormeVan.exe";
 
             // Opened writable under HKCU, so the startup entry applies only to the current Windows
-            // user.
-            var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
+            // user. CreateSubKey opens the key, or makes it where it is missing (Mono's registry).
+            var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
 
             if (ckeAutoLormeVan.Checked)
             {
