@@ -4,7 +4,12 @@ using System.IO;
 using System.Net;
 using Newtonsoft.Json;
 
+// One copy serves LormeVan and SyviVel: LormeVan builds this file with LORMEVAN defined.
+#if LORMEVAN
 namespace LormeVan.DC
+#else
+namespace SyviVel.DC
+#endif
 {
     /// <summary>
     /// Keeps the portal session between runs: the cookies of the tax agency's hosts are saved to a
@@ -39,7 +44,11 @@ namespace LormeVan.DC
             }
             catch (Exception ex)
             {
+#if LORMEVAN
                 Utility.Log("Cookie ADE non leggibili: " + ex.Message);
+#else
+                System.Diagnostics.Trace.WriteLine("Cookie ADE non leggibili: " + ex.Message);
+#endif
             }
             return container;
         }

@@ -2,12 +2,21 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+#if LORMEVAN
 using LormeVan.Classi;
+#else
+using SyviVel.Classi;
+#endif
 using OpenQA.Selenium;
 using OpenQA.Selenium.Chrome;
 using OpenQA.Selenium.Support.UI;
 
+// One copy serves LormeVan and SyviVel: LormeVan builds this file with LORMEVAN defined.
+#if LORMEVAN
 namespace LormeVan.DC
+#else
+namespace SyviVel.DC
+#endif
 {
     /// <summary>
     /// Logs in to the tax agency's portal in a headless browser (Entratel/Fisconline credentials:
@@ -21,7 +30,11 @@ namespace LormeVan.DC
 
         private void Stato(string testo)
         {
+#if LORMEVAN
             if (DebugMode) Utility.Log("LOGIN ADE: " + testo);
+#else
+            if (DebugMode) System.Diagnostics.Trace.WriteLine("LOGIN ADE: " + testo);
+#endif
             StatoAggiornato?.Invoke(testo);
         }
 
@@ -33,7 +46,7 @@ namespace LormeVan.DC
         public CookieContainer LoginSeleniumSoloCookie(string cf, string password, string pin, string piva, bool societa)
         {
             Stato("Avvio del browser per l'accesso ADE.");
-            IWebDriver driver = new RegSettings().ForzaChromeLocaleFactoryDC ? ChromeLocaleFactory.CreaDriverChromeLocale_() : CreaDriver();
+            IWebDriver driver = new RegSettings().ForzaChromeLocaleFactoryDC ? LormeVan.DC.ChromeLocaleFactory.CreaDriverChromeLocale_() : CreaDriver();
             try
             {
                 var attesa = new WebDriverWait(driver, TimeSpan.FromSeconds(30));
