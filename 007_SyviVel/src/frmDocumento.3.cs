@@ -269,7 +269,12 @@ namespace SyviVel
                     // tick XML
                     System.Threading.Thread.Sleep(500);
                     // EndEdit pushes the bound control values (status and sent flag) into the
-                    // header entity before SaveChanges writes it.
+                    // header entity before SaveChanges writes it. Every control's value is written
+                    // first, as .NET's EndEdit does and Mono's does not (a value its column cannot
+                    // take is left out, as there).
+                    foreach (Binding campo in tab_testaBindingSource.CurrencyManager.Bindings)
+                        if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
+                            try { campo.WriteValue(); } catch (Exception) { }
                     tab_testaBindingSource.EndEdit();
                     _context.SaveChanges();
                 }

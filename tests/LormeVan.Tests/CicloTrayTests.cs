@@ -100,12 +100,31 @@ SELECT @id;", conn))
     [Fact]
     public void CicloInviaLoScontrinoEMarcaInviato()
     {
+        new RegSettings { ConfermaPRT = true, PRTPREDEFINITADC = "PDF" };
+        DateTime inizio = DateTime.Now.AddSeconds(-1);
         int id = Scontrino(12.2m);
         Ciclo();
         var doc = (JObject)JObject.Parse(ade.Stato())["documenti"].Last;
+        // The printer stand-in (stubs/Printers) turns the 40-column copy into a PDF in $HOME/PDF.
+        string cartella = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF"), copia = null;
+        for (int i = 0; i < 60 && (copia = Directory.GetFiles(cartella, "*.pdf").Where(f => File.GetLastWriteTime(f) >= inizio).Select(TestoPdf)
+                 .FirstOrDefault(t => t.Contains((string)doc["progressivo"]))) == null; i++)
+            Thread.Sleep(500);
+        Assert.NotNull(copia);
+        Assert.Contains("DOCUMENTO COMMERCIALE", copia);
+        Assert.Contains("PIZZA MARGHERITA   22 12,20", copia);
+        Assert.Contains("Totale Complessivo: € 12,20", copia);
         Assert.Equal(new object[] { "INVIATO", (string)doc["idtrx"], (string)doc["progressivo"], "DC_" + doc["idtrx"] + ".pdf", "Documento inviato correttamente." }, Riga(id));
         Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DownloadPDF", "DC_" + doc["idtrx"] + ".pdf")));
         Assert.Equal("Pizza margherita", (string)doc["documento"]["documentoCommerciale"]["elementiContabili"][0]["descrizioneProdotto"]);
+    }
+
+    static string TestoPdf(string file)
+    {
+        var pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + file + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+        string testo = pdftotext.StandardOutput.ReadToEnd();
+        pdftotext.WaitForExit();
+        return testo;
     }
 
     [Fact]

@@ -163,4 +163,33 @@ public class SchermateTests
             Programma.Esito(letta + "|" + new RegSettings().SetDataLicenza);
         }, data));
     }
+    [Fact]
+    public void Restaurant_statistics_sum_the_documents_003_writes()
+    {
+        // Two cash-desk documents as 003 writes them: cash 12,20 (2 x 5,00 + VAT, cost 1,50 each) and card 6,10.
+        foreach (var d in new[] { new object[] { 1, 12.2m, 10m, 2.2m, 2f }, new object[] { 2, 6.1m, 5m, 1.1m, 1f } })
+            p.Sql(@"INSERT INTO dbo.Tab_testa (Nfattura,IdTab_TipoPagamento,DataFattura,Data_Modifica,TipoDoc,NDocumento,Causale,idUtente,ImpRata,Anno,TotImponibile,TotIVA,Stampato)
+VALUES (@p0,@p0,GETDATE(),GETDATE(),'R','R','R',1,@p1,YEAR(GETDATE()),@p2,@p3,0);
+INSERT INTO dbo.Tab_Dettagli (IdTab_Fattura,CodArt,Descrizione,Quantita,Unitario,Acquisto,Iva,Importo,Sconto,Sconto1,Sconto2,UnitarioIva,ImportoIva,UnitarioIvato,ComponenteCombo,ImportoStatistico)
+VALUES (SCOPE_IDENTITY(),'PIZ','Margherita',@p4,5,1.5,'22',@p2,0,0,0,6.1,@p3,6.1,0,0)", d[0], d[1], d[2], d[3], d[4]);
+        string testi = (string)p.Esegui(() =>
+        {
+            using (var menu = new frmMain())
+            using (var messaggi = new Timer { Interval = 200 })
+            {
+                messaggi.Tick += (s, e) => Programma.Risposta(DialogResult.OK);
+                messaggi.Start();
+                menu.Show();
+                menu.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(v => v.DropDownItems.OfType<ToolStripItem>()).Single(v => v.Name == "mnuStatRistorante").PerformClick();
+                var f = Application.OpenForms.OfType<StatisticheRistoranteForm>().Single();
+                var prodotti = Tutti(f).OfType<DataGridView>().First(g => g.Columns.Contains("Articolo") && g.Columns.Contains("Costi"));
+                Programma.Esito(string.Join("|", Tutti(f).OfType<Label>().Select(l => l.Text)) + "#" +
+                    string.Join("|", prodotti.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value))));
+            }
+        });
+        foreach (var atteso in new[] { "|2|", "18,30 €", "Contanti: 12,20 €", "Elettronico: 6,10 €", "15,00 €", "4,50 €", "10,50 €", "#Margherita|3|15" })
+            Assert.Contains(atteso, testi);
+    }
+
+    static System.Collections.Generic.IEnumerable<Control> Tutti(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Tutti(x)));
 }

@@ -234,10 +234,12 @@ public class SdiTests : IClassFixture<Sdi>
         using (var frm = new frmDocumento())
         {
             Esegui(async () => { frm.LoadDocument(id, 0, 0); frm.Show(); await frm.EseguiElaborazioneXMLINVIO(); });
-            // The sent mark as the form keeps it. On .NET, BindingSource.EndEdit also pulls these control values into the
-            // saved header; Mono's does not, so the saved row is not looked at here.
+            // The sent mark as the form keeps it.
             Func<string, Control> campo = n => (Control)typeof(frmDocumento).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
             segnata = ((CheckBox)campo("ckeXMLInviato")).CheckState + " " + campo("txtStatosdi").Text;
+            var bs = (BindingSource)typeof(frmDocumento).GetField("tab_testaBindingSource", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+            var t = (clsDB.Tab_testa)bs.Current;
+            System.IO.File.WriteAllText("/tmp/dbg.txt", bs.CurrencyManager.Bindings.Count + " " + (frm.BindingContext[bs] == bs.CurrencyManager) + " " + frm.BindingContext[bs].Bindings.Count + " [" + t.XMLInviato + "] [" + t.StatoSdi + "] " + campo("ckeXMLInviato").DataBindings.Count + " " + string.Join(",", campo("ckeXMLInviato").DataBindings.Cast<Binding>().Select(b => b.BindingManagerBase == bs.CurrencyManager)));
         }
 
         Assert.Equal("Fattura inviata correttamente tramite PEC.\n", messaggi);
@@ -247,6 +249,7 @@ public class SdiTests : IClassFixture<Sdi>
         Assert.Equal("IT01234567897_00201.xml", allegato.FileName);
         using (var xml = new MemoryStream()) { allegato.Content.DecodeTo(xml); Assert.Contains("<Numero>7-2026</Numero>", Encoding.UTF8.GetString(xml.ToArray())); }
         Assert.Equal("Checked INVIATA", segnata);
+        Assert.Equal("INVIATA", Sql("SELECT StatoSdi FROM Tab_testa WHERE IdFattura = @p0 AND XMLInviato = 1", id));
     }
 
     [Fact]
