@@ -275,6 +275,9 @@ namespace SyviVel
                     foreach (Binding campo in tab_testaBindingSource.CurrencyManager.Bindings)
                         if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
                             try { campo.WriteValue(); } catch (Exception) { }
+                    // Mono's binding cannot turn the CheckState into the nullable XMLInviato; .NET's
+                    // writes Checked as true.
+                    ((Tab_testa)tab_testaBindingSource.Current).XMLInviato = ckeXMLInviato.CheckState == CheckState.Checked;
                     tab_testaBindingSource.EndEdit();
                     _context.SaveChanges();
                 }

@@ -99,6 +99,33 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
         Assert.Contains(atteso, Pdf(pdf));
     }
 
+    [Theory]
+    [InlineData(false, "(Attestato)")]
+    [InlineData(true, "(Attestato PA)")]
+    public void Attestato_uses_the_PA_layout_for_a_public_administration_customer(bool pa, string titolo)
+    {
+        using (var c = new SqlConnection(cs))
+        using (var cmd = new SqlCommand("UPDATE Tab_Clienti SET PA = @pa WHERE IdCliente = 1", c))
+        {
+            cmd.Parameters.AddWithValue("@pa", pa);
+            c.Open();
+            cmd.ExecuteNonQuery();
+        }
+        string pdf = Path.Combine(Path.GetTempPath(), "rpt-" + Guid.NewGuid().ToString("N") + ".pdf");
+        Schermo(() =>
+        {
+            // As frmLavorazioni opens it for the clicked execution.
+            using (var frm = new frmreport(" WHERE idLavoriEseguiti=1", frmreport.TypeReport.Attestato, "", false))
+            {
+                frm.Show();
+                ((ReportDocument)((CrystalReportViewer)frm.Controls[0]).ReportSource).ExportToDisk(ExportFormatType.PortableDocFormat, pdf);
+            }
+        });
+        Assert.Null(messaggio);
+        Assert.Contains("Manutenzione caldaia", Pdf(pdf));
+        Assert.Contains(titolo, Pdf(pdf));
+    }
+
     [Fact]
     public void Document_for_mail_is_exported_to_PDFEsportati()
     {

@@ -187,8 +187,9 @@ VALUES (SCOPE_IDENTITY(),'PIZ','Margherita',@p4,5,1.5,'22',@p2,0,0,0,6.1,@p3,6.1
                     string.Join("|", prodotti.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value))));
             }
         });
-        foreach (var atteso in new[] { "|2|", "18,30 €", "Contanti: 12,20 €", "Elettronico: 6,10 €", "15,00 €", "4,50 €", "10,50 €", "#Margherita|3|15" })
-            Assert.Contains(atteso, testi);
+        Func<decimal, string> euro = v => v.ToString("C2", new System.Globalization.CultureInfo("it-IT"));
+        foreach (var atteso in new[] { "DOCUMENTI|2|", euro(18.3m), "Contanti: " + euro(12.2m), "Elettronico: " + euro(6.1m), "IMPONIBILE|" + euro(15), "COSTI|" + euro(4.5m), "MARGINE|" + euro(10.5m), "#Margherita|3|15,0000|4,5" })
+            Assert.True(testi.Contains(atteso), testi);
     }
 
     static System.Collections.Generic.IEnumerable<Control> Tutti(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Tutti(x)));

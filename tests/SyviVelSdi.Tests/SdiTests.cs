@@ -237,9 +237,6 @@ public class SdiTests : IClassFixture<Sdi>
             // The sent mark as the form keeps it.
             Func<string, Control> campo = n => (Control)typeof(frmDocumento).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
             segnata = ((CheckBox)campo("ckeXMLInviato")).CheckState + " " + campo("txtStatosdi").Text;
-            var bs = (BindingSource)typeof(frmDocumento).GetField("tab_testaBindingSource", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
-            var t = (clsDB.Tab_testa)bs.Current;
-            System.IO.File.WriteAllText("/tmp/dbg.txt", bs.CurrencyManager.Bindings.Count + " " + (frm.BindingContext[bs] == bs.CurrencyManager) + " " + frm.BindingContext[bs].Bindings.Count + " [" + t.XMLInviato + "] [" + t.StatoSdi + "] " + campo("ckeXMLInviato").DataBindings.Count + " " + string.Join(",", campo("ckeXMLInviato").DataBindings.Cast<Binding>().Select(b => b.BindingManagerBase == bs.CurrencyManager)));
         }
 
         Assert.Equal("Fattura inviata correttamente tramite PEC.\n", messaggi);
