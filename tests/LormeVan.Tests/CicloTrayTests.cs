@@ -121,7 +121,7 @@ SELECT @id;", conn))
 
     static string TestoPdf(string file)
     {
-        var pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + file + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+        var pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-enc UTF-8 -layout \"" + file + "\" -") { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = System.Text.Encoding.UTF8 });
         string testo = pdftotext.StandardOutput.ReadToEnd();
         pdftotext.WaitForExit();
         return testo;
