@@ -1,5 +1,5 @@
--- Scheduled jobs (executions) of the active jobs at customers' sites: 007 frmLavorazioni, Report/frmreport.
-CREATE VIEW dbo.V_Lavorazione AS
+-- Scheduled jobs of every job, stopped ones included (007 frmLavorazioni "all" search).
+CREATE VIEW dbo.V_LavorazioneAll AS
 SELECT e.idLavoriEseguiti, l.idLavorazione, l.idCliente, c.Ragione, c.Tel, c.Cell, c.Mail, c.IdAgente, c.PA,
        e.DataScadenza, e.DataEseguito, e.Noteeseguito, e.DataIntervento, e.UtilizzaDataAttuale,
        l.IdMansione, ma.DescrMansione, l.IdCadenza, ca.Descrizione AS DescrCadenza, l.IdMarca, m.NomeMarca,
@@ -11,4 +11,3 @@ INNER JOIN dbo.Tab_Clienti c ON c.IdCliente = l.IdCliente
 LEFT JOIN dbo.Tab_Mansione ma ON ma.IdMansione = l.IdMansione
 LEFT JOIN dbo.Tab_Cadenze ca ON ca.IdCadenza = l.IdCadenza
 LEFT JOIN dbo.Tab_Marche m ON m.IdMarca = l.IdMarca
-WHERE l.Stop = 0
