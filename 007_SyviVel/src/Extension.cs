@@ -334,6 +334,17 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
         }
 
         /// <summary>
+        /// Writes every bound control's value to the current row, as .NET's EndEdit does and Mono's does not
+        /// (a value its column cannot take is left out, as there). Call before EndEdit.
+        /// </summary>
+        public static void ScriviControlli(this BindingSource sorgente)
+        {
+            foreach (Binding campo in sorgente.CurrencyManager.Bindings)
+                if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
+                    try { campo.WriteValue(); } catch (Exception) { }
+        }
+
+        /// <summary>
         /// Returns a single value of SUM type string Sum for column.
         /// </summary>
         public static string InitSumstr(DataGridView grid, string colName)

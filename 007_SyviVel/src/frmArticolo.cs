@@ -437,11 +437,7 @@ namespace SyviVel
                 // commits the row, so both must run before Update.
                 this.Validate();
                 CodANDBarcode();
-                // Every control's value is written to the row first, as .NET's EndEdit does and Mono's does not (a
-                // value its column cannot take is left out, as there).
-                foreach (Binding campo in bindingSource.CurrencyManager.Bindings)
-                    if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
-                        try { campo.WriteValue(); } catch (Exception) { }
+                bindingSource.ScriviControlli();
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 // Re-reads the table after the write, so values set by the server are in dt.

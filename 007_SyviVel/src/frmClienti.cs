@@ -113,11 +113,7 @@ namespace SyviVel
 				{
 					// EndEdit pushes any pending control edits into dt before the adapter writes;
 					// without it the last edited field can be left out of the update.
-					// Every control's value is written to the row first, as .NET's EndEdit does and Mono's does not (a
-					// value its column cannot take is left out, as there).
-					foreach (Binding campo in bindingSource.CurrencyManager.Bindings)
-						if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
-							try { campo.WriteValue(); } catch (Exception) { }
+					bindingSource.ScriviControlli();
 					bindingSource.EndEdit();
 					da1.Update(dt);
 					// An empty id means the row was just inserted. The new key is read back as the

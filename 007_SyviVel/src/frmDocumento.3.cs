@@ -269,12 +269,8 @@ namespace SyviVel
                     // tick XML
                     System.Threading.Thread.Sleep(500);
                     // EndEdit pushes the bound control values (status and sent flag) into the
-                    // header entity before SaveChanges writes it. Every control's value is written
-                    // first, as .NET's EndEdit does and Mono's does not (a value its column cannot
-                    // take is left out, as there).
-                    foreach (Binding campo in tab_testaBindingSource.CurrencyManager.Bindings)
-                        if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
-                            try { campo.WriteValue(); } catch (Exception) { }
+                    // header entity before SaveChanges writes it.
+                    tab_testaBindingSource.ScriviControlli();
                     // Mono's binding cannot turn the CheckState into the nullable XMLInviato; .NET's
                     // writes Checked as true.
                     ((Tab_testa)tab_testaBindingSource.Current).XMLInviato = ckeXMLInviato.CheckState == CheckState.Checked;

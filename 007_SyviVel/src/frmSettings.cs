@@ -97,11 +97,7 @@ namespace SyviVel
             // above have already been changed.
             try
             {
-                // Every control's value is written to the row first, as .NET's EndEdit does and Mono's does not (a
-                // value its column cannot take is left out, as there).
-                foreach (Binding campo in bindingSource.CurrencyManager.Bindings)
-                    if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
-                        try { campo.WriteValue(); } catch (Exception) { }
+                bindingSource.ScriviControlli();
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 Close();
