@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Drawing.Printing;
@@ -475,7 +476,7 @@ namespace SyviVel
                 string cliente = txtRagione.Text;
 
                 // 🔹 Endpoint reale del tuo sito
-                string url = "https://www.vendor.example/Api/register_client.php";
+                string url = (ConfigurationManager.AppSettings["LicenzaServerUrl"] ?? "https://www.vendor.example") + "/Api/register_client.php";
 
                 // 🔹 Chiamata GET
                 string fullUrl = url + "?licenza=" + Uri.EscapeDataString(licenza) +

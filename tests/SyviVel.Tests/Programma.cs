@@ -12,12 +12,14 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // SyviVel started on an empty archive of the stand-in: the program runs in an AppDomain of its own whose configuration
-// points the connection string at that archive (the program reads it once), and LoadingForm has run there as
-// Program.Main runs it. Jobs run in that domain (static methods); values cross through SetData/GetData.
+// points the connection string at that archive (the program reads it once) and LicenzaServerUrl at the licence
+// server stand-in, and LoadingForm has run there as Program.Main runs it. Jobs run in that domain (static methods);
+// values cross through SetData/GetData.
 public class Programma : IDisposable
 {
     public string Cs;
     readonly SqlServerFixture server = new SqlServerFixture();
+    public readonly LicenseServerFixture Licenze = new LicenseServerFixture();
     readonly AppDomain dominio;
 
     public Programma()
@@ -25,7 +27,8 @@ public class Programma : IDisposable
         Cs = server.NewDatabase("SyviVel");
         string config = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
         File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("<configuration>", "<configuration><connectionStrings>" +
-            "<add name=\"SyviVel.Properties.Settings.ConnectionString\" providerName=\"System.Data.SqlClient\" connectionString=\"" + SecurityElement.Escape(Cs) + "\" /></connectionStrings>"));
+            "<add name=\"SyviVel.Properties.Settings.ConnectionString\" providerName=\"System.Data.SqlClient\" connectionString=\"" + SecurityElement.Escape(Cs) + "\" /></connectionStrings>" +
+            "<appSettings><add key=\"LicenzaServerUrl\" value=\"" + Licenze.Url + "\" /></appSettings>"));
         dominio = AppDomain.CreateDomain("SyviVel", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
         Esegui(Avvio);
     }
@@ -76,7 +79,7 @@ public class Programma : IDisposable
         }
     }
 
-    public void Dispose() { AppDomain.Unload(dominio); server.Dispose(); }
+    public void Dispose() { AppDomain.Unload(dominio); server.Dispose(); Licenze.Dispose(); }
 }
 
 [CollectionDefinition("SyviVel")]

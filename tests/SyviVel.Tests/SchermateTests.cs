@@ -164,6 +164,26 @@ public class SchermateTests
         }, data));
     }
     [Fact]
+    public void Licence_button_sends_the_PC_id_and_company_name_and_shows_the_refusal()
+    {
+        var schermo = ((string)p.Esegui(() =>
+        {
+            using (var impostazioni = new frmSettings())
+            {
+                impostazioni.Show();
+                impostazioni.OpenTab(2);
+                Programma.Trova<TextBox>(impostazioni, "txtRagione").Text = "Syvi Srl";
+                impostazioni.OpenTab(3);
+                Programma.Trova<Button>(impostazioni, "btnLicenza").PerformClick();
+                Programma.Esito(Programma.Trova<TextBox>(impostazioni, "txtLicenza").Text + "|" + impostazioni.Text + "|" + new RegSettings().SetDataLicenza);
+            }
+        })).Split('|');
+        Assert.Equal("licenza=" + schermo[0] + " cliente=Syvi Srl", p.Licenze.Ricevuta());
+        Assert.Contains("(403)", schermo[1]);
+        Assert.Equal("", schermo[2]);
+    }
+
+    [Fact]
     public void Restaurant_statistics_sum_the_documents_003_writes()
     {
         // Two cash-desk documents as 003 writes them: cash 12,20 (2 x 5,00 + VAT, cost 1,50 each) and card 6,10.
