@@ -30,6 +30,8 @@ namespace SyviVel
             AcceptButton = btnAccedi;
             CancelButton = btnEsci;
             btnAccedi.Click += btnAccedi_Click;
+            // Run by Application.Run, not ShowDialog: the button's DialogResult alone does not close the form.
+            btnEsci.Click += (s, e) => Close();
         }
 
         private void btnAccedi_Click(object sender, EventArgs e)

@@ -261,8 +261,15 @@ partial class Session : IDisposable
                 }
             case AlterTableAddTableElementStatement at: AlterAdd(at); break;
             case AlterTableDropTableElementStatement ad:
-                foreach (var e in ad.AlterTableDropTableElements.Where(e => e.TableElementType == TableElementType.Column))
-                    Exec($"ALTER TABLE {Tr.Q(Tr.TableName(ad.SchemaObjectName))} DROP COLUMN {Tr.Q(e.Name.Value)}");
+                // SQL Server drops a column a view reads (the view fails until the column is back or the view altered):
+                // SQLite checks the views after a drop unless in legacy mode
+                Exec("PRAGMA legacy_alter_table = ON");
+                try
+                {
+                    foreach (var e in ad.AlterTableDropTableElements.Where(e => e.TableElementType == TableElementType.Column))
+                        Exec($"ALTER TABLE {Tr.Q(Tr.TableName(ad.SchemaObjectName))} DROP COLUMN {Tr.Q(e.Name.Value)}");
+                }
+                finally { Exec("PRAGMA legacy_alter_table = OFF"); }
                 break;
             case AlterTableAlterColumnStatement ac: AlterColumn(ac); break;
             case AlterTableConstraintModificationStatement: case AlterTableSetStatement: break;

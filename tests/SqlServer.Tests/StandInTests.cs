@@ -176,6 +176,15 @@ public class StandInTests : IClassFixture<SqlServerFixture>
     }
 
     [Fact]
+    public void AColumnAViewReadsIsDroppedAndAddedBackAsComputed()
+    {
+        Scalar("CREATE TABLE Doc(Id int IDENTITY(1,1) PRIMARY KEY, Prog nvarchar(50) NULL)");
+        Scalar("CREATE VIEW V_Doc AS SELECT Id, Prog FROM dbo.Doc");
+        Scalar("ALTER TABLE dbo.Doc DROP COLUMN Prog; ALTER TABLE dbo.Doc ADD Prog AS CONVERT(nvarchar(10), Id)");
+        Assert.Equal("1", Scalar("INSERT INTO Doc DEFAULT VALUES; SELECT Prog FROM V_Doc WHERE Id = SCOPE_IDENTITY()"));
+    }
+
+    [Fact]
     public void JoinsApplyAndJoinedUpdates()
     {
         Scalar("CREATE TABLE Testa(Id int IDENTITY(1,1) PRIMARY KEY, Cliente nvarchar(20), Totale decimal(18,2) DEFAULT 0); " +

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SyviVel;
 using Xunit;
@@ -40,6 +41,33 @@ public class AvvioTests
             Programma.Trova<Button>(login, "btnAccedi").PerformClick();
             return errore.Text + "|" + Utility.idUtenteConnesso + "|" + login.Visible;
         }
+    }
+
+    // Program.Main from the start: the updater's message box answered, the login's Esci pressed once (a login still
+    // there afterwards is closed), a main window closed; gives back the windows met.
+    [Fact]
+    public void Esci_ends_the_login_and_the_program_opens_no_main_window()
+    {
+        Assert.Equal("frmLogin", p.Esegui(() =>
+        {
+            Utility.idUtenteConnesso = 0;
+            string aperte = "";
+            using (var timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Programma.Risposta(DialogResult.OK);
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is frmLogin || f is frmMain).ToList())
+                    {
+                        if (f is frmLogin && aperte == "") Programma.Trova<Button>(f, "btnEsci").PerformClick(); else f.Close();
+                        aperte += f.GetType().Name + " ";
+                    }
+                };
+                timer.Start();
+                typeof(frmLogin).Assembly.GetType("SyviVel.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            }
+            Programma.Esito(aperte.Trim());
+        }));
     }
 
     [Fact]

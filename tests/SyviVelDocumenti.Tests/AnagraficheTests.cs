@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
 using System.Reflection;
 using System.Windows.Forms;
 using SyviVel;
@@ -42,6 +45,51 @@ public class AnagraficheTests : IClassFixture<Archivio>
         while ((int)Sql("SELECT MAX(IdCliente) FROM Tab_Clienti") < 50) Sql("INSERT INTO Tab_Clienti (Ragione) VALUES ('Riempimento')");
         Assert.Null(archivio.Esegui(NuovoCliente, new[] { "Oltre il limite", "" }));
         Assert.Equal(0, Sql("SELECT COUNT(*) FROM Tab_Clienti WHERE Ragione = 'Oltre il limite'"));
+    }
+
+    // In the program: a VAT number typed into frmClienti, the country left empty, its VIES button; gives back the name,
+    // street and locality filled in and the messages shown.
+    static void Vies()
+    {
+        string campi = null;
+        string messaggi = Schermo(() =>
+        {
+            using (var frm = new frmClienti())
+            {
+                frm.Show();
+                Campo<TextBox>(frm, "txtPiva").Text = "01234567897";
+                Clic(frm, "VIES");
+                campi = string.Join("|", new[] { "txtRagione", "txtIndirizzo", "txtLocalita" }.Select(c => Campo<TextBox>(frm, c).Text));
+            }
+        });
+        Esito(campi + "|" + messaggi);
+    }
+
+    [Fact]
+    public void VIES_fills_the_name_and_address_of_an_Italian_VAT_number()
+    {
+        string chiesto = null;
+        using (var vies = new HttpListener())
+        {
+            vies.Prefixes.Add(ViesUrl); vies.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var c = vies.GetContext();
+                        chiesto = c.Request.Url.AbsolutePath;
+                        byte[] risposta = Encoding.UTF8.GetBytes("{\"isValid\":true,\"name\":\"ROSSI IMPIANTI SRL\",\"address\":\"VIA ROMA 1\\n00100 ROMA RM\"}");
+                        c.Response.OutputStream.Write(risposta, 0, risposta.Length); c.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+
+            Assert.Equal("ROSSI IMPIANTI SRL|VIA ROMA 1|00100 ROMA RM|", archivio.Esegui(Vies));
+        }
+        Assert.Equal("/ms/IT/vat/01234567897", chiesto);
     }
 
     // In the program: a new article typed into frmArticolo and saved with its Save button.

@@ -16,10 +16,11 @@ using Updater;
 // A SyviVel archive on the stand-in brought to the schema of 007_SyviVel/Sql, with one customer and one article, and
 // the program running in an AppDomain of its own whose configuration points both connection strings at it (the
 // program reads them once; Mono does not reload a configuration section). In there the start of LoadingForm has
-// run: shared connection open, document types and the company's VAT number loaded, it-IT culture.
+// run: shared connection open, document types and the company's VAT number loaded, it-IT culture. The program's VIES
+// service (appSetting ViesUrl) is a free loopback address, ViesUrl, that a test answers on.
 public class Archivio : IDisposable
 {
-    public static string Cs;
+    public static string Cs, ViesUrl;
     readonly SqlServerFixture server = new SqlServerFixture();
     readonly AppDomain programma;
 
@@ -30,11 +31,13 @@ public class Archivio : IDisposable
             ScriptRunner.ExecuteSqlScript(Cs, script);
         Sql("INSERT INTO Tab_Clienti (Ragione, Indirizzo, Localita, Provincia, Cap, PIva) VALUES ('Rossi Impianti', 'Via Roma 1', 'Roma', 'RM', '00100', '01234567897');" +
             "INSERT INTO Tab_Articoli (Cod, DescrArt, ArtIva, ListA, PrezzoForn, CodBarre) VALUES ('CAL1', 'Caldaia murale', '22', 500, 300, '8001234567890')");
+        var porta = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0); porta.Start();
+        ViesUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)porta.LocalEndpoint).Port + "/"; porta.Stop();
         string config = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
         File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("<configuration>", "<configuration><connectionStrings>" +
             "<add name=\"SyviVel.Properties.Settings.ConnectionString\" providerName=\"System.Data.SqlClient\" connectionString=\"" + SecurityElement.Escape(Cs) + "\" />" +
             "<add name=\"proveEntities\" providerName=\"System.Data.EntityClient\" connectionString=\"" + SecurityElement.Escape("metadata=res://*/proveModel.csdl|res://*/proveModel.ssdl|res://*/proveModel.msl;provider=System.Data.SqlClient;provider connection string=\"" + Cs + "\"") + "\" />" +
-            "</connectionStrings>"));
+            "</connectionStrings><appSettings><add key=\"ViesUrl\" value=\"" + ViesUrl + "\" /></appSettings>"));
         programma = AppDomain.CreateDomain("SyviVel", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
         programma.DoCallBack(Avvio);
     }

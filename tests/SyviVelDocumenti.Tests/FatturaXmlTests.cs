@@ -23,9 +23,9 @@ public class FatturaXmlTests : IClassFixture<Archivio>
     [Fact]
     public void Exported_invoice_reads_back_through_its_model_with_nothing_unknown()
     {
-        Sql("UPDATE Azienda SET Ragione = 'Idraulica Sud', CodFiscale = '01234567897', RegimeFiscale = 'RF01' WHERE ID = 1");
-        int id = (int)Sql("INSERT INTO Tab_testa (Nfattura, IdTab_Cliente, IdTab_TipoPagamento, DataFattura, TipoDoc, Anno, ImpRata, TotImponibile, TotIVA, UnivocoXML, FIndirizzo, FCap, FLocalita, FProvincia) " +
-            "VALUES (7, 1, 1, '20260310', 'F', 2026, 1220, 1000, 220, '00007', 'Via Roma 1', '00100', 'Roma', 'RM'); SELECT CAST(SCOPE_IDENTITY() AS int)");
+        Sql("UPDATE Azienda SET Ragione = 'Idraulica Sud', CodFiscale = '01234567897', RegimeFiscale = 'RF01', Indirizzo = 'Via Napoli 5', Cap = '80100', Localita = 'Napoli', PR = 'NA' WHERE ID = 1");
+        int id = (int)Sql("INSERT INTO Tab_testa (Nfattura, IdTab_Cliente, IdTab_TipoPagamento, DataFattura, TipoDoc, Anno, ImpRata, TotImponibile, TotIVA, FIndirizzo, FCap, FLocalita, FProvincia) " +
+            "VALUES (7, 1, 1, '20260310', 'F', 2026, 1220, 1000, 220, 'Via Roma 1', '00100', 'Roma', 'RM'); SELECT CAST(SCOPE_IDENTITY() AS int)");
         Sql("INSERT INTO Tab_Dettagli (IdTab_Fattura, CodArticolo, Descrizione, Quantita, Unitario, Importo, Iva) VALUES (@p0, 1, 'Caldaia murale', 2, 450, 900, '22'), (@p0, NULL, 'Installazione', 1, 100, 100, '22')", id);
         string cartella = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(cartella);
@@ -33,7 +33,7 @@ public class FatturaXmlTests : IClassFixture<Archivio>
         Assert.Null(archivio.Esegui(EsportaXml, new object[] { id, cartella }));
 
         string file = Assert.Single(Directory.GetFiles(cartella));
-        Assert.Equal("IT01234567897_00007.xml", Path.GetFileName(file));
+        Assert.Equal("IT01234567897_" + id + ".xml", Path.GetFileName(file));
         // The format's root: p:FatturaElettronica in the format's namespace, its blocks unqualified.
         var formato = new XmlAttributeOverrides();
         formato.Add(typeof(FatturaElettronica), new XmlAttributes { XmlRoot = new XmlRootAttribute("FatturaElettronica") { Namespace = "http://ivaservizi.agenziaentrate.gov.it/docs/xsd/fatture/v1.2" } });
@@ -53,6 +53,9 @@ public class FatturaXmlTests : IClassFixture<Archivio>
         var riepilogo = Assert.Single(corpo.DatiBeniServizi.DatiRiepilogo);
         Assert.Equal(new[] { "22.00", "1000.00", "220.00", "1220.00" }, new[] { riepilogo.AliquotaIVA, riepilogo.ImponibileImporto, riepilogo.Imposta, corpo.DatiPagamento.DettaglioPagamento.ImportoPagamento });
         Assert.Equal("Rossi Impianti", fattura.FatturaElettronicaHeader.CessionarioCommittente.DatiAnagrafici.Anagrafica.Denominazione);
+        // The seller's seat is the company's, the buyer's the document's address.
+        Assert.Equal(new[] { "Via Napoli 5", "80100", "Napoli", "NA", "Via Roma 1", "00100", "Roma", "RM" }, new[] { fattura.FatturaElettronicaHeader.CedentePrestatore.Sede, fattura.FatturaElettronicaHeader.CessionarioCommittente.Sede }
+            .SelectMany(s => new[] { s.Indirizzo, s.CAP, s.Comune, s.Provincia }));
 
         // The same file through the XML preview of a received invoice (stylesheet of the Stili folder beside the program).
         string html = Path.Combine(cartella, "anteprima.html");

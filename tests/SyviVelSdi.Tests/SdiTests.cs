@@ -106,9 +106,9 @@ public class SdiTests : IClassFixture<Sdi>
         return messaggi;
     }
 
-    static int Fattura(string univoco, string esito = null) =>
-        Convert.ToInt32(Sql("INSERT INTO Tab_testa (Nfattura, TipoDoc, UnivocoXML, EsitoSdi, DataFattura, XMLInviato) VALUES (@p0, 'F', @p0, @p1, @p2, 0); SELECT SCOPE_IDENTITY()",
-            univoco, (object)esito ?? DBNull.Value, DateTime.Today.AddDays(-12)));
+    static int Fattura(int numero, string esito = null) =>
+        Convert.ToInt32(Sql("INSERT INTO Tab_testa (Nfattura, TipoDoc, EsitoSdi, DataFattura, XMLInviato) VALUES (@p0, 'F', @p1, @p2, 0); SELECT SCOPE_IDENTITY()",
+            numero, (object)esito ?? DBNull.Value, DateTime.Today.AddDays(-12)));
 
     static byte[] Ricevuta(string radice, string corpo) => Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?>" +
         $"<ns3:{radice} xmlns:ns3=\"http://ivaservizi.agenziaentrate.gov.it/docs/xsd/fatture/v1.0\" versione=\"1.0\"><IdentificativoSdI>9</IdentificativoSdI>{corpo}</ns3:{radice}>");
@@ -133,11 +133,11 @@ public class SdiTests : IClassFixture<Sdi>
     [Fact]
     public void Receipts_in_the_PEC_mailbox_set_the_invoices_SDI_state()
     {
-        int consegnata = Fattura("00101"), scartata = Fattura("00102"), mancata = Fattura("00103");
-        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Ricevuta di consegna", "IT01234567897_00101_RC_001.xml", Ricevuta("RicevutaConsegna", "<NomeFile>IT01234567897_00101.xml</NomeFile>"));
-        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Notifica di scarto", "IT01234567897_00102_NS_001.xml",
+        int consegnata = Fattura(101), scartata = Fattura(102), mancata = Fattura(103);
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Ricevuta di consegna", $"IT01234567897_{consegnata}_RC_001.xml", Ricevuta("RicevutaConsegna", $"<NomeFile>IT01234567897_{consegnata}.xml</NomeFile>"));
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Notifica di scarto", $"IT01234567897_{scartata}_NS_001.xml",
             Ricevuta("NotificaScarto", "<ListaErrori><Errore><Codice>00404</Codice><Descrizione>Fattura duplicata</Descrizione></Errore></ListaErrori>"));
-        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Mancata consegna", "IT01234567897_00103_MC_001.xml", Ricevuta("NotificaMancataConsegna", "<Descrizione>Casella piena</Descrizione>"));
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Mancata consegna", $"IT01234567897_{mancata}_MC_001.xml", Ricevuta("NotificaMancataConsegna", "<Descrizione>Casella piena</Descrizione>"));
 
         string messaggi = Esegui(() => SDIADE.ProcessaPecCompleteAsync(SDIADE.FiltroPec.SoloEsiti));
 
@@ -185,10 +185,10 @@ public class SdiTests : IClassFixture<Sdi>
     public void Import_from_a_folder_unpacks_zip_files_and_reads_prefixed_roots()
     {
         new RegSettings { DownloadFattXML = true };
-        int fattura = Fattura("00104");
+        int fattura = Fattura(104);
         cartella = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(cartella);
-        File.WriteAllBytes(Path.Combine(cartella, "IT01234567897_00104_RC_001.xml"), Ricevuta("RicevutaConsegna", "<NomeFile>IT01234567897_00104.xml</NomeFile>"));
+        File.WriteAllBytes(Path.Combine(cartella, $"IT01234567897_{fattura}_RC_001.xml"), Ricevuta("RicevutaConsegna", $"<NomeFile>IT01234567897_{fattura}.xml</NomeFile>"));
         using (var zip = ZipFile.Open(Path.Combine(cartella, "fatture.zip"), ZipArchiveMode.Create))
         using (var voce = zip.CreateEntry("IT09876543210_A0003.xml").Open())
             voce.Write(FatturaPassiva("FV/78"), 0, FatturaPassiva("FV/78").Length);
@@ -221,38 +221,54 @@ public class SdiTests : IClassFixture<Sdi>
         Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_testa WHERE NFornitore = 'FV/79'"));
     }
 
+    // The invoice is made in frmDocumento (customer, type, payment) and saved; its line is written beside it (the grid is
+    // another test's job); then sent from the same form, and SDI's delivery receipt for the file sent read from the mailbox.
     [Fact]
-    public void An_invoice_sent_by_PEC_reaches_the_mail_server_with_its_XML_and_is_marked_sent()
+    public void An_invoice_saved_and_sent_by_PEC_reaches_the_mail_server_with_its_XML_and_its_receipt_finds_it()
     {
         int cliente = Convert.ToInt32(Sql("INSERT INTO Tab_Clienti (Ragione, Indirizzo, Localita, Provincia, Cap, PIva, CodiceCliFE) VALUES ('Verdi spa', 'Via Po 3', 'Torino', 'TO', '10100', '07643520567', '0000000'); SELECT SCOPE_IDENTITY()"));
-        int id = Convert.ToInt32(Sql("INSERT INTO Tab_testa (Nfattura, TipoDoc, IdTab_Cliente, IdTab_TipoPagamento, UnivocoXML, TotImponibile, TotIVA, ImpRata) VALUES (7, 'F', @p0, 1, '00201', 100, 22, 122); SELECT SCOPE_IDENTITY()", cliente));
-        Sql("INSERT INTO Tab_Dettagli (IdTab_Fattura, Descrizione, Quantita, Unitario, Importo, Iva, Unitam) VALUES (@p0, 'Consulenza', 1, 100, 100, '22', 'PZ')", id);
+        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
         cartella = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(cartella);
 
         string segnata;
+        int id = 0;
         using (var frm = new frmDocumento())
         {
-            Esegui(async () => { frm.LoadDocument(id, 0, 0); frm.Show(); await frm.EseguiElaborazioneXMLINVIO(); });
+            Func<string, object> campo = n => typeof(frmDocumento).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+            Esegui(async () =>
+            {
+                frm.Show();
+                ((ComboBox)campo("tipoDocComboBox")).SelectedValue = "F";
+                frm.LoadDocument(0, 0, cliente);
+                ((ComboBox)campo("idTab_TipoPagamentoComboBox")).SelectedValue = 1;
+                ((ToolStripButton)campo("tab_testaBindingNavigatorSaveItem")).PerformClick();
+                id = ((clsDB.Tab_testa)((BindingSource)campo("tab_testaBindingSource")).Current).IdFattura;
+                Sql("INSERT INTO Tab_Dettagli (IdTab_Fattura, Descrizione, Quantita, Unitario, Importo, Iva, Unitam) VALUES (@p0, 'Consulenza', 1, 100, 100, '22', 'PZ')", id);
+                await frm.EseguiElaborazioneXMLINVIO();
+            });
             // The sent mark as the form keeps it.
-            Func<string, Control> campo = n => (Control)typeof(frmDocumento).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
-            segnata = ((CheckBox)campo("ckeXMLInviato")).CheckState + " " + campo("txtStatosdi").Text;
+            segnata = ((CheckBox)campo("ckeXMLInviato")).CheckState + " " + ((Control)campo("txtStatosdi")).Text;
         }
 
         Assert.Equal("Fattura inviata correttamente tramite PEC.\n", messaggi);
         var mail = MimeKit.MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(archivio.Mail.Received().Last())));
         Assert.Equal("sdi01@pec.fatturapa.it", mail.To.Mailboxes.Single().Address);
         var allegato = (MimeKit.MimePart)mail.Attachments.Single();
-        Assert.Equal("IT01234567897_00201.xml", allegato.FileName);
-        using (var xml = new MemoryStream()) { allegato.Content.DecodeTo(xml); Assert.Contains("<Numero>7-2026</Numero>", Encoding.UTF8.GetString(xml.ToArray())); }
+        Assert.Equal("IT01234567897_" + id + ".xml", allegato.FileName);
+        using (var xml = new MemoryStream()) { allegato.Content.DecodeTo(xml); Assert.Contains("<Descrizione>Consulenza</Descrizione>", Encoding.UTF8.GetString(xml.ToArray())); }
         Assert.Equal("Checked INVIATA", segnata);
         Assert.Equal("INVIATA", Sql("SELECT StatoSdi FROM Tab_testa WHERE IdFattura = @p0 AND XMLInviato = 1", id));
+
+        archivio.Mail.PutInInbox(Sdi, "POSTA CERTIFICATA: Ricevuta di consegna", allegato.FileName.Replace(".xml", "_RC_001.xml"), Ricevuta("RicevutaConsegna", "<NomeFile>" + allegato.FileName + "</NomeFile>"));
+        Assert.Equal("", Esegui(() => SDIADE.ProcessaPecCompleteAsync(SDIADE.FiltroPec.SoloEsiti)));
+        Assert.Equal("CONSEGNATA RC", Sql("SELECT StatoSdi + ' ' + EsitoSdi FROM Tab_testa WHERE IdFattura = @p0", id));
     }
 
     [Fact]
     public void At_start_the_main_window_lists_invoices_rejected_ten_days_ago_and_not_sent_again()
     {
-        Fattura("00105", "NS");
+        Fattura(105, "NS");
         using (var main = new frmMain())
             Esegui(async () => { main.Show(); while (!messaggi.Contains("Fatture scartate")) await Task.Delay(50); });
 

@@ -147,10 +147,10 @@ namespace SyviVel.Classi
                 cp.DatiAnagrafici = dac;
 
                 Sede se = new Sede();
-                se.Indirizzo = autoFattura ? r["FIndirizzo"].ToString().Trim() : r["Indirizzo"].ToString().Trim();
-                se.CAP = autoFattura ? r["FCap"].ToString().Trim() : r["CAP"].ToString().Trim();
-                se.Comune = autoFattura ? r["FLocalita"].ToString().Trim() : r["Localita"].ToString().Trim();
-                se.Provincia = autoFattura ? r["FProvincia"].ToString().Trim() : r["PR"].ToString().Trim();
+                se.Indirizzo = autoFattura ? r["FIndirizzo"].ToString().Trim() : r["IndirizzoAziendale"].ToString().Trim();
+                se.CAP = autoFattura ? r["FCap"].ToString().Trim() : r["CapAziendale"].ToString().Trim();
+                se.Comune = autoFattura ? r["FLocalita"].ToString().Trim() : r["LocalitaAziendale"].ToString().Trim();
+                se.Provincia = autoFattura ? r["FProvincia"].ToString().Trim() : r["PRAziendale"].ToString().Trim();
                 se.Nazione = autoFattura ? r["Nazione"].ToString() == "" ? "IT" : r["Nazione"].ToString() : "IT";
                 cp.Sede = se;
 
@@ -209,10 +209,10 @@ namespace SyviVel.Classi
 
                     cn.DatiAnagrafici = dani;
 
-                    sen.Indirizzo = r["Indirizzo"].ToString().Trim();
-                    sen.CAP = r["Cap"].ToString().Trim();
-                    sen.Comune = r["Localita"].ToString().Trim();
-                    sen.Provincia = r["PR"].ToString().Trim();
+                    sen.Indirizzo = r["IndirizzoAziendale"].ToString().Trim();
+                    sen.CAP = r["CapAziendale"].ToString().Trim();
+                    sen.Comune = r["LocalitaAziendale"].ToString().Trim();
+                    sen.Provincia = r["PRAziendale"].ToString().Trim();
                     sen.Nazione = "IT";
 
 
