@@ -8,6 +8,8 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Text;
+using System.ComponentModel;
+using System.Reflection;
 
 namespace SyviVel
 {
@@ -342,6 +344,60 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
             foreach (Binding campo in sorgente.CurrencyManager.Bindings)
                 if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
                     try { campo.WriteValue(); } catch (Exception) { }
+        }
+
+        /// <summary>
+        /// Lets the user add rows to a bound grid under Mono as on .NET (on .NET it does nothing). Mono's grid moves to a
+        /// row its list has not added yet (the first item of an empty list), takes entering its new row for an added item
+        /// that it then cancels or doubles, and shows a DataView's committed new row twice: here the grid follows the list
+        /// only to rows it shows, ignores the repeated row, and an item is added when the user starts typing in the new
+        /// row. Call once per grid, after InitializeComponent.
+        /// </summary>
+        public static void GestisciRigaNuova(this DataGridView griglia)
+        {
+            if (Type.GetType("Mono.Runtime") == null) return;
+            const BindingFlags privato = BindingFlags.Instance | BindingFlags.NonPublic;
+            FieldInfo inRigaNuova = typeof(DataGridView).GetField("new_row_editing", privato);
+            var posizione = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), griglia, typeof(DataGridView).GetMethod("OnListPositionChanged", privato));
+            var lista = (ListChangedEventHandler)Delegate.CreateDelegate(typeof(ListChangedEventHandler), griglia, typeof(DataGridView).GetMethod("OnListChanged", privato));
+            CurrencyManager dati = null;
+            bool aggiungendo = false;
+            FieldInfo segnaposto = typeof(DataGridView).GetField("editing_row", privato);
+            Func<bool> suRigaNuova = () => griglia.CurrentCell != null && griglia.CurrentCell.OwningRow == segnaposto.GetValue(griglia);
+            Func<int> righe = () => griglia.Rows.Count - (segnaposto.GetValue(griglia) == null ? 0 : 1);
+            EventHandler seguiPosizione = (s, e) => { if (griglia.DataSource != null && (aggiungendo || !suRigaNuova()) && dati.Position < righe()) posizione(s, e); };
+            ListChangedEventHandler seguiLista = (s, e) =>
+            {
+                if (griglia.DataSource == null || e.ListChangedType == ListChangedType.ItemAdded && righe() >= dati.Count) return;
+                lista(s, e);
+                if (e.ListChangedType == ListChangedType.ItemAdded && e.NewIndex == dati.Position) posizione(s, e);
+            };
+            griglia.DataBindingComplete += (s, e) =>
+            {
+                if (dati != null) { dati.PositionChanged -= seguiPosizione; dati.ListChanged -= seguiLista; }
+                dati = (CurrencyManager)griglia.BindingContext[griglia.DataSource, griglia.DataMember];
+                dati.PositionChanged -= posizione;
+                dati.ListChanged -= lista;
+                dati.PositionChanged += seguiPosizione;
+                dati.ListChanged += seguiLista;
+            };
+            // Entering the new row adds nothing yet; the row left behind keeps what was typed in it.
+            griglia.CurrentCellChanged += (s, e) =>
+            {
+                if (!suRigaNuova() || dati == null || (bool)inRigaNuova.GetValue(griglia)) return;
+                dati.EndCurrentEdit();
+                inRigaNuova.SetValue(griglia, true);
+            };
+            // Typing in the new row: the item is added above it and the typing goes to the item's row.
+            griglia.CellBeginEdit += (s, e) =>
+            {
+                if (!suRigaNuova() || dati == null) return;
+                e.Cancel = true;
+                inRigaNuova.SetValue(griglia, false);
+                aggiungendo = true;
+                try { dati.AddNew(); } finally { aggiungendo = false; }
+                griglia.BeginEdit(true);
+            };
         }
 
         /// <summary>

@@ -35,6 +35,7 @@ namespace SyviVel
         public frmClienti()
         {
             InitializeComponent();
+            dataGridLav.GestisciRigaNuova();
         }
 
 		private void frmClienti_Load(object sender, EventArgs e)

@@ -490,11 +490,14 @@ namespace SyviVel
 					ratesDataGridView.Rows[i].Cells["ImportoRata"].Value = decimal.Parse(impRataTextBox.Text) - ratesDataGridView.InitSum("Pagato");
 				}
 
-				ratesDataGridView.Rows[i].Cells["Residuo"].Value = iRata - Pagato;
+				// Mono raises CellValueChanged for an equal value too, which would call this again without end.
+				if (!Equals(ratesDataGridView.Rows[i].Cells["Residuo"].Value, iRata - Pagato))
+					ratesDataGridView.Rows[i].Cells["Residuo"].Value = iRata - Pagato;
 
 				if (ratesDataGridView.Rows[i].Cells["dataGridViewTextBoxColumn30"].Value == null)
 				{
-					ratesDataGridView.Rows[i].Cells["dataGridViewTextBoxColumn30"].Value = DateTime.Now.ToString();
+					// A date, not its text: Mono's grid does not convert a value to its column's type as .NET's does.
+					ratesDataGridView.Rows[i].Cells["dataGridViewTextBoxColumn30"].Value = DateTime.Now;
 				}
 
 

@@ -15,6 +15,7 @@ namespace SyviVel
         public frm_Iva()
         {
             InitializeComponent();
+            dataGridView1.GestisciRigaNuova();
         }
 
         private void frm_Iva_Load(object sender, EventArgs e)

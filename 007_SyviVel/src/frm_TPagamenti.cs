@@ -17,6 +17,7 @@ namespace SyviVel
         public frm_TPagamenti()
         {
             InitializeComponent();
+            dataGridView1.GestisciRigaNuova();
         }
 
         private void frm_TPagamenti_Load(object sender, EventArgs e)
