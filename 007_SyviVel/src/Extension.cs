@@ -335,13 +335,39 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
 
         /// <summary>
         /// Writes every bound control's value to the current row, as .NET's EndEdit does and Mono's does not
-        /// (a value its column cannot take is left out, as there). Call before EndEdit.
+        /// (a value its column cannot take is left out, as there: so is an empty box of a column that is not text,
+        /// which Mono's parse would turn into a value, a date into DateTime.MinValue). Call before EndEdit. The
+        /// source keeps the writes to itself meanwhile: Mono's would give the row back to every control at the first
+        /// one, resetting the boxes not written yet.
         /// </summary>
         public static void ScriviControlli(this BindingSource sorgente)
         {
+            sorgente.RaiseListChangedEvents = false;
             foreach (Binding campo in sorgente.CurrencyManager.Bindings)
-                if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never)
+                if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never && !(campo.PropertyName.Equals("Text", StringComparison.OrdinalIgnoreCase)
+                    && campo.Control.Text == "" && sorgente.GetItemProperties(null).Find(campo.BindingMemberInfo.BindingField, true).PropertyType != typeof(string)))
                     try { campo.WriteValue(); } catch (Exception) { }
+            sorgente.RaiseListChangedEvents = true;
+        }
+
+        /// <summary>
+        /// Adds a new row and moves to it, as .NET's AddNew does; Mono's stays on the row shown (a no-op on .NET).
+        /// </summary>
+        public static void NuovaRiga(this BindingSource sorgente)
+        {
+            sorgente.AddNew();
+            sorgente.MoveLast();
+        }
+
+        /// <summary>
+        /// A box's CheckState bound to a yes/no field: ticked for true, unticked for false, neither for none, and back,
+        /// as .NET's formatting turns them; Mono's binding turns neither way (the box opens unticked, its state is
+        /// not written).
+        /// </summary>
+        public static void SiNo(this Binding campo)
+        {
+            campo.Format += (s, e) => e.Value = e.Value is bool si ? (si ? CheckState.Checked : CheckState.Unchecked) : CheckState.Indeterminate;
+            campo.Parse += (s, e) => { if ((CheckState)e.Value != CheckState.Indeterminate) e.Value = (CheckState)e.Value == CheckState.Checked; };
         }
 
         /// <summary>

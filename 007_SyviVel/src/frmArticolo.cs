@@ -487,7 +487,7 @@ namespace SyviVel
             // Resetting to 0 makes the next save treat the record as new. The old tax-inclusive
             // totals are cleared because they belong to the previous article.
             idArticolo = 0;
-            bindingSource.AddNew();
+            bindingSource.NuovaRiga();
             txtData.Text = System.DateTime.Now.ToString();
             txtIvatoA.Text = "";
             txtIvatoB.Text = "";

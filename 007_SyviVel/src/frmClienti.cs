@@ -229,9 +229,10 @@ namespace SyviVel
                 // Listini
                 DataTable mList = new DataTable();
                 mList.Columns.Add("DisplayMember");
-                mList.Columns.Add("ValueMember");
+                mList.Columns.Add("ValueMember", typeof(int));
                 // Price list codes 0 to 3 are stored in ListinoAbituale; the text is only for
-                // display.
+                // display. The codes are numbers as the column is: Mono's combo matches the stored
+                // value only against an equal number, else it writes NULL into the row.
                 mList.Rows.Add("Listino A", 0);
                 mList.Rows.Add("Listino B", 1);
                 mList.Rows.Add("Listino C", 2);
@@ -368,7 +369,7 @@ namespace SyviVel
         private void AddNEW()
         {
             idCliente = 0;
-            bindingSource.AddNew();
+            bindingSource.NuovaRiga();
             cmbPagamenti.Text = "CONTANTE";
             txtData.Text = System.DateTime.Now.ToString();
             cmbListini.Text = "Listino A";
@@ -377,6 +378,9 @@ namespace SyviVel
             detailsBindingSourceLav.DataSource = null;
             masterBindingSourceLav = new BindingSource();
             detailsBindingSourceLav = new BindingSource();
+            // The grid lets the emptied source go: Mono's, left on it, keeps its columns bound to the jobs' fields and
+            // fails when the save stamps the new id on its rows (REGE).
+            dataGridLav.DataSource = null;
 
         }
 		/// <summary>

@@ -271,9 +271,6 @@ namespace SyviVel
                     // EndEdit pushes the bound control values (status and sent flag) into the
                     // header entity before SaveChanges writes it.
                     tab_testaBindingSource.ScriviControlli();
-                    // Mono's binding cannot turn the CheckState into the nullable XMLInviato; .NET's
-                    // writes Checked as true.
-                    ((Tab_testa)tab_testaBindingSource.Current).XMLInviato = ckeXMLInviato.CheckState == CheckState.Checked;
                     tab_testaBindingSource.EndEdit();
                     _context.SaveChanges();
                 }

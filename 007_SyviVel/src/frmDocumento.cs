@@ -415,6 +415,7 @@ namespace SyviVel
             // value a control cannot take is reported to BindingComplete instead of thrown.
             void Formattazione(Control c) { foreach (Binding b in c.DataBindings) b.FormattingEnabled = true; foreach (Control figlio in c.Controls) Formattazione(figlio); }
             Formattazione(this);
+            ckeXMLInviato.DataBindings["CheckState"].SiNo();
             ConfiguraAbbinamentoArticoli();
             button6.Click += AnteprimaXml_Click;
             tab_testaBindingSource.CurrentChanged += (a, b) => button6.Enabled = DocumentoFornitorePerAbbinamento();

@@ -15,13 +15,15 @@ static class Fn
     static DateTime? D(object v) => TType.ParseDt(v);
     static string S(object v) => v is null or DBNull ? null : v is double d ? d.ToString("R", CI) : Convert.ToString(v, CI);
     static object Dt(DateTime? d) => d == null ? null : TType.Dt(d.Value);
+    // The clock as a datetime holds it: in 1/300 s steps, so a row's default reads back equal to what is stored.
+    static string Now(DateTime d) => TType.Dt(d.Date.AddTicks((long)Math.Round(Math.Round((d - d.Date).Ticks * 300.0 / 10000000) * 10000000 / 300)));
     static bool Null(params object[] a) => a.Any(x => x is null or DBNull);
 
     public static void Register(SqliteConnection c, Session s)
     {
         c.CreateCollation("CI", (a, b) => string.Compare(a.TrimEnd(), b.TrimEnd(), StringComparison.OrdinalIgnoreCase));
-        c.CreateFunction("getdate", () => TType.Dt(DateTime.Now), false);
-        c.CreateFunction("getutcdate", () => TType.Dt(DateTime.UtcNow), false);
+        c.CreateFunction("getdate", () => Now(DateTime.Now), false);
+        c.CreateFunction("getutcdate", () => Now(DateTime.UtcNow), false);
         c.CreateFunction("nextver", () => { var b = BitConverter.GetBytes(Interlocked.Increment(ref version)); Array.Reverse(b); return b; }, false);
         c.CreateFunction("nz", (object y) => y is long l && l == 0 || y is double d && d == 0 ? throw new SqlError(8134, "Divide by zero error encountered.") : y, true);
         c.CreateFunction("newid", () => Guid.NewGuid().ToString(), false);

@@ -36,7 +36,7 @@ public class SchermateTests
     }
 
     [Fact]
-    public void Settings_saves_the_company_name()
+    public void Settings_saves_the_company_name_and_note_leaving_the_empty_date_NULL()
     {
         p.Esegui(() =>
         {
@@ -46,12 +46,14 @@ public class SchermateTests
                 messaggi.Tick += (s, e) => Programma.Risposta(DialogResult.OK);
                 messaggi.Start();
                 impostazioni.Show();
+                impostazioni.OpenTab(4);
+                Programma.Trova<TextBox>(impostazioni, "noteTextBox").Text = "Sede unica";
                 impostazioni.OpenTab(2);
                 Programma.Trova<TextBox>(impostazioni, "txtRagione").Text = "Syvi Srl";
                 Programma.Trova<Button>(impostazioni, "button1").PerformClick();
             }
         });
-        Assert.Equal("Syvi Srl", p.Sql("SELECT Ragione FROM Azienda WHERE ID = 1"));
+        Assert.Equal("Syvi Srl|Sede unica", p.Sql("SELECT Ragione + '|' + NoteAzienda FROM Azienda WHERE ID = 1 AND CambioPWDAde IS NULL"));
     }
 
     [Fact]

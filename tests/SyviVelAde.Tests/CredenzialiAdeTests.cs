@@ -34,16 +34,10 @@ public class CredenzialiAdeTests : IDisposable
         using (var form = new frmCredenzialiADE())
         {
             form.Show();
-            // Typed in each field and left, as the user does before pressing Salva.
+            // Typed in each field, as the user does before pressing Salva.
             foreach (var (nome, valore) in new[] { ("txtCodFiscale", "RSSMRA80A01H501U"), ("txtPiva", "01234567897"), ("txtPinAde", "1234567890"), ("txtPWDADE", "Segreta.1") })
-            {
-                var campo = (TextBox)form.Controls.Find(nome, true).Single();
-                campo.Text = valore;
-                foreach (Binding b in campo.DataBindings) b.WriteValue();
-            }
-            var societa = (CheckBox)form.Controls.Find("ckeSocieta", true).Single();
-            societa.Checked = true;
-            societa.DataBindings[0].WriteValue();
+                ((TextBox)form.Controls.Find(nome, true).Single()).Text = valore;
+            ((CheckBox)form.Controls.Find("ckeSocieta", true).Single()).Checked = true;
             ((Button)form.Controls.Find("button1", true).Single()).PerformClick();
         }
 

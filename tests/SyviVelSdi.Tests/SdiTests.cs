@@ -250,6 +250,33 @@ public class SdiTests : IClassFixture<Sdi>
     }
 
     [Fact]
+    public void A_sent_invoice_reopened_asks_before_sending_it_again_and_saves_the_box_unticked()
+    {
+        int cliente = Convert.ToInt32(Sql("INSERT INTO Tab_Clienti (Ragione, Indirizzo, Localita, Provincia, Cap, PIva) VALUES ('Neri srl', 'Via Po 4', 'Torino', 'TO', '10100', '07643520567'); SELECT SCOPE_IDENTITY()"));
+        int id = Convert.ToInt32(Sql("INSERT INTO Tab_testa (Nfattura, TipoDoc, IdTab_Cliente, IdTab_TipoPagamento, UnivocoXML, XMLInviato) VALUES (8, 'F', @p0, 1, '00202', 1); SELECT SCOPE_IDENTITY()", cliente));
+        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
+        cartella = Path.GetTempPath();
+
+        using (var frm = new frmDocumento())
+        {
+            Func<string, object> campo = n => typeof(frmDocumento).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+            Esegui(async () =>
+            {
+                frm.LoadDocument(id, 0, 0);
+                frm.Show();
+                await frm.EseguiElaborazioneXMLINVIO();
+                // Then unticked by the user's click (the box takes the focus) and saved with the toolbar's Save.
+                frm.ActiveControl = (CheckBox)campo("ckeXMLInviato");
+                ((CheckBox)campo("ckeXMLInviato")).Checked = false;
+                ((ToolStripButton)campo("tab_testaBindingNavigatorSaveItem")).PerformClick();
+            });
+        }
+
+        Assert.Equal("Fattura già inviata allo SDI. Reinviare?\n", messaggi);
+        Assert.Equal(false, Sql("SELECT XMLInviato FROM Tab_testa WHERE IdFattura = @p0", id));
+    }
+
+    [Fact]
     public void At_start_the_main_window_lists_invoices_rejected_ten_days_ago_and_not_sent_again()
     {
         Fattura("00105", "NS");

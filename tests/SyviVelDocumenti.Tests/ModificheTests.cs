@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using SyviVel;
+using SyviVel.Classi;
+using Xunit;
+using static Archivio;
+
+// Customers and articles already saved, opened again and changed on their cards (an archive of its own, so that the
+// demo cap the customer test fills does not stop these saves).
+public class ModificheTests : IClassFixture<Archivio>
+{
+    readonly Archivio archivio;
+
+    public ModificheTests(Archivio archivio) { this.archivio = archivio; }
+
+    // Types the values into the card's boxes (name, text) and presses the button.
+    static void Scrivi(Form frm, string pulsante, params (string, string)[] valori)
+    {
+        foreach (var (campo, valore) in valori) Campo<TextBox>(frm, campo).Text = valore;
+        Clic(frm, pulsante);
+    }
+
+    // In the program: customer 1's card opened, its name and phone changed, saved with Registra.
+    static void ModificaCliente()
+    {
+        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmClienti())
+            {
+                frm.LoadOrders(1);
+                frm.Show();
+                Scrivi(frm, "button2", ("txtRagione", "Rossi Impianti srl"), ("txtTel", "06 1234567"));
+            }
+        }));
+    }
+
+    [Fact]
+    public void Existing_customer_is_saved_with_its_changes()
+    {
+        Assert.Equal("Registrazione completata.\n", archivio.Esegui(ModificaCliente));
+        Assert.Equal(new object[] { "Rossi Impianti srl", "06 1234567", 0 }, new[] { "Ragione", "Tel", "ListinoAbituale" }.Select(c => Sql("SELECT " + c + " FROM Tab_Clienti WHERE IdCliente = 1")).ToArray());
+    }
+
+    // In the program: article 1's card opened, its description, list price and image file changed, saved.
+    static void ModificaArticolo()
+    {
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmArticolo())
+            {
+                frm.LoadArt(1);
+                frm.Show();
+                Scrivi(frm, "button2", ("txtNome", "Caldaia murale 24 kW"), ("txtListinoA", "550"), ("txtImmagine", "caldaia.jpg"));
+            }
+        }));
+    }
+
+    [Fact]
+    public void Existing_article_is_saved_with_its_changes()
+    {
+        Assert.Equal("Registrazione completata.\n", archivio.Esegui(ModificaArticolo));
+        Assert.Equal(new object[] { "Caldaia murale 24 kW", 550m, "caldaia.jpg", "CAL1" }, new[] { "DescrArt", "ListA", "Immagine", "Cod" }.Select(c => Sql("SELECT " + c + " FROM Tab_Articoli WHERE IdArticolo = 1")).ToArray());
+    }
+
+    // In the program: on one customer card and one article card, a record typed and saved, then Nuovo and a second one.
+    static void DueNuovi()
+    {
+        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmClienti())
+            {
+                frm.Show();
+                foreach (string ragione in new[] { "Primo Cliente", "Secondo Cliente" })
+                {
+                    Scrivi(frm, "button2", ("txtRagione", ragione), ("txtIndirizzo", "Via Po 2"), ("txtLocalita", "Torino"), ("txtProvincia", "TO"), ("txtCap", "10100"));
+                    Clic(frm, "btnAdd");
+                }
+            }
+            using (var frm = new frmArticolo())
+            {
+                frm.Show();
+                foreach (string cod in new[] { "PRIMO", "SECONDO" })
+                {
+                    Campo<ComboBox>(frm, "cboIVA").SelectedValue = "22";
+                    Scrivi(frm, "button2", ("txtNome", "Articolo " + cod), ("txtCod", cod));
+                    Clic(frm, "btnAdd");
+                }
+            }
+        }));
+    }
+
+    [Fact]
+    public void Nuovo_after_a_save_starts_another_customer_and_another_article()
+    {
+        Assert.Equal(string.Concat(Enumerable.Repeat("Registrazione completata.\n", 4)), archivio.Esegui(DueNuovi));
+        Assert.Equal(new object[] { 1, 1, 1, 1 }, new[] { "Clienti WHERE Ragione = 'Primo Cliente'", "Clienti WHERE Ragione = 'Secondo Cliente'", "Articoli WHERE DescrArt = 'Articolo PRIMO'", "Articoli WHERE DescrArt = 'Articolo SECONDO'" }
+            .Select(t => Sql("SELECT COUNT(*) FROM Tab_" + t)).ToArray());
+    }
+}
