@@ -10,6 +10,7 @@ using System.IO;
 using System.Text;
 using System.ComponentModel;
 using System.Reflection;
+using System.Collections;
 
 namespace SyviVel
 {
@@ -373,15 +374,26 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
         }
 
         /// <summary>
-        /// Lets the user add rows to a bound grid under Mono as on .NET (on .NET it does nothing). Mono's grid moves to a
+        /// Lets the user add rows to a bound grid and pick in its list cells under Mono as on .NET (on .NET it does
+        /// nothing). Mono's grid moves to a
         /// row its list has not added yet (the first item of an empty list), takes entering its new row for an added item
         /// that it then cancels or doubles, and shows a DataView's committed new row twice: here the grid follows the list
         /// only to rows it shows, ignores the repeated row, and an item is added when the user starts typing in the new
-        /// row. Call once per grid, after InitializeComponent.
+        /// row. Its list columns get CellaLista. Call once per grid, after InitializeComponent.
         /// </summary>
-        public static void GestisciRigaNuova(this DataGridView griglia)
+        public static void AdattaGriglia(this DataGridView griglia)
         {
             if (Type.GetType("Mono.Runtime") == null) return;
+            void Lista(DataGridViewColumn colonna)
+            {
+                if (!(colonna is DataGridViewComboBoxColumn lista) || lista.CellTemplate is CellaLista) return;
+                var cella = new CellaLista();
+                foreach (PropertyInfo impostazione in typeof(DataGridViewComboBoxCell).GetProperties())
+                    if (impostazione.DeclaringType == typeof(DataGridViewComboBoxCell) && impostazione.CanWrite) impostazione.SetValue(cella, impostazione.GetValue(lista.CellTemplate));
+                lista.CellTemplate = cella;
+            }
+            foreach (DataGridViewColumn colonna in griglia.Columns) Lista(colonna);
+            griglia.ColumnAdded += (s, e) => Lista(e.Column);
             const BindingFlags privato = BindingFlags.Instance | BindingFlags.NonPublic;
             FieldInfo inRigaNuova = typeof(DataGridView).GetField("new_row_editing", privato);
             var posizione = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), griglia, typeof(DataGridView).GetMethod("OnListPositionChanged", privato));
@@ -414,7 +426,11 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
                 dati.EndCurrentEdit();
                 inRigaNuova.SetValue(griglia, true);
             };
-            // Typing in the new row: the item is added above it and the typing goes to the item's row.
+            // At the end of an edit Mono takes the editing box away with the focus in it, which goes on to the form's next
+            // control (in frmArticolo, a box that turns the tab page): the grid takes it first, as on .NET.
+            griglia.CellValidating += (s, e) => { if (griglia.EditingControl != null && griglia.EditingControl.ContainsFocus) griglia.Focus(); };
+            // Typing in the new row: the item is added above it and the typing goes to the item's row. Mono's BindingSource
+            // does not hand EndNew on to its list (an EF list puts the item in its collection only then): it is handed on here.
             griglia.CellBeginEdit += (s, e) =>
             {
                 if (!suRigaNuova() || dati == null) return;
@@ -422,8 +438,37 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
                 inRigaNuova.SetValue(griglia, false);
                 aggiungendo = true;
                 try { dati.AddNew(); } finally { aggiungendo = false; }
+                ((griglia.DataSource as BindingSource)?.List as ICancelAddNew)?.EndNew(dati.Position);
                 griglia.BeginEdit(true);
             };
+        }
+
+        /// <summary>
+        /// A list cell that shows the text of its value's item, starts its edit on that item and takes back the value of
+        /// the item picked, as .NET's does; Mono's shows the bare value, starts on the first item and reads the text
+        /// picked as the value itself.
+        /// </summary>
+        private class CellaLista : DataGridViewComboBoxCell
+        {
+            object Voce(object cercato, string campo, string dato)
+            {
+                if (DataSource == null || DisplayMember == ValueMember) return null;
+                foreach (object voce in (IList)ListBindingHelper.GetList(DataSource))
+                    if (Convert.ToString(TypeDescriptor.GetProperties(voce).Find(campo, true).GetValue(voce)) == Convert.ToString(cercato)) return TypeDescriptor.GetProperties(voce).Find(dato, true).GetValue(voce);
+                return null;
+            }
+
+            protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+                => base.GetFormattedValue(Voce(value, ValueMember, DisplayMember) ?? value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+
+            public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+                => Voce(formattedValue, DisplayMember, ValueMember) ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+
+            public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+            {
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+                DataGridView.EditingControl.Text = Convert.ToString(initialFormattedValue);
+            }
         }
 
         /// <summary>

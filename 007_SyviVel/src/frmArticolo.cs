@@ -63,6 +63,7 @@ namespace SyviVel
                 ValueMember = "IdArticolo",
                 DisplayMember = "DescrArt"
             };
+            dtgDistinta.AdattaGriglia();
             dtgDistinta.Columns.Add(colArticolo);
             dtgDistinta.Columns.Add(new DataGridViewTextBoxColumn { Name = "QuantitaDistinta", HeaderText = "Quantità", DataPropertyName = "Quantita", Width = 100 });
             dtgDistinta.Columns.Add(new DataGridViewTextBoxColumn { Name = "DescrizioneDistinta", HeaderText = "Descrizione", DataPropertyName = "Descrizione", Visible = false });

@@ -35,7 +35,7 @@ namespace SyviVel
         public frmClienti()
         {
             InitializeComponent();
-            dataGridLav.GestisciRigaNuova();
+            dataGridLav.AdattaGriglia();
         }
 
 		private void frmClienti_Load(object sender, EventArgs e)

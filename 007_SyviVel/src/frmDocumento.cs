@@ -394,8 +394,8 @@ namespace SyviVel
         public frmDocumento()
         {
             InitializeComponent();
-            tab_DettagliDataGridView.GestisciRigaNuova();
-            ratesDataGridView.GestisciRigaNuova();
+            tab_DettagliDataGridView.AdattaGriglia();
+            ratesDataGridView.AdattaGriglia();
             // The lines and instalments are the current document's own lists. Mono drops a DataMember set before its
             // DataSource (as the designer does) and does not follow the header source, so they are set here.
             if (tab_DettagliBindingSource.DataMember == "")

@@ -23,7 +23,7 @@ namespace SyviVel
             new SqlCommandBuilder(adapter);
             adapter.Fill(tabella);
             tabella.Columns["IdArticolo"].DefaultValue = idArticolo;
-            griglia.GestisciRigaNuova();
+            griglia.AdattaGriglia();
             griglia.DataSource = tabella;
             griglia.DataBindingComplete += (s, e) => { griglia.Columns["IdMatricola"].Visible = griglia.Columns["IdArticolo"].Visible = false; };
             var salva = new Button { Name = "btnSalva", Text = "Salva", Dock = DockStyle.Bottom };

@@ -15,7 +15,7 @@ namespace SyviVel
         public frm_Iva()
         {
             InitializeComponent();
-            dataGridView1.GestisciRigaNuova();
+            dataGridView1.AdattaGriglia();
         }
 
         private void frm_Iva_Load(object sender, EventArgs e)

@@ -17,7 +17,7 @@ namespace SyviVel
         public frm_TPagamenti()
         {
             InitializeComponent();
-            dataGridView1.GestisciRigaNuova();
+            dataGridView1.AdattaGriglia();
         }
 
         private void frm_TPagamenti_Load(object sender, EventArgs e)

@@ -57,19 +57,31 @@ public class SchermateTests
     }
 
     [Fact]
-    public void Iva_saves_a_new_VAT_code()
+    public void Iva_saves_new_VAT_codes_typed_in_the_new_row()
     {
         p.Esegui(() =>
         {
             using (var iva = new frm_Iva())
             {
                 iva.Show();
-                var righe = (DataTable)((BindingSource)Programma.Trova<DataGridView>(iva, "dataGridView1").DataSource).DataSource;
-                righe.Rows.Add(null, "10", 10, "Aliquota ridotta 10%", null, null, null, 1);
+                var griglia = Programma.Trova<DataGridView>(iva, "dataGridView1");
+                // Each code typed as a user does (the new row's cell clicked, the edit begun, the text, the edit ended),
+                // code, rate and description; then down to the new row.
+                foreach (var riga in new[] { new[] { "10", "10", "Aliquota ridotta 10%" }, new[] { "5", "5", "Aliquota ridotta 5%" } })
+                {
+                    foreach (var (colonna, testo) in new[] { (1, riga[0]), (2, riga[1]), (4, riga[2]) })
+                    {
+                        griglia.CurrentCell = griglia[colonna, colonna == 1 ? griglia.NewRowIndex : griglia.CurrentCell.RowIndex];
+                        griglia.BeginEdit(true);
+                        griglia.EditingControl.Text = testo;
+                        griglia.EndEdit();
+                    }
+                    griglia.CurrentCell = griglia[1, griglia.NewRowIndex];
+                }
                 Programma.Trova<Button>(iva, "button1").PerformClick();
             }
         });
-        Assert.Equal(10, p.Sql("SELECT Aliquota FROM Tab_Iva WHERE CodiceIva = '10'"));
+        Assert.Equal("10|Aliquota ridotta 10%;5|Aliquota ridotta 5%", p.Sql("SELECT STUFF((SELECT ';' + CAST(Aliquota AS varchar(10)) + '|' + DescrIva FROM Tab_Iva WHERE CodiceIva IN ('10', '5') ORDER BY IdCodIva FOR XML PATH('')), 1, 1, '')"));
     }
 
     [Fact]

@@ -145,7 +145,35 @@ public class AnagraficheTests : IClassFixture<Archivio>
         Assert.Equal(new object[] { 2, 2, 2, 2, 2 }, Array.ConvertAll(new[] { "IdCliente = 1", "IdMansione = 2", "IdCadenza = 1", "IdMarca = 3", "Altro = 'piano 2' AND ConContratto = 1 AND Stop = 0" }, w => Sql("SELECT COUNT(*) FROM Tab_Lavorazione WHERE " + w)));
     }
 
-    // In the program: the serial numbers of article 1 (its "Matricole" button), two typed in and saved.
+    // In the program: customer 1's card, its maintenance tab, a job typed in the new row (type, frequency and make picked
+    // in their list cells, a description typed), saved with Registra after setting the licence date.
+    static void NuovaLavorazione()
+    {
+        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmClienti())
+            {
+                frm.LoadOrders(1);
+                frm.Show();
+                Campo<TabControl>(frm, "tabControl1").SelectedIndex = 2;
+                Digita(Campo<DataGridView>(frm, "dataGridLav"), -1, "IdMansione", "Caldaie", "IdCadenza", "Biennale", "IdMarca", "Beta", "DescrLavora", "Caldaia a condensazione");
+                Clic(frm, "button2");
+            }
+        }));
+    }
+
+    [Fact]
+    public void Maintenance_job_typed_in_the_new_row_is_saved()
+    {
+        Sql("INSERT INTO Tab_Mansione (DescrMansione) VALUES ('Caldaie'); INSERT INTO Tab_Cadenze (Descrizione) VALUES ('Biennale'); INSERT INTO Tab_Marche (NomeMarca) VALUES ('Beta')");
+
+        Assert.Equal("Registrazione completata.\n", archivio.Esegui(NuovaLavorazione));
+        Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_Lavorazione l JOIN Tab_Cadenze c ON c.IdCadenza = l.IdCadenza JOIN Tab_Marche m ON m.IdMarca = l.IdMarca " +
+            "WHERE l.IdCliente = 1 AND l.DescrLavora = 'Caldaia a condensazione' AND c.Descrizione = 'Biennale' AND m.NomeMarca = 'Beta'"));
+    }
+
+    // In the program: the serial numbers of article 1 (its "Matricole" button), two typed in the new row and saved.
     static void Matricole()
     {
         Esito(Schermo(() =>
@@ -153,11 +181,37 @@ public class AnagraficheTests : IClassFixture<Archivio>
             using (var frm = new frmMatricoleART(1))
             {
                 frm.Show();
-                var tabella = Campo<System.Data.DataTable>(frm, "tabella");
-                foreach (string matricola in new[] { "SN-001", "SN-002" }) { var riga = tabella.NewRow(); riga["Matricola"] = matricola; tabella.Rows.Add(riga); }
-                frm.Salva();
+                foreach (string matricola in new[] { "SN-001", "SN-002" }) Digita(Campo<DataGridView>(frm, "griglia"), -1, "Matricola", matricola);
+                ((Button)frm.Controls.Find("btnSalva", false)[0]).PerformClick();
             }
         }));
+    }
+
+    // In the program: article 1's bill of materials (tab Distinta base): a line added, the component Dato picked in its
+    // list cell, a quantity of 2 typed, saved.
+    static void Distinta()
+    {
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmArticolo())
+            {
+                frm.LoadArt(1);
+                frm.Show();
+                Campo<TabControl>(frm, "tabControl1").SelectedTab = Campo<TabPage>(frm, "tabPage4");
+                Clic(frm, "btnAggiungiDistinta");
+                Digita(Campo<DataGridView>(frm, "dtgDistinta"), 0, "IdArticoloDistinta", (string)Dato(), "Quantita", "2");
+                Clic(frm, "btnSalvaDistinta");
+            }
+        }));
+    }
+
+    [Fact]
+    public void Bill_of_materials_line_picked_and_typed_is_saved()
+    {
+        Sql("INSERT INTO Tab_Articoli (Cod, DescrArt, ArtIva, ListA) VALUES ('BRU1', 'Bruciatore', '22', 80)");
+
+        Assert.Equal("Distinta base salvata.\n", archivio.Esegui(Distinta, "Bruciatore"));
+        Assert.Equal("Bruciatore|2", Sql("SELECT d.Descrizione + '|' + CAST(CAST(d.Quantita AS int) AS varchar(10)) FROM Tab_Distinte d JOIN Tab_Articoli a ON a.IdArticolo = d.IdArticoloDistinta WHERE d.IdArticolo = 1 AND a.Cod = 'BRU1'"));
     }
 
     [Fact]

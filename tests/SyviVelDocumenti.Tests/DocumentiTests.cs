@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using clsDB;
 using SyviVel;
@@ -13,9 +15,9 @@ public class DocumentiTests : IClassFixture<Archivio>
     public DocumentiTests(Archivio archivio) { this.archivio = archivio; }
 
     // In the program: a new document of type (tipo, date) for customer 1 through frmDocumento, with the lines and
-    // instalments of the job, saved with the toolbar's Save after setting the licence date; gives back the saved id
-    // and the messages shown.
-    static void NuovoDocumento(string tipo, DateTime data, Tab_Dettagli[] righe, Rate[] rate)
+    // instalments the user enters (righe), saved with the toolbar's Save after setting the licence date; gives back the
+    // saved id and the messages shown.
+    static void NuovoDocumento(string tipo, DateTime data, Action<frmDocumento> righe)
     {
         new RegSettings().SetDataLicenza = DateTime.Now.ToString();
         int id = 0;
@@ -27,8 +29,7 @@ public class DocumentiTests : IClassFixture<Archivio>
                 Campo<DateTimePicker>(frm, "dataFatturaDateTimePicker").Value = data;
                 Campo<ComboBox>(frm, "tipoDocComboBox").SelectedValue = tipo;
                 frm.LoadDocument(0, 0, 1);
-                Aggiungi(frm, "tab_DettagliDataGridView", "tab_DettagliBindingSource", righe);
-                Aggiungi(frm, "ratesDataGridView", "ratesBindingSource", rate);
+                righe(frm);
                 Clic(frm, "tab_testaBindingNavigatorSaveItem");
                 id = ((Tab_testa)Campo<BindingSource>(frm, "tab_testaBindingSource").Current).IdFattura;
             }
@@ -36,16 +37,33 @@ public class DocumentiTests : IClassFixture<Archivio>
         Esito(new object[] { id, messaggio });
     }
 
-    // Adds rows to a grid's source with the grid unbound, then binds it again on the first row (Mono's grid loses
-    // its current row when told of each one).
-    static void Aggiungi(Form frm, string griglia, string origine, object[] righe)
+    // The lines grid, and the instalments grid on the Pagamenti tab clicked open.
+    static DataGridView Righe(Form frm) => Campo<DataGridView>(frm, "tab_DettagliDataGridView");
+
+    static DataGridView Rate(Form frm)
     {
-        var grid = Campo<DataGridView>(frm, griglia);
-        var bs = Campo<BindingSource>(frm, origine);
-        grid.DataSource = null;
-        foreach (var r in righe) bs.Add(r);
-        bs.Position = 0;
-        grid.DataSource = bs;
+        var griglia = Campo<DataGridView>(frm, "ratesDataGridView");
+        ((TabControl)griglia.Parent.Parent).SelectedTab = (TabPage)griglia.Parent;
+        return griglia;
+    }
+
+    // A free-text line of one piece at the given price, 22% VAT, typed in the new row.
+    static void Riga(Form frm, string descrizione, string unitario) => Digita(Righe(frm), -1, "Descrizione", descrizione, "Quantita", "1", "Unitario", unitario, "Iva", "22");
+
+    // The toolbar's "Ricerca articolo": in its list the article with that code double-clicked, then the list closed.
+    static void Scegli(Form frm, string codice)
+    {
+        Dialogo = f =>
+        {
+            if (!(f is frmListaArticoli lista)) return false;
+            var griglia = Campo<DataGridView>(lista, "dtgArticoli");
+            griglia.CurrentCell = griglia.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["cod"].Value == codice).Cells["cod"];
+            typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(griglia, new object[] { new DataGridViewCellEventArgs(griglia.CurrentCell.ColumnIndex, griglia.CurrentCell.RowIndex) });
+            lista.Close();
+            return true;
+        };
+        Clic(frm, "toolStripButton1");
+        Dialogo = null;
     }
 
     static object[] Testata(int id, params string[] colonne) => Array.ConvertAll(colonne, c => Sql("SELECT " + c + " FROM Tab_testa WHERE IdFattura = @p0", id));
@@ -53,11 +71,14 @@ public class DocumentiTests : IClassFixture<Archivio>
     [Fact]
     public void Invoice_with_lines_discount_and_instalments_is_saved_and_read_back()
     {
-        var esito = (object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2026, 3, 10),
-            new[] { new Tab_Dettagli { CodArt = "CAL1", CodArticolo = 1, Descrizione = "Caldaia murale", Quantita = 2, Unitario = 500, Sconto = 10, Iva = "22", Mag = true },
-                    new Tab_Dettagli { Descrizione = "Installazione", Quantita = 1, Unitario = 100, Iva = "22" } },
-            new[] { new Rate { NRata = 1, ImportoRata = 610, DataScadenza = new DateTime(2026, 4, 10), IdPagamento = 1 },
-                    new Rate { NRata = 2, ImportoRata = 610, DataScadenza = new DateTime(2026, 5, 10), IdPagamento = 1 } }));
+        var esito = (object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2026, 3, 10), frm =>
+        {
+            Scegli(frm, "CAL1");
+            Digita(Righe(frm), 0, "Quantita", "2", "Sconto", "10");
+            Riga(frm, "Installazione", "100");
+            Digita(Rate(frm), -1, "IdPagamento", "Contanti", "ImportoRata", "610", "DataScadenza", "10/04/2026");
+            Digita(Rate(frm), -1, "IdPagamento", "Contanti", "ImportoRata", "610", "DataScadenza", "10/05/2026");
+        }));
         int id = (int)esito[0];
 
         Assert.Null(esito[1]);
@@ -65,6 +86,7 @@ public class DocumentiTests : IClassFixture<Archivio>
         Assert.Equal(new object[] { "F", 1, 2026, 1, "Via Roma 1", 1000m, 220m, 1220m }, Testata(id, "TipoDoc", "Nfattura", "Anno", "IdTab_Cliente", "FIndirizzo", "TotImponibile", "TotIVA", "ImpRata"));
         Assert.Equal(900m, Sql("SELECT Importo FROM Tab_Dettagli WHERE IdTab_Fattura = @p0 AND CodArticolo = 1", id));
         Assert.Equal(2, Sql("SELECT COUNT(*) FROM Rate WHERE IdTabTesta = @p0 AND ImportoRata = 610", id));
+        Assert.Equal(new DateTime(2026, 5, 10), Sql("SELECT MAX(DataScadenza) FROM Rate WHERE IdTabTesta = @p0", id));
     }
 
     [Fact]
@@ -77,7 +99,7 @@ public class DocumentiTests : IClassFixture<Archivio>
             int tipoAnno = anno;
             string t = tipo;
             var esito = (object[])archivio.Esegui(() => NuovoDocumento((string)Dato(), new DateTime((int)AppDomain.CurrentDomain.GetData("anno"), 6, 1),
-                new[] { new Tab_Dettagli { Descrizione = "Riga", Quantita = 1, Unitario = 10, Iva = "22" } }, new Rate[0]), t, tipoAnno);
+                frm => Riga(frm, "Riga", "10")), t, tipoAnno);
             Assert.Null(esito[1]);
             numeri[i++] = Sql("SELECT Nfattura FROM Tab_testa WHERE IdFattura = @p0", esito[0]);
         }
@@ -110,9 +132,8 @@ public class DocumentiTests : IClassFixture<Archivio>
     [Fact]
     public void Invoice_includes_a_delivery_note_with_INSERTINDOC()
     {
-        var ddt = (object[])archivio.Esegui(() => NuovoDocumento("D", new DateTime(2025, 2, 1),
-            new[] { new Tab_Dettagli { CodArt = "CAL1", CodArticolo = 1, Descrizione = "Caldaia murale", Quantita = 1, Unitario = 500, Iva = "22", Mag = true } }, new Rate[0]));
-        var fattura = (object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2025, 2, 10), new Tab_Dettagli[0], new Rate[0]));
+        var ddt = (object[])archivio.Esegui(() => NuovoDocumento("D", new DateTime(2025, 2, 1), frm => Digita(Righe(frm), -1, "CodArt", "CAL1")));
+        var fattura = (object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2025, 2, 10), frm => { }));
 
         Assert.Null(archivio.Esegui(Includi, new[] { (int)fattura[0], (int)ddt[0] }));
         Assert.Equal(2, Sql("SELECT COUNT(*) FROM Tab_Dettagli WHERE IdTab_Fattura = @p0", fattura[0]));
@@ -138,8 +159,8 @@ public class DocumentiTests : IClassFixture<Archivio>
     [Fact]
     public void Only_the_last_document_of_its_type_and_year_is_deleted()
     {
-        int primo = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2022, 5, 1), new[] { new Tab_Dettagli { Descrizione = "Riga", Quantita = 1, Unitario = 10, Iva = "22" } }, new Rate[0])))[0];
-        int ultimo = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2022, 5, 2), new[] { new Tab_Dettagli { Descrizione = "Riga", Quantita = 1, Unitario = 10, Iva = "22" } }, new Rate[0])))[0];
+        int primo = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2022, 5, 1), frm => Riga(frm, "Riga", "10"))))[0];
+        int ultimo = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2022, 5, 2), frm => Riga(frm, "Riga", "10"))))[0];
 
         Assert.EndsWith("E' possibile eliminare l'ultimo documento emesso per rispettare la numerazione.\n", (string)archivio.Esegui(Elimina, primo));
         Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_testa WHERE IdFattura = @p0", primo));
@@ -169,8 +190,11 @@ public class DocumentiTests : IClassFixture<Archivio>
     [Fact]
     public void Deadline_marked_paid_from_the_schedule()
     {
-        int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2021, 9, 1), new[] { new Tab_Dettagli { Descrizione = "Riga", Quantita = 1, Unitario = 100, Iva = "22" } },
-            new[] { new Rate { NRata = 1, ImportoRata = 122, DataScadenza = new DateTime(2021, 10, 1), IdPagamento = 1 } })))[0];
+        int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2021, 9, 1), frm =>
+        {
+            Riga(frm, "Riga", "100");
+            Digita(Rate(frm), -1, "IdPagamento", "Contanti", "ImportoRata", "122", "DataScadenza", "01/10/2021");
+        })))[0];
 
         Assert.Equal(true, archivio.Esegui(Salda, id));
         Assert.Equal(true, Sql("SELECT Evasa FROM Tab_testa WHERE IdFattura = @p0", id));
@@ -193,9 +217,11 @@ public class DocumentiTests : IClassFixture<Archivio>
     [Fact]
     public void Update_prices_skips_free_text_lines_and_updates_the_articles()
     {
-        int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2020, 1, 15),
-            new[] { new Tab_Dettagli { Descrizione = "Trasferta", Quantita = 1, Unitario = 30, Iva = "22" },
-                    new Tab_Dettagli { CodArt = "CAL1", CodArticolo = 1, Descrizione = "Caldaia murale", Quantita = 1, Unitario = 480, Acquisto = 310, Iva = "22", Mag = true } }, new Rate[0])))[0];
+        int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2020, 1, 15), frm =>
+        {
+            Riga(frm, "Trasferta", "30");
+            Digita(Righe(frm), -1, "CodArt", "CAL1", "Unitario", "480", "Acquisto", "310");
+        })))[0];
 
         Assert.Null(archivio.Esegui(AggiornaPrezzi, id));
         Assert.Equal(new object[] { 480m, 310m }, new[] { Sql("SELECT ListA FROM Tab_Articoli WHERE IdArticolo = 1"), Sql("SELECT PrezzoForn FROM Tab_Articoli WHERE IdArticolo = 1") });
@@ -204,7 +230,7 @@ public class DocumentiTests : IClassFixture<Archivio>
     [Fact]
     public void Supplier_invoice_without_the_supplier_number_is_not_saved()
     {
-        var esito = (object[])archivio.Esegui(() => NuovoDocumento("A", new DateTime(2019, 4, 1), new[] { new Tab_Dettagli { Descrizione = "Ricambi", Quantita = 1, Unitario = 50, Iva = "22" } }, new Rate[0]));
+        var esito = (object[])archivio.Esegui(() => NuovoDocumento("A", new DateTime(2019, 4, 1), frm => Riga(frm, "Ricambi", "50")));
 
         Assert.Equal("Inserire i dati acquisto - Fattura Fornitore\n", esito[1]);
         Assert.Equal(0, Sql("SELECT COUNT(*) FROM Tab_testa WHERE TipoDoc = 'A'"));

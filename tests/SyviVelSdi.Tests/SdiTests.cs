@@ -269,7 +269,7 @@ public class SdiTests : IClassFixture<Sdi>
     public void A_sent_invoice_reopened_asks_before_sending_it_again_and_saves_the_box_unticked()
     {
         int cliente = Convert.ToInt32(Sql("INSERT INTO Tab_Clienti (Ragione, Indirizzo, Localita, Provincia, Cap, PIva) VALUES ('Neri srl', 'Via Po 4', 'Torino', 'TO', '10100', '07643520567'); SELECT SCOPE_IDENTITY()"));
-        int id = Convert.ToInt32(Sql("INSERT INTO Tab_testa (Nfattura, TipoDoc, IdTab_Cliente, IdTab_TipoPagamento, UnivocoXML, XMLInviato) VALUES (8, 'F', @p0, 1, '00202', 1); SELECT SCOPE_IDENTITY()", cliente));
+        int id = Convert.ToInt32(Sql("INSERT INTO Tab_testa (Nfattura, TipoDoc, IdTab_Cliente, IdTab_TipoPagamento, XMLInviato) VALUES (8, 'F', @p0, 1, 1); SELECT SCOPE_IDENTITY()", cliente));
         new RegSettings().SetDataLicenza = DateTime.Now.ToString();
         cartella = Path.GetTempPath();
 

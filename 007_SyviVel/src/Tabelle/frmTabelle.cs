@@ -22,7 +22,7 @@ namespace SyviVel.Tabelle
             new SqlCommandBuilder(adapter);
             adapter.Fill(tabella);
             griglia.AllowUserToAddRows = nuoveRighe;
-            griglia.GestisciRigaNuova();
+            griglia.AdattaGriglia();
             griglia.DataSource = tabella;
             var salva = new Button { Name = "btnSalva", Text = "Salva", Dock = DockStyle.Bottom };
             salva.Click += (s, e) => Salva();
