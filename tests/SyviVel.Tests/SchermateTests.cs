@@ -65,19 +65,8 @@ public class SchermateTests
             {
                 iva.Show();
                 var griglia = Programma.Trova<DataGridView>(iva, "dataGridView1");
-                // Each code typed as a user does (the new row's cell clicked, the edit begun, the text, the edit ended),
-                // code, rate and description; then down to the new row.
-                foreach (var riga in new[] { new[] { "10", "10", "Aliquota ridotta 10%" }, new[] { "5", "5", "Aliquota ridotta 5%" } })
-                {
-                    foreach (var (colonna, testo) in new[] { (1, riga[0]), (2, riga[1]), (4, riga[2]) })
-                    {
-                        griglia.CurrentCell = griglia[colonna, colonna == 1 ? griglia.NewRowIndex : griglia.CurrentCell.RowIndex];
-                        griglia.BeginEdit(true);
-                        griglia.EditingControl.Text = testo;
-                        griglia.EndEdit();
-                    }
-                    griglia.CurrentCell = griglia[1, griglia.NewRowIndex];
-                }
+                Griglia.Digita(griglia, -1, "CodiceIva", "10", "Aliquota", "10", "DescrIva", "Aliquota ridotta 10%");
+                Griglia.Digita(griglia, -1, "CodiceIva", "5", "Aliquota", "5", "DescrIva", "Aliquota ridotta 5%");
                 Programma.Trova<Button>(iva, "button1").PerformClick();
             }
         });

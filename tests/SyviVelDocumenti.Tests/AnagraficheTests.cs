@@ -9,6 +9,7 @@ using SyviVel;
 using SyviVel.Classi;
 using Xunit;
 using static Archivio;
+using static Griglia;
 
 public class AnagraficheTests : IClassFixture<Archivio>
 {
@@ -143,34 +144,6 @@ public class AnagraficheTests : IClassFixture<Archivio>
 
         Assert.Null(archivio.Esegui(ClonaLavorazione));
         Assert.Equal(new object[] { 2, 2, 2, 2, 2 }, Array.ConvertAll(new[] { "IdCliente = 1", "IdMansione = 2", "IdCadenza = 1", "IdMarca = 3", "Altro = 'piano 2' AND ConContratto = 1 AND Stop = 0" }, w => Sql("SELECT COUNT(*) FROM Tab_Lavorazione WHERE " + w)));
-    }
-
-    // In the program: customer 1's card, its maintenance tab, a job typed in the new row (type, frequency and make picked
-    // in their list cells, a description typed), saved with Registra after setting the licence date.
-    static void NuovaLavorazione()
-    {
-        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
-        Esito(Schermo(() =>
-        {
-            using (var frm = new frmClienti())
-            {
-                frm.LoadOrders(1);
-                frm.Show();
-                Campo<TabControl>(frm, "tabControl1").SelectedIndex = 2;
-                Digita(Campo<DataGridView>(frm, "dataGridLav"), -1, "IdMansione", "Caldaie", "IdCadenza", "Biennale", "IdMarca", "Beta", "DescrLavora", "Caldaia a condensazione");
-                Clic(frm, "button2");
-            }
-        }));
-    }
-
-    [Fact]
-    public void Maintenance_job_typed_in_the_new_row_is_saved()
-    {
-        Sql("INSERT INTO Tab_Mansione (DescrMansione) VALUES ('Caldaie'); INSERT INTO Tab_Cadenze (Descrizione) VALUES ('Biennale'); INSERT INTO Tab_Marche (NomeMarca) VALUES ('Beta')");
-
-        Assert.Equal("Registrazione completata.\n", archivio.Esegui(NuovaLavorazione));
-        Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_Lavorazione l JOIN Tab_Cadenze c ON c.IdCadenza = l.IdCadenza JOIN Tab_Marche m ON m.IdMarca = l.IdMarca " +
-            "WHERE l.IdCliente = 1 AND l.DescrLavora = 'Caldaia a condensazione' AND c.Descrizione = 'Biennale' AND m.NomeMarca = 'Beta'"));
     }
 
     // In the program: the serial numbers of article 1 (its "Matricole" button), two typed in the new row and saved.

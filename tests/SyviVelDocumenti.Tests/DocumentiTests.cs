@@ -7,6 +7,7 @@ using SyviVel;
 using SyviVel.Classi;
 using Xunit;
 using static Archivio;
+using static Griglia;
 
 public class DocumentiTests : IClassFixture<Archivio>
 {

@@ -5,6 +5,7 @@ using SyviVel;
 using SyviVel.Classi;
 using Xunit;
 using static Archivio;
+using static Griglia;
 
 // Customers and articles already saved, opened again and changed on their cards (an archive of its own, so that the
 // demo cap the customer test fills does not stop these saves).
@@ -98,5 +99,33 @@ public class ModificheTests : IClassFixture<Archivio>
         Assert.Equal(string.Concat(Enumerable.Repeat("Registrazione completata.\n", 4)), archivio.Esegui(DueNuovi));
         Assert.Equal(new object[] { 1, 1, 1, 1 }, new[] { "Clienti WHERE Ragione = 'Primo Cliente'", "Clienti WHERE Ragione = 'Secondo Cliente'", "Articoli WHERE DescrArt = 'Articolo PRIMO'", "Articoli WHERE DescrArt = 'Articolo SECONDO'" }
             .Select(t => Sql("SELECT COUNT(*) FROM Tab_" + t)).ToArray());
+    }
+
+    // In the program: customer 1's card, its maintenance tab, a job typed in the new row (type, frequency and make picked
+    // in their list cells, a description typed), saved with Registra after setting the licence date.
+    static void NuovaLavorazione()
+    {
+        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmClienti())
+            {
+                frm.LoadOrders(1);
+                frm.Show();
+                Campo<TabControl>(frm, "tabControl1").SelectedIndex = 2;
+                Digita(Campo<DataGridView>(frm, "dataGridLav"), -1, "IdMansione", "Caldaie", "IdCadenza", "Biennale", "IdMarca", "Beta", "DescrLavora", "Caldaia a condensazione");
+                Clic(frm, "button2");
+            }
+        }));
+    }
+
+    [Fact]
+    public void Maintenance_job_typed_in_the_new_row_is_saved()
+    {
+        Sql("INSERT INTO Tab_Mansione (DescrMansione) VALUES ('Caldaie'); INSERT INTO Tab_Cadenze (Descrizione) VALUES ('Biennale'); INSERT INTO Tab_Marche (NomeMarca) VALUES ('Beta')");
+
+        Assert.Equal("Registrazione completata.\n", archivio.Esegui(NuovaLavorazione));
+        Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_Lavorazione l JOIN Tab_Cadenze c ON c.IdCadenza = l.IdCadenza JOIN Tab_Marche m ON m.IdMarca = l.IdMarca " +
+            "WHERE l.IdCliente = 1 AND l.DescrLavora = 'Caldaia a condensazione' AND c.Descrizione = 'Biennale' AND m.NomeMarca = 'Beta'"));
     }
 }

@@ -221,8 +221,8 @@ public class SdiTests : IClassFixture<Sdi>
         Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_testa WHERE NFornitore = 'FV/79'"));
     }
 
-    // The invoice is made in frmDocumento (customer, type, payment) and saved; its line is written beside it (the grid is
-    // another test's job); then sent from the same form, and SDI's delivery receipt for the file sent read from the mailbox.
+    // The invoice is made in frmDocumento (customer, type, payment, a line typed) and saved; then sent from the same form,
+    // and SDI's delivery receipt for the file sent read from the mailbox.
     [Fact]
     public void An_invoice_saved_and_sent_by_PEC_reaches_the_mail_server_with_its_XML_and_its_receipt_finds_it()
     {
@@ -242,9 +242,9 @@ public class SdiTests : IClassFixture<Sdi>
                 ((ComboBox)campo("tipoDocComboBox")).SelectedValue = "F";
                 frm.LoadDocument(0, 0, cliente);
                 ((ComboBox)campo("idTab_TipoPagamentoComboBox")).SelectedValue = 1;
+                Griglia.Digita((DataGridView)campo("tab_DettagliDataGridView"), -1, "Descrizione", "Consulenza", "Quantita", "1", "Unitario", "100", "Iva", "22");
                 ((ToolStripButton)campo("tab_testaBindingNavigatorSaveItem")).PerformClick();
                 id = ((clsDB.Tab_testa)((BindingSource)campo("tab_testaBindingSource")).Current).IdFattura;
-                Sql("INSERT INTO Tab_Dettagli (IdTab_Fattura, Descrizione, Quantita, Unitario, Importo, Iva, Unitam) VALUES (@p0, 'Consulenza', 1, 100, 100, '22', 'PZ')", id);
                 await frm.EseguiElaborazioneXMLINVIO();
             });
             // The sent mark as the form keeps it.
