@@ -412,8 +412,9 @@ namespace SyviVel
                 };
             }
             // Mono's Binding constructor drops its formattingEnabled argument: the designer's bindings get it back, so a
-            // value a control cannot take is reported to BindingComplete instead of thrown.
-            void Formattazione(Control c) { foreach (Binding b in c.DataBindings) b.FormattingEnabled = true; foreach (Control figlio in c.Controls) Formattazione(figlio); }
+            // value a control cannot take is reported to BindingComplete instead of thrown. Mono cannot parse a CheckState
+            // into a bool? (its failure cancels validation, so the window would not close): the boxes parse it as .NET does.
+            void Formattazione(Control c) { foreach (Binding b in c.DataBindings) { b.FormattingEnabled = true; if (b.PropertyName == "CheckState") b.Parse += (s, e) => e.Value = (CheckState)e.Value == CheckState.Indeterminate ? (bool?)null : (CheckState)e.Value == CheckState.Checked; } foreach (Control figlio in c.Controls) Formattazione(figlio); }
             Formattazione(this);
             ConfiguraAbbinamentoArticoli();
             button6.Click += AnteprimaXml_Click;

@@ -588,7 +588,7 @@ namespace SyviVel
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "Scadenze Lavorazioni/Visite";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmLavorazioni_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmLavorazioni_FormClosing);
             this.Load += new System.EventHandler(this.frmDipendenti_Load);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();

@@ -57,8 +57,9 @@ namespace SyviVel
             SearchDocument("V_Lavorazione");
         }
 
-        private void frmLavorazioni_FormClosed(object sender, FormClosedEventArgs e)
+        private void frmLavorazioni_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Saved on closing: Mono disposes an MDI child, and its grid's columns, before FormClosed.
             SyviVel.Classi.RegSettings ClsRegistrySettings = new SyviVel.Classi.RegSettings();
             ClsRegistrySettings.Colonna1_Scadelav = dtgridDocument.Columns[1].Width;
             ClsRegistrySettings.Colonna2_Scadelav = dtgridDocument.Columns[2].Width;

@@ -144,7 +144,7 @@ namespace SyviVel
             RegSettings sett = new RegSettings();
 
             // Columns are addressed by index, so 2 and 6 must stay the type and company name
-            // columns in the designer order; FormClosed saves the same two indexes.
+            // columns in the designer order; FormClosing saves the same two indexes.
             dtgridDocument.Columns[2].Width = sett.ColTipoDocLista;     // colonna tipo documento
             dtgridDocument.Columns[6].Width = sett.ColRagioneLista;     //Colonna Ragione Sociale
 
@@ -272,8 +272,9 @@ namespace SyviVel
             frmReport.Show();
         }
 
-        private void frmListaDocumenti_FormClosed(object sender, FormClosedEventArgs e)
+        private void frmListaDocumenti_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Saved on closing: Mono disposes an MDI child, and its grid's columns, before FormClosed.
             //Registrazione varibili del programma su registro
             RegSettings sett = new RegSettings();
 
@@ -728,7 +729,7 @@ namespace SyviVel
             this.Name = "frmListaDocumenti";
             this.ShowIcon = false;
             this.Text = "Lista Documenti";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmListaDocumenti_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmListaDocumenti_FormClosing);
             this.Load += new System.EventHandler(this.frmListaDocumenti_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dtgridDocument)).EndInit();
             this.groupBox1.ResumeLayout(false);

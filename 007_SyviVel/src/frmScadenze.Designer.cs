@@ -466,7 +466,7 @@ namespace SyviVel
             this.KeyPreview = true;
             this.Name = "frmScadenze";
             this.Text = "Scadenze";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmScadenze_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmScadenze_FormClosing);
             this.Load += new System.EventHandler(this.frmScadenze_Load);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();

@@ -402,8 +402,9 @@ namespace SyviVel
         }
 
 
-        private void frmScadenze_FormClosed(object sender, FormClosedEventArgs e)
+        private void frmScadenze_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Saved on closing: Mono disposes an MDI child, and its grid's columns, before FormClosed.
             // These saves mirror the loads in frmScadenze_Load and use the same column indexes.
             RegSettings RegAzienda = new RegSettings();
 

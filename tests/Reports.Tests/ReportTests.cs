@@ -44,6 +44,7 @@ INSERT INTO Tab_Dettagli (IdTab_Fattura, CodArticolo, Descrizione, Quantita, Uni
 INSERT INTO Rate (IdTabTesta, ImportoRata, ImportoPagato, DataScadenza, NRata) VALUES (1, 1220, 200, '20260410', 1);
 INSERT INTO Tab_Banche (NomeBanca) VALUES ('Banca Etica');
 INSERT INTO PNota (IdBanca, NOperazione, Data, DescrPN, EB) VALUES (1, '1', '20260311', 'Incasso fattura 7', 200);
+INSERT INTO PNota (IdBanca, NOperazione, Data, DescrPN, UB) VALUES (1, '2', '20260320', 'Affitto marzo', 300);
 INSERT INTO Tab_Lavorazione (IdCliente, DescrLavora, DataInizio) VALUES (1, 'Manutenzione caldaia', '20250401');
 INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '20260401');", c))
         {
@@ -174,5 +175,27 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
             c.Open();
             Assert.Equal(salvati, (int)cmd.ExecuteScalar());
         }
+    }
+
+    [Fact]
+    public void PrimaNota_search_shows_the_filtered_movements_and_their_totals()
+    {
+        string righe = "", totali = null;
+        Schermo(() =>
+        {
+            using (var frm = new frmPnota())
+            {
+                frm.Show();
+                ((TextBox)frm.Controls.Find("txtAnno", true)[0]).Text = "2026";
+                ((TextBox)frm.Controls.Find("txtDescr", true)[0]).Text = "Incasso";
+                ((Button)frm.Controls.Find("button3", true)[0]).PerformClick();
+                foreach (DataGridViewRow riga in ((DataGridView)frm.Controls.Find("dataGridView1", true)[0]).Rows)
+                    if (!riga.IsNewRow) righe += ((DataRowView)riga.DataBoundItem)["DescrPN"] + ";";
+                totali = frm.Controls.Find("txtTotEB", true)[0].Text + " " + frm.Controls.Find("txtTotUB", true)[0].Text;
+            }
+        });
+        Assert.Null(messaggio);
+        Assert.Equal("Incasso fattura 7;", righe);
+        Assert.Equal(200m.ToString("C2") + " " + 0m.ToString("C2"), totali);
     }
 }

@@ -230,4 +230,27 @@ public class DocumentiTests : IClassFixture<Archivio>
     {
         Assert.Null(archivio.Esegui(ScontoVuoto));
     }
+
+    // In the program: a new document window, as Documenti > Nuovo documento opens it, closed with the toolbar's Chiudi;
+    // gives back whether it closed.
+    static void Chiudi()
+    {
+        bool chiusa = false;
+        Schermo(() =>
+        {
+            using (var frm = new frmDocumento())
+            {
+                frm.Show();
+                Clic(frm, "BindingChiudi");
+                chiusa = frm.IsDisposed;
+            }
+        });
+        Esito(chiusa);
+    }
+
+    [Fact]
+    public void New_document_window_closes_with_Chiudi()
+    {
+        Assert.Equal(true, archivio.Esegui(Chiudi));
+    }
 }

@@ -268,7 +268,7 @@ namespace SyviVel.Tabelle
             this.Name = "frmPnota";
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "Prima nota";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmPnota_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmPnota_FormClosing);
             this.Load += new System.EventHandler(this.frmPnota_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
             this.ResumeLayout(false);

@@ -101,7 +101,7 @@ namespace SyviVel.Tabelle
             DataGridViewComboBoxColumn IdBanca = new DataGridViewComboBoxColumn();
             IdBanca.DataPropertyName = "IdBanca";
             IdBanca.HeaderText = "Banca";
-            // The width comes from saved settings. FormClosed writes it back by column index.
+            // The width comes from saved settings. FormClosing writes it back by column index.
             IdBanca.Width = Imp.ColBancaPnota;
             IdBanca.DataSource = bindingSource2;
             IdBanca.ValueMember = "IdBanca";
@@ -222,7 +222,7 @@ namespace SyviVel.Tabelle
         {
             // SearchDocument adds all columns on every call. Clearing first keeps a new search
             // from duplicating them.
-            this.bindingSource.DataSource = null;
+            this.dataGridView1.DataSource = null;
             this.dataGridView1.Columns.Clear();
 
             SearchDocument();
@@ -235,9 +235,9 @@ namespace SyviVel.Tabelle
             frm1.Show();
         }
 
-        private void frmPnota_FormClosed(object sender, FormClosedEventArgs e)
+        private void frmPnota_FormClosing(object sender, FormClosingEventArgs e)
         {
-
+            // Saved on closing: Mono disposes an MDI child, and its grid's columns, before FormClosed.
             RegSettings Imp = new RegSettings();
             // Indexes follow the order in SearchDocument: 0 IDPN, 1 Banca, 2 NOperazione, 3 Data,
             // 4 Descrizione. Reordering columns changes which widths are saved.
