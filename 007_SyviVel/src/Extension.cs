@@ -370,7 +370,7 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
         public static void SiNo(this Binding campo)
         {
             campo.Format += (s, e) => e.Value = e.Value is bool si ? (si ? CheckState.Checked : CheckState.Unchecked) : CheckState.Indeterminate;
-            campo.Parse += (s, e) => { if ((CheckState)e.Value != CheckState.Indeterminate) e.Value = (CheckState)e.Value == CheckState.Checked; };
+            campo.Parse += (s, e) => e.Value = (CheckState)e.Value == CheckState.Indeterminate ? (bool?)null : (CheckState)e.Value == CheckState.Checked;
         }
 
         /// <summary>

@@ -414,10 +414,10 @@ namespace SyviVel
                 };
             }
             // Mono's Binding constructor drops its formattingEnabled argument: the designer's bindings get it back, so a
-            // value a control cannot take is reported to BindingComplete instead of thrown.
-            void Formattazione(Control c) { foreach (Binding b in c.DataBindings) b.FormattingEnabled = true; foreach (Control figlio in c.Controls) Formattazione(figlio); }
+            // value a control cannot take is reported to BindingComplete instead of thrown. Mono turns no CheckState into a
+            // bool? and back (its failure cancels validation, so the window would not close): the boxes do it as .NET does.
+            void Formattazione(Control c) { foreach (Binding b in c.DataBindings) { b.FormattingEnabled = true; if (b.PropertyName == "CheckState") b.SiNo(); } foreach (Control figlio in c.Controls) Formattazione(figlio); }
             Formattazione(this);
-            ckeXMLInviato.DataBindings["CheckState"].SiNo();
             ConfiguraAbbinamentoArticoli();
             button6.Click += AnteprimaXml_Click;
             tab_testaBindingSource.CurrentChanged += (a, b) => button6.Enabled = DocumentoFornitorePerAbbinamento();
