@@ -375,22 +375,22 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
 
         /// <summary>
         /// Lets the user add rows to a bound grid and pick in its list cells under Mono as on .NET (on .NET it does
-        /// nothing). Mono's grid moves to a
-        /// row its list has not added yet (the first item of an empty list), takes entering its new row for an added item
-        /// that it then cancels or doubles, and shows a DataView's committed new row twice: here the grid follows the list
-        /// only to rows it shows, ignores the repeated row, and an item is added when the user starts typing in the new
-        /// row. Its list columns get CellaLista. Call once per grid, after InitializeComponent.
+        /// nothing). Mono's grid moves to a row its list has not added yet (the first item of an empty list), takes
+        /// entering its new row for an added item that it then cancels or doubles, and shows a DataView's committed new
+        /// row twice: here the grid follows the list only to rows it shows, ignores the repeated row, and an item is added
+        /// when the user starts typing in the new row. Its list columns get CellaLista. Call once per grid, after
+        /// InitializeComponent.
         /// </summary>
         public static void AdattaGriglia(this DataGridView griglia)
         {
             if (Type.GetType("Mono.Runtime") == null) return;
             void Lista(DataGridViewColumn colonna)
             {
-                if (!(colonna is DataGridViewComboBoxColumn lista) || lista.CellTemplate is CellaLista) return;
+                if (!(colonna is DataGridViewComboBoxColumn elenco) || elenco.CellTemplate is CellaLista) return;
                 var cella = new CellaLista();
                 foreach (PropertyInfo impostazione in typeof(DataGridViewComboBoxCell).GetProperties())
-                    if (impostazione.DeclaringType == typeof(DataGridViewComboBoxCell) && impostazione.CanWrite) impostazione.SetValue(cella, impostazione.GetValue(lista.CellTemplate));
-                lista.CellTemplate = cella;
+                    if (impostazione.DeclaringType == typeof(DataGridViewComboBoxCell) && impostazione.CanWrite) impostazione.SetValue(cella, impostazione.GetValue(elenco.CellTemplate));
+                elenco.CellTemplate = cella;
             }
             foreach (DataGridViewColumn colonna in griglia.Columns) Lista(colonna);
             griglia.ColumnAdded += (s, e) => Lista(e.Column);
