@@ -335,7 +335,7 @@ namespace SyviVel
             txtRicaA.DataBindings.Add("text", bindingSource, "RicA", false, DataSourceUpdateMode.OnPropertyChanged);
             txtRicaB.DataBindings.Add("text", bindingSource, "RicB", false, DataSourceUpdateMode.OnPropertyChanged);
             txtRicaC.DataBindings.Add("text", bindingSource, "RicC", false, DataSourceUpdateMode.OnPropertyChanged);
-            ckeRitenuta.DataBindings.Add("CheckState", bindingSource, "ConRitAcc", true, DataSourceUpdateMode.OnPropertyChanged);
+            ckeRitenuta.DataBindings.Add("CheckState", bindingSource, "ConRitAcc", true, DataSourceUpdateMode.OnPropertyChanged).SiNo();
             txtDurata.DataBindings.Add("text", bindingSource, "Durata", false, DataSourceUpdateMode.OnPropertyChanged);
             txtRiordino.DataBindings.Add("text", bindingSource, "QRiordino", false, DataSourceUpdateMode.OnPropertyChanged);
             txtData.DataBindings.Add("text", bindingSource, "DataModifiche", false, DataSourceUpdateMode.OnPropertyChanged);

@@ -44,7 +44,8 @@ public class ModificheTests : IClassFixture<Archivio>
         Assert.Equal(new object[] { "Rossi Impianti srl", "06 1234567", 0 }, new[] { "Ragione", "Tel", "ListinoAbituale" }.Select(c => Sql("SELECT " + c + " FROM Tab_Clienti WHERE IdCliente = 1")).ToArray());
     }
 
-    // In the program: article 1's card opened, its description, list price and image file changed, saved.
+    // In the program: article 1's card opened, its description, list price and image file changed, saved (its withholding
+    // box, ticked in the archive, left as it is).
     static void ModificaArticolo()
     {
         Esito(Schermo(() =>
@@ -61,8 +62,9 @@ public class ModificheTests : IClassFixture<Archivio>
     [Fact]
     public void Existing_article_is_saved_with_its_changes()
     {
+        Sql("UPDATE Tab_Articoli SET ConRitAcc = 1 WHERE IdArticolo = 1");
         Assert.Equal("Registrazione completata.\n", archivio.Esegui(ModificaArticolo));
-        Assert.Equal(new object[] { "Caldaia murale 24 kW", 550m, "caldaia.jpg", "CAL1" }, new[] { "DescrArt", "ListA", "Immagine", "Cod" }.Select(c => Sql("SELECT " + c + " FROM Tab_Articoli WHERE IdArticolo = 1")).ToArray());
+        Assert.Equal(new object[] { "Caldaia murale 24 kW", 550m, "caldaia.jpg", "CAL1", true }, new[] { "DescrArt", "ListA", "Immagine", "Cod", "ConRitAcc" }.Select(c => Sql("SELECT " + c + " FROM Tab_Articoli WHERE IdArticolo = 1")).ToArray());
     }
 
     // In the program: on one customer card and one article card, a record typed and saved, then Nuovo and a second one.
