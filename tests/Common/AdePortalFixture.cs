@@ -7,10 +7,7 @@
 //   Dispose()             stops the portal
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 
 public sealed class AdePortalFixture : IDisposable
 {
@@ -22,18 +19,8 @@ public sealed class AdePortalFixture : IDisposable
 
     public AdePortalFixture()
     {
-        var dir = AppDomain.CurrentDomain.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Enterprise.sln"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-        var l = new TcpListener(IPAddress.Loopback, 0); l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
-        Url = "http://127.0.0.1:" + port;
-        portal = Process.Start(new ProcessStartInfo("dotnet", $"{dir}/stubs/AdePortal/bin/Debug/net10.0/AdePortal.dll --port {port} --cf {Cf} --password {Password} --pin {Pin}")
-        { UseShellExecute = false, RedirectStandardOutput = true });
-        portal.OutputDataReceived += (s, e) => { };
-        portal.BeginOutputReadLine();
-        for (var i = 0; i < 200; i++, Thread.Sleep(100))
-            try { using (new TcpClient("127.0.0.1", port)) return; } catch (SocketException) { }
-        throw new InvalidOperationException("AdePortal is not listening on " + port);
+        portal = StandIn.Avvia("AdePortal", $"--cf {Cf} --password {Password} --pin {Pin}", out var url);
+        Url = url;
     }
 
     public string Stato() { using (var w = new WebClient()) return w.DownloadString(Url + "/_stub/stato"); }

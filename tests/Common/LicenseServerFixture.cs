@@ -6,10 +6,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 
 public sealed class LicenseServerFixture : IDisposable
 {
@@ -19,18 +15,8 @@ public sealed class LicenseServerFixture : IDisposable
 
     public LicenseServerFixture()
     {
-        var dir = AppDomain.CurrentDomain.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Enterprise.sln"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-        var l = new TcpListener(IPAddress.Loopback, 0); l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
-        Url = "http://127.0.0.1:" + port;
-        server = Process.Start(new ProcessStartInfo("dotnet", $"{dir}/stubs/LicenseServer/bin/Debug/net10.0/LicenseServer.dll --port {port}")
-        { UseShellExecute = false, RedirectStandardOutput = true });
-        server.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("licenza=")) ricevute.Add(e.Data); };
-        server.BeginOutputReadLine();
-        for (var i = 0; i < 200; i++, Thread.Sleep(100))
-            try { using (new TcpClient("127.0.0.1", port)) return; } catch (SocketException) { }
-        throw new InvalidOperationException("LicenseServer is not listening on " + port);
+        server = StandIn.Avvia("LicenseServer", "", out var url, riga => { if (riga.StartsWith("licenza=")) ricevute.Add(riga); });
+        Url = url;
     }
 
     public string Ricevuta() => ricevute.TryTake(out var r, 5000) ? r : null;
