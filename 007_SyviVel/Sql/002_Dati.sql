@@ -16,9 +16,10 @@ INSERT INTO dbo.Documenti (Identificativo, TipiFatture, Numerazione, dare, Acqui
     ('Z', 'Nota di credito fornitore', 'Z', 0, 1, 1, 0, 1, 0, 1, 0, 'A', 'TD04');
 
 -- Payment types 1-5 hard-coded by 003/008 (cash desk) and 007 (statistics); 007 edits only IDTipoPag > 5.
+-- Type 1 is named as frmClienti sets a new customer's default payment.
 INSERT INTO dbo.Tab_ClassePag (NomeClassePag, CondizionePag) VALUES ('Pagamento completo', 'TP02');
 INSERT INTO dbo.Tab_TipoPag (Nome, idClassePag, ModPag) VALUES
-    ('Contanti', 1, 'MP01'),
+    ('CONTANTE', 1, 'MP01'),
     ('Pagamento elettronico', 1, 'MP08'),
     ('Non riscosso', 1, 'MP05'),
     ('Buoni pasto', 1, 'MP08'),

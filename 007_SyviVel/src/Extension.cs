@@ -354,6 +354,40 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
         }
 
         /// <summary>
+        /// Lets the boxes bound to this source by "text" write their field as the user types (OnPropertyChanged), as on
+        /// .NET: Mono's binding looks the property's Changed event up by the exact name, so such a box writes nothing, and
+        /// it gets the row back when another control writes its field. A no-op on .NET. Call after adding the bindings.
+        /// </summary>
+        public static void ScriviDigitando(this BindingSource sorgente)
+        {
+            if (Type.GetType("Mono.Runtime") == null) return;
+            foreach (Binding campo in sorgente.CurrencyManager.Bindings)
+                if (campo.PropertyName != "Text" && campo.PropertyName.Equals("Text", StringComparison.OrdinalIgnoreCase))
+                {
+                    campo.Control.TextChanged -= Digitato;
+                    campo.Control.TextChanged += Digitato;
+                }
+        }
+
+        /// <summary>
+        /// Writes a box's text to its field when it differs from the field as the binding shows it, so not when the
+        /// binding shows the row (a date would lose its seconds). The source keeps the write to itself: Mono's would give
+        /// the parsed value back to the box while the user types. A text the column cannot take is not written, as on .NET.
+        /// </summary>
+        private static void Digitato(object casella, EventArgs e)
+        {
+            foreach (Binding campo in ((Control)casella).DataBindings)
+            {
+                if (!(campo.DataSource is BindingSource sorgente) || sorgente.Current == null || campo.DataSourceUpdateMode != DataSourceUpdateMode.OnPropertyChanged
+                    || !campo.PropertyName.Equals("Text", StringComparison.OrdinalIgnoreCase)) continue;
+                object valore = sorgente.GetItemProperties(null).Find(campo.BindingMemberInfo.BindingField, true).GetValue(sorgente.Current);
+                if ((valore == null ? "" : TypeDescriptor.GetConverter(valore).ConvertToString(valore)) == campo.Control.Text) continue;
+                sorgente.RaiseListChangedEvents = false;
+                try { campo.WriteValue(); } catch (Exception) { } finally { sorgente.RaiseListChangedEvents = true; }
+            }
+        }
+
+        /// <summary>
         /// Adds a new row and moves to it, as .NET's AddNew does; Mono's stays on the row shown (a no-op on .NET).
         /// </summary>
         public static void NuovaRiga(this BindingSource sorgente)

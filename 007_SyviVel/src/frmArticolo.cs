@@ -340,6 +340,7 @@ namespace SyviVel
             txtRiordino.DataBindings.Add("text", bindingSource, "QRiordino", false, DataSourceUpdateMode.OnPropertyChanged);
             txtData.DataBindings.Add("text", bindingSource, "DataModifiche", false, DataSourceUpdateMode.OnPropertyChanged);
             txtImmagine.DataBindings.Add("text", bindingSource, "Immagine", false, DataSourceUpdateMode.OnPropertyChanged);
+            bindingSource.ScriviDigitando();
             // Marks the freshly loaded row as unchanged. da1.Update then sends only the edits the
             // user makes.
             dt.AcceptChanges();
@@ -411,7 +412,7 @@ namespace SyviVel
                     return;
                 }
                 // A new article with no code gets the highest id + 1 as its code. CodANDBarcode
-                // then leaves that code in place. If the table is empty the result is DBNull, the
+                // then leaves that code in place. If the table is empty there is no result, the
                 // code stays empty, and CodANDBarcode builds it from the description.
                 if (this.txtCod.Text == "")
                 {
@@ -420,7 +421,7 @@ namespace SyviVel
                         using (SqlCommand cmdCod = new SqlCommand("SELECT TOP 1 IdArticolo+1 FROM Tab_Articoli ORDER BY IdArticolo DESC", Utility.ConnSQL))
                         {
                             object result = cmdCod.ExecuteScalar();
-                            if (result != DBNull.Value) this.txtCod.Text = result.ToString();
+                            if (result != null && result != DBNull.Value) this.txtCod.Text = result.ToString();
                         }
                     }
                 }
@@ -438,7 +439,6 @@ namespace SyviVel
                 // commits the row, so both must run before Update.
                 this.Validate();
                 CodANDBarcode();
-                bindingSource.ScriviControlli();
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 // Re-reads the table after the write, so values set by the server are in dt.

@@ -114,7 +114,6 @@ namespace SyviVel
 				{
 					// EndEdit pushes any pending control edits into dt before the adapter writes;
 					// without it the last edited field can be left out of the update.
-					bindingSource.ScriviControlli();
 					bindingSource.EndEdit();
 					da1.Update(dt);
 					// An empty id means the row was just inserted. The new key is read back as the
@@ -341,6 +340,7 @@ namespace SyviVel
                 ckePA.DataBindings.Add("Checked", bindingSource, "PA", true, DataSourceUpdateMode.OnPropertyChanged);
                 // -------------------
                 txtCodFE.DataBindings.Add("text", bindingSource, "CodiceCliFE", false, DataSourceUpdateMode.OnPropertyChanged);
+                bindingSource.ScriviDigitando();
                 // Marks the freshly loaded rows as unchanged, so only later edits are sent by
                 // da1.Update.
                 dt.AcceptChanges();

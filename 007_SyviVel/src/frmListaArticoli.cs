@@ -205,7 +205,7 @@ namespace SyviVel
             DRV.Iva = dtgArticoli.Rows[IndiceRow].Cells["ArtIva"].Value.ToString();
             DRV.Quantita = 1;
             DRV.Unitario = Utility.PrezzoResult.PrezzoFinale;
-            DRV.Acquisto = (decimal)dtgArticoli.Rows[IndiceRow].Cells["PrezzoForn"].Value;
+            DRV.Acquisto = dtgArticoli.Rows[IndiceRow].Cells["PrezzoForn"].Value is decimal acquisto ? acquisto : 0;
             DRV.Importo = Utility.PrezzoResult.PrezzoFinale;
             DRV.Mag = true;
             DRV.Caricato = false;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SyviVel.Analytics.Data;
 using SyviVel.Classi;
@@ -121,6 +122,10 @@ namespace SyviVel
         private void Apri(Form finestra)
         {
             finestra.MdiParent = this;
+            // Mono draws a child's title bar itself and redraws it only when the child is activated, not when its title
+            // changes (the licence refusal of Impostazioni, the stock in Articoli): it is redrawn at each change (a no-op on .NET).
+            finestra.TextChanged += (s, e) => Type.GetType("System.Windows.Forms.XplatUI, System.Windows.Forms")?
+                .GetMethod("InvalidateNC", BindingFlags.Static | BindingFlags.NonPublic)?.Invoke(null, new object[] { finestra.Handle });
             finestra.Show();
         }
 

@@ -98,7 +98,6 @@ namespace SyviVel
             // above have already been changed.
             try
             {
-                bindingSource.ScriviControlli();
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 Close();
@@ -274,6 +273,7 @@ namespace SyviVel
                 txtDataChange.DataBindings.Add("text", bindingSource, "CambioPWDAde", false, DataSourceUpdateMode.OnPropertyChanged);
                 txtUnivoco.DataBindings.Add("Text", bindingSource, "Univoco", false, DataSourceUpdateMode.OnPropertyChanged);
                 ckeAbbinaXML.DataBindings.Add("Checked", bindingSource, "AbbinamentoManualeArticoliXML", false, DataSourceUpdateMode.OnPropertyChanged);
+                bindingSource.ScriviDigitando();
 
 
 

@@ -77,8 +77,8 @@ public class DocumentiTests : IClassFixture<Archivio>
             Scegli(frm, "CAL1");
             Digita(Righe(frm), 0, "Quantita", "2", "Sconto", "10");
             Riga(frm, "Installazione", "100");
-            Digita(Rate(frm), -1, "IdPagamento", "Contanti", "ImportoRata", "610", "DataScadenza", "10/04/2026");
-            Digita(Rate(frm), -1, "IdPagamento", "Contanti", "ImportoRata", "610", "DataScadenza", "10/05/2026");
+            Digita(Rate(frm), -1, "IdPagamento", "CONTANTE", "ImportoRata", "610", "DataScadenza", "10/04/2026");
+            Digita(Rate(frm), -1, "IdPagamento", "CONTANTE", "ImportoRata", "610", "DataScadenza", "10/05/2026");
         }));
         int id = (int)esito[0];
 
@@ -88,6 +88,15 @@ public class DocumentiTests : IClassFixture<Archivio>
         Assert.Equal(900m, Sql("SELECT Importo FROM Tab_Dettagli WHERE IdTab_Fattura = @p0 AND CodArticolo = 1", id));
         Assert.Equal(2, Sql("SELECT COUNT(*) FROM Rate WHERE IdTabTesta = @p0 AND ImportoRata = 610", id));
         Assert.Equal(new DateTime(2026, 5, 10), Sql("SELECT MAX(DataScadenza) FROM Rate WHERE IdTabTesta = @p0", id));
+    }
+
+    [Fact]
+    public void Article_without_a_purchase_price_is_added_from_Ricerca_articolo_at_cost_0()
+    {
+        Sql("INSERT INTO Tab_Articoli (Cod, DescrArt, ArtIva, ListA) VALUES ('KIT1', 'Kit fumi', '22', 50)");
+        int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2018, 6, 1), frm => Scegli(frm, "KIT1"))))[0];
+
+        Assert.Equal(0m, Sql("SELECT Acquisto FROM Tab_Dettagli WHERE IdTab_Fattura = @p0 AND CodArt = 'KIT1'", id));
     }
 
     [Fact]
@@ -194,7 +203,7 @@ public class DocumentiTests : IClassFixture<Archivio>
         int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2021, 9, 1), frm =>
         {
             Riga(frm, "Riga", "100");
-            Digita(Rate(frm), -1, "IdPagamento", "Contanti", "ImportoRata", "122", "DataScadenza", "01/10/2021");
+            Digita(Rate(frm), -1, "IdPagamento", "CONTANTE", "ImportoRata", "122", "DataScadenza", "01/10/2021");
         })))[0];
 
         Assert.Equal(true, archivio.Esegui(Salda, id));

@@ -22,7 +22,7 @@ public class ModificheTests : IClassFixture<Archivio>
         Clic(frm, pulsante);
     }
 
-    // In the program: customer 1's card opened, its name and phone changed, saved with Registra.
+    // In the program: customer 1's card opened, its name and phone changed, then "Listino B" picked, saved with Registra.
     static void ModificaCliente()
     {
         new RegSettings().SetDataLicenza = DateTime.Now.ToString();
@@ -32,16 +32,21 @@ public class ModificheTests : IClassFixture<Archivio>
             {
                 frm.LoadOrders(1);
                 frm.Show();
-                Scrivi(frm, "button2", ("txtRagione", "Rossi Impianti srl"), ("txtTel", "06 1234567"));
+                Campo<TextBox>(frm, "txtRagione").Text = "Rossi Impianti srl";
+                Campo<TextBox>(frm, "txtTel").Text = "06 1234567";
+                Campo<ComboBox>(frm, "cmbListini").SelectedIndex = 1;
+                Clic(frm, "button2");
             }
         }));
     }
 
     [Fact]
-    public void Existing_customer_is_saved_with_its_changes()
+    public void Existing_customer_is_saved_with_what_was_typed_before_a_pick_and_keeps_its_registration_time()
     {
+        var registrato = new DateTime(2025, 3, 4, 10, 20, 30);
+        Sql("UPDATE Tab_Clienti SET DataRegistro = @p0 WHERE IdCliente = 1", registrato);
         Assert.Equal("Registrazione completata.\n", archivio.Esegui(ModificaCliente));
-        Assert.Equal(new object[] { "Rossi Impianti srl", "06 1234567", 0 }, new[] { "Ragione", "Tel", "ListinoAbituale" }.Select(c => Sql("SELECT " + c + " FROM Tab_Clienti WHERE IdCliente = 1")).ToArray());
+        Assert.Equal(new object[] { "Rossi Impianti srl", "06 1234567", 1, registrato }, new[] { "Ragione", "Tel", "ListinoAbituale", "DataRegistro" }.Select(c => Sql("SELECT " + c + " FROM Tab_Clienti WHERE IdCliente = 1")).ToArray());
     }
 
     // In the program: article 1's card opened, its description, list price and image file changed, saved (its withholding
@@ -96,10 +101,10 @@ public class ModificheTests : IClassFixture<Archivio>
     }
 
     [Fact]
-    public void Nuovo_after_a_save_starts_another_customer_and_another_article()
+    public void Nuovo_after_a_save_starts_another_customer_paying_cash_and_another_article()
     {
         Assert.Equal(string.Concat(Enumerable.Repeat("Registrazione completata.\n", 4)), archivio.Esegui(DueNuovi));
-        Assert.Equal(new object[] { 1, 1, 1, 1 }, new[] { "Clienti WHERE Ragione = 'Primo Cliente'", "Clienti WHERE Ragione = 'Secondo Cliente'", "Articoli WHERE DescrArt = 'Articolo PRIMO'", "Articoli WHERE DescrArt = 'Articolo SECONDO'" }
+        Assert.Equal(new object[] { 1, 1, 1, 1 }, new[] { "Clienti WHERE Ragione = 'Primo Cliente'", "Clienti WHERE Ragione = 'Secondo Cliente' AND TabTipoPag = 1", "Articoli WHERE DescrArt = 'Articolo PRIMO'", "Articoli WHERE DescrArt = 'Articolo SECONDO'" }
             .Select(t => Sql("SELECT COUNT(*) FROM Tab_" + t)).ToArray());
     }
 

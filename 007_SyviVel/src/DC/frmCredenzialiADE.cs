@@ -50,9 +50,8 @@ namespace SyviVel.DC
             }
             try
             {
-                // The typed values are written to the row (Mono's EndEdit writes none) and EndEdit
-                // commits it into dt first; without them Update would miss the typed values.
-                bindingSource.ScriviControlli();
+                // EndEdit pushes the pending row edit into dt first; without it Update would miss
+                // the last typed value.
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 this.Close();
@@ -90,6 +89,7 @@ namespace SyviVel.DC
             Binding b2 = txtPWDADE.DataBindings.Add("text", bindingSource, "PwdAgenzia", false, DataSourceUpdateMode.OnValidation);
             EseguiBindingCrypto(b1);
             EseguiBindingCrypto(b2);
+            bindingSource.ScriviDigitando();
             // AcceptChanges clears any row state left by binding, so Update writes only what the
             // user edits afterwards.
             dt.AcceptChanges();
