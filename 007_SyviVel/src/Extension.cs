@@ -429,8 +429,9 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
             // At the end of an edit Mono takes the editing box away with the focus in it, which goes on to the form's next
             // control (in frmArticolo, a box that turns the tab page): the grid takes it first, as on .NET.
             griglia.CellValidating += (s, e) => { if (griglia.EditingControl != null && griglia.EditingControl.ContainsFocus) griglia.Focus(); };
-            // Typing in the new row: the item is added above it and the typing goes to the item's row. Mono's BindingSource
-            // does not hand EndNew on to its list (an EF list puts the item in its collection only then): it is handed on here.
+            // Typing in the new row: the item is added above it, UserAddedRow is raised (Mono raises it only on its own adding)
+            // and the typing goes to the item's row. Mono's BindingSource does not hand EndNew on to its list (an EF list puts
+            // the item in its collection only then): it is handed on here.
             griglia.CellBeginEdit += (s, e) =>
             {
                 if (!suRigaNuova() || dati == null) return;
@@ -439,6 +440,8 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
                 aggiungendo = true;
                 try { dati.AddNew(); } finally { aggiungendo = false; }
                 ((griglia.DataSource as BindingSource)?.List as ICancelAddNew)?.EndNew(dati.Position);
+                var eventi = (EventHandlerList)typeof(Component).GetProperty("Events", privato).GetValue(griglia);
+                ((DataGridViewRowEventHandler)eventi[typeof(DataGridView).GetField("UserAddedRowEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)])?.Invoke(griglia, new DataGridViewRowEventArgs(griglia.Rows[griglia.NewRowIndex]));
                 griglia.BeginEdit(true);
             };
         }

@@ -198,4 +198,39 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
         Assert.Equal("Incasso fattura 7;", righe);
         Assert.Equal(200m.ToString("C2") + " " + 0m.ToString("C2"), totali);
     }
+
+    [Fact]
+    public void PrimaNota_keeps_movements_typed_in_the_new_row_and_shows_their_bank_by_name()
+    {
+        new RegSettings().SetDataLicenza = DateTime.Now.ToString();
+        string banca = null;
+        Schermo(() =>
+        {
+            using (var frm = new frmPnota())
+            {
+                frm.Show();
+                var grid = (DataGridView)frm.Controls.Find("dataGridView1", true)[0];
+                Griglia.Digita(grid, -1, "DescrPN", "Versamento contanti", "EC", "98,40");
+                ((Button)frm.Controls.Find("button1", true)[0]).PerformClick();
+                ((Button)frm.Controls.Find("button3", true)[0]).PerformClick();
+                Griglia.Digita(grid, -1, "DescrPN", "Bonifico fornitore", "IdBanca", "Banca Etica", "UB", "50");
+                ((Button)frm.Controls.Find("button1", true)[0]).PerformClick();
+            }
+            using (var frm = new frmPnota())
+            {
+                frm.Show();
+                var grid = (DataGridView)frm.Controls.Find("dataGridView1", true)[0];
+                banca = grid.Rows.Cast<DataGridViewRow>().Single(r => "Bonifico fornitore".Equals(r.Cells[4].Value)).Cells[1].FormattedValue.ToString();
+            }
+        });
+        Assert.Null(messaggio);
+        Assert.Equal("Banca Etica", banca);
+        using (var c = new SqlConnection(cs))
+        using (var cmd = new SqlCommand(@"SELECT STUFF((SELECT ';' + DescrPN + '|' + ISNULL(CAST(EC AS varchar(20)), '-') + '|' + ISNULL(CAST(UB AS varchar(20)), '-') + '|' + ISNULL(CAST(IdBanca AS varchar(10)), '-')
+FROM PNota WHERE NOperazione IS NOT NULL AND DescrPN IN ('Versamento contanti', 'Bonifico fornitore') ORDER BY IDPN FOR XML PATH('')), 1, 1, '') + '#' + CAST((SELECT COUNT(*) FROM PNota WHERE DescrPN IS NULL) AS varchar(10))", c))
+        {
+            c.Open();
+            Assert.Equal("Versamento contanti|98.40|-|-;Bonifico fornitore|-|50.00|1#0", cmd.ExecuteScalar());
+        }
+    }
 }

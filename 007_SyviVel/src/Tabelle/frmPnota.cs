@@ -19,6 +19,7 @@ namespace SyviVel.Tabelle
         public frmPnota()
         {
             InitializeComponent();
+            dataGridView1.AdattaGriglia();
         }
         private void frmPnota_Load(object sender, EventArgs e)
         {
