@@ -337,7 +337,7 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
         }
 
         /// <summary>
-        /// Writes every bound control's value to the current row, as .NET's EndEdit does and Mono's does not
+        /// Writes the bound controls the user changed to the current row, as .NET's EndEdit does and Mono's does not
         /// (a value its column cannot take is left out, as there: so is an empty box of a column that is not text,
         /// which Mono's parse would turn into a value, a date into DateTime.MinValue). Call before EndEdit. The
         /// source keeps the writes to itself meanwhile: Mono's would give the row back to every control at the first
@@ -347,7 +347,7 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
         {
             sorgente.RaiseListChangedEvents = false;
             foreach (Binding campo in sorgente.CurrencyManager.Bindings)
-                if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never && !(campo.PropertyName.Equals("Text", StringComparison.OrdinalIgnoreCase)
+                if (campo.DataSourceUpdateMode != DataSourceUpdateMode.Never && !Invariato(sorgente, campo) && !(campo.PropertyName.Equals("Text", StringComparison.OrdinalIgnoreCase)
                     && campo.Control.Text == "" && sorgente.GetItemProperties(null).Find(campo.BindingMemberInfo.BindingField, true).PropertyType != typeof(string)))
                     try { campo.WriteValue(); } catch (Exception) { }
             sorgente.RaiseListChangedEvents = true;
@@ -370,21 +370,29 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
         }
 
         /// <summary>
-        /// Writes a box's text to its field when it differs from the field as the binding shows it, so not when the
-        /// binding shows the row (a date would lose its seconds). The source keeps the write to itself: Mono's would give
-        /// the parsed value back to the box while the user types. A text the column cannot take is not written, as on .NET.
+        /// Writes a changed box's text to its field. The source keeps the write to itself: Mono's would give the parsed
+        /// value back to the box while the user types. A text the column cannot take is not written, as on .NET.
         /// </summary>
         private static void Digitato(object casella, EventArgs e)
         {
             foreach (Binding campo in ((Control)casella).DataBindings)
             {
-                if (!(campo.DataSource is BindingSource sorgente) || sorgente.Current == null || campo.DataSourceUpdateMode != DataSourceUpdateMode.OnPropertyChanged
-                    || !campo.PropertyName.Equals("Text", StringComparison.OrdinalIgnoreCase)) continue;
-                object valore = sorgente.GetItemProperties(null).Find(campo.BindingMemberInfo.BindingField, true).GetValue(sorgente.Current);
-                if ((valore == null ? "" : TypeDescriptor.GetConverter(valore).ConvertToString(valore)) == campo.Control.Text) continue;
+                if (!(campo.DataSource is BindingSource sorgente) || campo.DataSourceUpdateMode != DataSourceUpdateMode.OnPropertyChanged
+                    || !campo.PropertyName.Equals("Text", StringComparison.OrdinalIgnoreCase) || sorgente.Current == null || Invariato(sorgente, campo)) continue;
                 sorgente.RaiseListChangedEvents = false;
                 try { campo.WriteValue(); } catch (Exception) { } finally { sorgente.RaiseListChangedEvents = true; }
             }
+        }
+
+        /// <summary>
+        /// A box bound by its text that shows its field as the binding shows it: the user has not changed it (as .NET tells
+        /// by the binding's own flag), and writing it back would change the field (a date would lose its seconds).
+        /// </summary>
+        private static bool Invariato(BindingSource sorgente, Binding campo)
+        {
+            if (!campo.PropertyName.Equals("Text", StringComparison.OrdinalIgnoreCase) || sorgente.Current == null) return false;
+            object valore = sorgente.GetItemProperties(null).Find(campo.BindingMemberInfo.BindingField, true).GetValue(sorgente.Current);
+            return (valore == null ? "" : TypeDescriptor.GetConverter(valore).ConvertToString(valore)) == campo.Control.Text;
         }
 
         /// <summary>

@@ -439,6 +439,7 @@ namespace SyviVel
                 // commits the row, so both must run before Update.
                 this.Validate();
                 CodANDBarcode();
+                bindingSource.ScriviControlli();
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 // Re-reads the table after the write, so values set by the server are in dt.

@@ -114,6 +114,7 @@ namespace SyviVel
 				{
 					// EndEdit pushes any pending control edits into dt before the adapter writes;
 					// without it the last edited field can be left out of the update.
+					bindingSource.ScriviControlli();
 					bindingSource.EndEdit();
 					da1.Update(dt);
 					// An empty id means the row was just inserted. The new key is read back as the

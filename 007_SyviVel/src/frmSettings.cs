@@ -98,6 +98,7 @@ namespace SyviVel
             // above have already been changed.
             try
             {
+                bindingSource.ScriviControlli();
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 Close();

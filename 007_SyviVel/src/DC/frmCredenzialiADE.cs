@@ -50,8 +50,9 @@ namespace SyviVel.DC
             }
             try
             {
-                // EndEdit pushes the pending row edit into dt first; without it Update would miss
-                // the last typed value.
+                // The typed values are written to the row (Mono's EndEdit writes none) and EndEdit
+                // commits it into dt first; without them Update would miss the typed values.
+                bindingSource.ScriviControlli();
                 bindingSource.EndEdit();
                 da1.Update(dt);
                 this.Close();
