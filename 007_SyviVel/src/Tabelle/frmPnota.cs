@@ -35,8 +35,10 @@ namespace SyviVel.Tabelle
             cboBanche = Extension.CaricaComboBox(cboBanche, TabellePerCombo.Tab_Banche, false, "IdBanca,NomeBanca", "", "ORDER BY NomeBanca");
             cboBanche.ValueMember = "IdBanca";
             cboBanche.DisplayMember = "NomeBanca";
-            // Clearing the text means the first search on load applies no bank filter.
+            // Clearing the text means the first search on load applies no bank filter. No bank stays selected either
+            // (Mono's Text = "" leaves the first one selected, and picking it from the list then shows nothing).
             cboBanche.Text = "";
+            cboBanche.SelectedIndex = -1;
             SearchDocument();
         }
         private void SearchDocument()
