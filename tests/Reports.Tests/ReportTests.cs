@@ -178,9 +178,9 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
     }
 
     [Fact]
-    public void PrimaNota_search_shows_the_filtered_movements_and_their_totals()
+    public void PrimaNota_search_shows_the_movements_filtered_by_a_picked_bank_and_their_totals()
     {
-        string righe = "", totali = null;
+        string righe = "", totali = null, banca = null;
         Schermo(() =>
         {
             using (var frm = new frmPnota())
@@ -188,6 +188,9 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
                 frm.Show();
                 ((TextBox)frm.Controls.Find("txtAnno", true)[0]).Text = "2026";
                 ((TextBox)frm.Controls.Find("txtDescr", true)[0]).Text = "Incasso";
+                var banche = (ComboBox)frm.Controls.Find("cboBanche", true)[0];
+                banche.SelectedIndex = 0;
+                banca = banche.Text;
                 ((Button)frm.Controls.Find("button3", true)[0]).PerformClick();
                 foreach (DataGridViewRow riga in ((DataGridView)frm.Controls.Find("dataGridView1", true)[0]).Rows)
                     if (!riga.IsNewRow) righe += ((DataRowView)riga.DataBoundItem)["DescrPN"] + ";";
@@ -195,6 +198,7 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
             }
         });
         Assert.Null(messaggio);
+        Assert.Equal("Banca Etica", banca);
         Assert.Equal("Incasso fattura 7;", righe);
         Assert.Equal(200m.ToString("C2") + " " + 0m.ToString("C2"), totali);
     }
