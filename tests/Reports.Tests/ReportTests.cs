@@ -158,12 +158,7 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
             using (var frm = new frmPnota())
             {
                 frm.Show();
-                var grid = (DataGridView)frm.Controls.Find("dataGridView1", true)[0];
-                var tabella = (DataTable)((BindingSource)grid.DataSource).DataSource;
-                DataRow riga = tabella.NewRow();
-                riga["IdBanca"] = 1; riga["NOperazione"] = "2"; riga["Data"] = DateTime.Today; riga["DescrPN"] = descrizione;
-                riga["EC"] = 0m; riga["UC"] = 0m; riga["EB"] = 500m; riga["UB"] = 0m;
-                tabella.Rows.Add(riga);
+                Griglia.Digita((DataGridView)frm.Controls.Find("dataGridView1", true)[0], -1, "DescrPN", descrizione, "IdBanca", "Banca Etica", "EB", "500");
                 ((Button)frm.Controls.Find("button1", true)[0]).PerformClick();
             }
         });
