@@ -123,9 +123,9 @@ namespace SyviVel
         {
             finestra.MdiParent = this;
             // Mono draws a child's title bar itself and redraws it only when the child is activated, not when its title
-            // changes (the licence refusal of Impostazioni, the stock in Articoli): it is redrawn at each change (a no-op on .NET).
-            finestra.TextChanged += (s, e) => Type.GetType("System.Windows.Forms.XplatUI, System.Windows.Forms")?
-                .GetMethod("InvalidateNC", BindingFlags.Static | BindingFlags.NonPublic)?.Invoke(null, new object[] { finestra.Handle });
+            // changes (the licence refusal of Impostazioni, the stock in Articoli): it is redrawn at each change (nothing on .NET).
+            MethodInfo ridisegna = Type.GetType("System.Windows.Forms.XplatUI, System.Windows.Forms")?.GetMethod("InvalidateNC", BindingFlags.Static | BindingFlags.NonPublic);
+            if (ridisegna != null) finestra.TextChanged += (s, e) => ridisegna.Invoke(null, new object[] { finestra.Handle });
             finestra.Show();
         }
 
