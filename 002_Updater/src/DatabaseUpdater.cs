@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace Updater
@@ -34,13 +35,19 @@ namespace Updater
                         if (eseguiti.Contains(nomeFile)) continue;
 
                         string script = File.ReadAllText(file);
-                        using (SqlCommand cmd = new SqlCommand(script, conn))
-                            cmd.ExecuteNonQuery();
-
-                        using (SqlCommand cmdInsert = new SqlCommand("INSERT INTO DBVersion (ScriptName) VALUES (@n)", conn))
+                        using (SqlTransaction tx = conn.BeginTransaction())
                         {
-                            cmdInsert.Parameters.AddWithValue("@n", nomeFile);
-                            cmdInsert.ExecuteNonQuery();
+                            foreach (string batch in Regex.Split(script, @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+                                if (batch.Trim().Length > 0)
+                                    using (SqlCommand cmd = new SqlCommand(batch, conn, tx))
+                                        cmd.ExecuteNonQuery();
+
+                            using (SqlCommand cmdInsert = new SqlCommand("INSERT INTO DBVersion (ScriptName) VALUES (@n)", conn, tx))
+                            {
+                                cmdInsert.Parameters.AddWithValue("@n", nomeFile);
+                                cmdInsert.ExecuteNonQuery();
+                            }
+                            tx.Commit();
                         }
                     }
 
