@@ -74,7 +74,8 @@ namespace Updater
                             if (!string.IsNullOrEmpty(_connectionString))
                             {
                                 string sqlFile = Path.Combine(Path.GetDirectoryName(_targetExePath), "update.sql");
-                                ScriptRunner.ExecuteSqlScript(_connectionString, sqlFile);
+                                if (File.Exists(sqlFile))
+                                    ScriptRunner.ExecuteSqlScript(_connectionString, sqlFile);
                             }
 
                             AggiornaUI("Aggiornamento completato! Riavvio app...", 100);
