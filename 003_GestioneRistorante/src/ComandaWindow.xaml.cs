@@ -486,11 +486,12 @@ namespace GestioneRistorante
             }
 
             archivio.SalvaModificheRighe(idOrdine.Value, righe, inviaAiReparti);
-            // The cover count is rebuilt from the quantities of live rows holding the configured
-            // cover item, so covers added or removed here replace the count given at opening. The
-            // float sum is truncated to int.
+            // When the comanda holds rows with the configured cover item, the cover count is
+            // rebuilt from the quantities of the live ones, so covers added or removed here replace
+            // the count given at opening. The float sum is truncated to int.
             int totalePersone = (int)righe.Where(r => !r.Eliminata && r.IdArticolo == Database.IdArticoloCoperto).Sum(r => r.Quantita);
-            archivio.AggiornaCopertiOrdine(idOrdine.Value, totalePersone);
+            if (Database.IdArticoloCoperto > 0 && righe.Any(r => r.IdArticolo == Database.IdArticoloCoperto))
+                archivio.AggiornaCopertiOrdine(idOrdine.Value, totalePersone);
             archivio.AggiornaTestataOrdine(idOrdine.Value, idTavolo, Riferimento.Text,
                 asporto, aperturaAsportoSenzaTavolo ? dataRitiro : (DateTime?)null, turnoRitiro, delivery, cliente?.IdCliente);
             // Rows are reloaded from storage after saving so they carry their stored ids and
@@ -588,6 +589,7 @@ namespace GestioneRistorante
                     {
                         totaleUltimoDocumento = importoIniziale;
                         idOrdine = null;
+                        ordineSospeso = false;
                         righe = new List<DettaglioComanda>();
                         Riferimento.Text = string.Empty;
                         cliente = null;
