@@ -73,7 +73,7 @@ namespace GestioneRistorante.Data
             using (var connection = new SqlConnection(Database.ConnectionString))
             using (var command = new SqlCommand(@"SELECT TOP (30) ISNULL(CONVERT(nvarchar(1000), d.Descrizione), ''), SUM(d.Quantita),
                 SUM(CASE WHEN ISNULL(d.ComponenteCombo, 0) = 1 THEN ISNULL(d.ImportoStatistico, 0) ELSE d.Importo END),
-                SUM(CASE WHEN s.CostoDistinta IS NOT NULL THEN s.CostoDistinta ELSE CONVERT(decimal(18,4), d.Acquisto) * CONVERT(decimal(18,4), d.Quantita) END)
+                ISNULL(SUM(CASE WHEN s.CostoDistinta IS NOT NULL THEN s.CostoDistinta ELSE CONVERT(decimal(18,4), d.Acquisto) * CONVERT(decimal(18,4), d.Quantita) END), 0)
                 FROM dbo.Tab_Dettagli d INNER JOIN dbo.Tab_testa t ON t.IdFattura = d.IdTab_Fattura
                 LEFT JOIN dbo.Tab_Articoli a ON a.IdArticolo = d.CodArticolo
                 LEFT JOIN (SELECT IdDettaglio, SUM(CONVERT(decimal(18,4), Costo) * CONVERT(decimal(18,4), Quantita)) AS CostoDistinta FROM dbo.Tab_ScaricoDistinta GROUP BY IdDettaglio) s ON s.IdDettaglio = d.IdDettaglioFattura
@@ -167,7 +167,7 @@ namespace GestioneRistorante.Data
             using (var connection = new SqlConnection(Database.ConnectionString))
             using (var command = new SqlCommand(@"SELECT ISNULL(c.NomeCatArt, 'Senza categoria'), SUM(d.Quantita),
                     SUM(CASE WHEN ISNULL(d.ComponenteCombo, 0) = 1 THEN ISNULL(d.ImportoStatistico, 0) ELSE d.Importo END),
-                    SUM(CASE WHEN s.CostoDistinta IS NOT NULL THEN s.CostoDistinta ELSE CONVERT(decimal(18,4), d.Acquisto) * CONVERT(decimal(18,4), d.Quantita) END)
+                    ISNULL(SUM(CASE WHEN s.CostoDistinta IS NOT NULL THEN s.CostoDistinta ELSE CONVERT(decimal(18,4), d.Acquisto) * CONVERT(decimal(18,4), d.Quantita) END), 0)
                 FROM dbo.Tab_Dettagli d
                 INNER JOIN dbo.Tab_testa t ON t.IdFattura=d.IdTab_Fattura
                 LEFT JOIN dbo.Tab_Articoli a ON a.IdArticolo=d.CodArticolo
