@@ -156,8 +156,9 @@ namespace GestioneRistorante.Data
                                      END
                                  ELSE
                                      BEGIN
-                                         IF @Id = 0 INSERT INTO dbo.Tab_CategoriaArt (NomeCatArt, OrdineStampaMenu) VALUES (@Descrizione, @OrdineStampaMenu)
-                                         ELSE UPDATE dbo.Tab_CategoriaArt SET NomeCatArt = @Descrizione, OrdineStampaMenu = @OrdineStampaMenu WHERE IdCategoriaArt = @Id
+                                         EXEC sp_executesql N'IF @Id = 0 INSERT INTO dbo.Tab_CategoriaArt (NomeCatArt, OrdineStampaMenu) VALUES (@Descrizione, @OrdineStampaMenu)
+                                         ELSE UPDATE dbo.Tab_CategoriaArt SET NomeCatArt = @Descrizione, OrdineStampaMenu = @OrdineStampaMenu WHERE IdCategoriaArt = @Id',
+                                             N'@Id int, @Descrizione nvarchar(max), @OrdineStampaMenu int', @Id, @Descrizione, @OrdineStampaMenu
                                      END";
             using (var cn = new SqlConnection(Database.ConnectionString)) using (var cmd = new SqlCommand(sql, cn)) {
                 cmd.Parameters.AddWithValue("@Id", categoria.IdCategoria);
