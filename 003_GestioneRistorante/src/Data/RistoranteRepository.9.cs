@@ -331,10 +331,10 @@ namespace GestioneRistorante.Data
                 // time up to that time. For example, with 30 minutes and a pickup at 19:20, it
                 // counts toward the 19:00 and 19:15 slots but not 18:45 or 19:30. Both comparisons
                 // are strict, so a pickup exactly at the slot time is not counted.
-                int cucina = System.Linq.Enumerable.Sum(System.Linq.Enumerable.Where(prenotazioni, a => a.DataOraRitiro.AddMinutes(-ImpostazioniProgramma.MinutiCucinaAsporto) < data && a.DataOraRitiro > data.AddMinutes(-ImpostazioniProgramma.MinutiCucinaAsporto)), a => a.CaricoCucina);
+                int cucina = System.Linq.Enumerable.Sum(System.Linq.Enumerable.Where(prenotazioni, a => a.DataOraRitiro.AddMinutes(-ImpostazioniProgramma.MinutiCucinaAsporto) < data && a.DataOraRitiro > data), a => a.CaricoCucina);
                 // This is the same window as the kitchen, but it uses the pizza oven lead time and
                 // the pizza load of each pickup.
-                int pizza = System.Linq.Enumerable.Sum(System.Linq.Enumerable.Where(prenotazioni, a => a.DataOraRitiro.AddMinutes(-ImpostazioniProgramma.MinutiPizzeriaAsporto) < data && a.DataOraRitiro > data.AddMinutes(-ImpostazioniProgramma.MinutiPizzeriaAsporto)), a => a.CaricoPizzeria);
+                int pizza = System.Linq.Enumerable.Sum(System.Linq.Enumerable.Where(prenotazioni, a => a.DataOraRitiro.AddMinutes(-ImpostazioniProgramma.MinutiPizzeriaAsporto) < data && a.DataOraRitiro > data), a => a.CaricoPizzeria);
                 // A slot stays available only while both loads are strictly below capacity. When a
                 // load equals its capacity, the slot is already marked full. Table bookings are
                 // only counted here, by their start time inside the 15-minute slot, and they add
@@ -374,7 +374,7 @@ namespace GestioneRistorante.Data
                             @"SELECT COUNT(*)
                                       FROM dbo.Tab_Prenotazioni WITH (UPDLOCK, HOLDLOCK)
                                       WHERE IdTav = @IdTav
-                                        AND Stato IN ('P', 'A')
+                                        AND Stato = 'P'
                                         AND DataOraInizio < @DataOraFine
                                         AND ISNULL(DataOraFine, DATEADD(HOUR, 2, DataOraInizio)) > @DataOraInizio", cn, tr)
 )
@@ -424,7 +424,7 @@ namespace GestioneRistorante.Data
                             @"SELECT COUNT(*)
                                       FROM dbo.Tab_Prenotazioni WITH (UPDLOCK, HOLDLOCK)
                                       WHERE IdTav = @IdTav AND IdPrenotazione <> @IdPrenotazione
-                                        AND Stato IN ('P', 'A')
+                                        AND Stato = 'P'
                                         AND DataOraInizio < @DataOraFine
                                         AND ISNULL(DataOraFine, DATEADD(HOUR, 2, DataOraInizio)) > @DataOraInizio", cn, tr)
 )
