@@ -184,6 +184,9 @@ namespace GestioneRistorante
                 PrezzoWindow tastiera = new PrezzoWindow((decimal)riga.QuantitaDaDocumentare, "Quantità da documentare") { Owner = this };
                 if (tastiera.ShowDialog() != true) return;
                 riga.QuantitaDaDocumentare = (float)tastiera.Prezzo;
+                if (riga.Quantita > 0f)
+                    foreach (RigaContoParziale figlia in FigliRicorsivi(riga).Where(r => r.Quantita > 0f && !r.Documentata))
+                        figlia.QuantitaDaDocumentare = (float)(figlia.Quantita * riga.QuantitaDaDocumentare / riga.Quantita);
                 ElencoRighe.Items.Refresh();
                 AggiornaTotaleConSconto();
             }));
@@ -196,15 +199,23 @@ namespace GestioneRistorante
         /// </summary>
         private void QuantitaRiga_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (!IsLoaded) return;
+            TextBox casella = sender as TextBox;
+            if (!IsLoaded || casella == null || !casella.IsKeyboardFocusWithin) return;
             RigaContoParziale riga = ((FrameworkElement)sender).DataContext as RigaContoParziale;
             if (riga != null && riga.Quantita > 0f)
             {
                 foreach (RigaContoParziale figlia in FigliRicorsivi(riga).Where(r => r.Quantita > 0f && !r.Documentata))
                     figlia.QuantitaDaDocumentare = (float)(figlia.Quantita * riga.QuantitaDaDocumentare / riga.Quantita);
             }
-            ElencoRighe.Items.Refresh();
+            casella.LostKeyboardFocus -= QuantitaRiga_LostKeyboardFocus;
+            casella.LostKeyboardFocus += QuantitaRiga_LostKeyboardFocus;
             AggiornaTotaleConSconto();
+        }
+
+        private void QuantitaRiga_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            ((TextBox)sender).LostKeyboardFocus -= QuantitaRiga_LostKeyboardFocus;
+            ElencoRighe.Items.Refresh();
         }
 
         private void AggiornaTotaleSelezionato()
@@ -344,7 +355,7 @@ namespace GestioneRistorante
                         .Sum(r => decimal.Round(r.Totale * (decimal)r.QuantitaDaDocumentare / (decimal)r.Quantita, 2)) > scontoLordo);
                 if (aliquotaSconto == null) throw new InvalidOperationException("Lo sconto non può essere applicato: nessuna aliquota del conto ha un totale sufficiente.");
                 richiesta.ScontoLordo = scontoLordo;
-                richiesta.PluSconto = 3;
+                richiesta.PluSconto = aliquotaSconto.Plu ?? 3;
             }
 
             return richiesta;
