@@ -24,13 +24,18 @@ namespace GestioneRistorante
             Type tipo=Type.GetTypeFromProgID("ADOX.Catalog");
             if(tipo==null) throw new InvalidOperationException("Manca il componente Microsoft Access/Jet necessario per creare file .mdb. Installa il motore Access Database Engine a 32 bit.");
             object catalogo=Activator.CreateInstance(tipo);
+            object connessioneAdo=null;
             try{
                 // Engine Type=5 creates a Jet 4.0 format database.
-                tipo.InvokeMember("Create",BindingFlags.InvokeMethod,null,catalogo,
+                connessioneAdo=tipo.InvokeMember("Create",BindingFlags.InvokeMethod,null,catalogo,
                     new object[]{"Provider=Microsoft.Jet.OLEDB.4.0;Data Source="+percorso+";Jet OLEDB:Engine Type=5;"});
             }finally{
                 // Releases the COM catalog so it no longer holds the new file before OLE DB opens
                 // it.
+                if(connessioneAdo!=null){
+                    connessioneAdo.GetType().InvokeMember("Close",BindingFlags.InvokeMethod,null,connessioneAdo,null);
+                    if(Marshal.IsComObject(connessioneAdo)) Marshal.FinalReleaseComObject(connessioneAdo);
+                }
                 if(catalogo!=null && Marshal.IsComObject(catalogo)) Marshal.FinalReleaseComObject(catalogo);
             }
             var repo=new RistoranteRepository();
