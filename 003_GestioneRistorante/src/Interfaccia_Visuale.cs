@@ -99,7 +99,7 @@ public partial class PrenotazioneWindow : Window
     {
         var selezionata = ElencoPrenotazioni.SelectedItem as Prenotazione;
         if (selezionata == null) { MessageBox.Show("Seleziona una prenotazione dall'elenco.", "Prenotazioni", MessageBoxButton.OK, MessageBoxImage.Information); return; }
-        // Edit mode lasts until a cancellation or until the window closes.
+        // Edit mode lasts until the edited booking is cancelled or until the window closes.
         prenotazioneInModifica = selezionata;
         DataPrenotazione.SelectedDate = selezionata.DataOraInizio.Date;
         // Selection matches by string against the slot list, so a start time outside that list
@@ -122,7 +122,7 @@ public partial class PrenotazioneWindow : Window
         archivio.AnnullaPrenotazione(selezionata.IdPrenotazione);
         // Clearing edit mode makes the next save create a new booking rather than update the
         // cancelled one.
-        prenotazioneInModifica = null;
+        if (prenotazioneInModifica != null && prenotazioneInModifica.IdPrenotazione == selezionata.IdPrenotazione) prenotazioneInModifica = null;
         CaricaPrenotazioni();
     }
 }
