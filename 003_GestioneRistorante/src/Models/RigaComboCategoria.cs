@@ -19,7 +19,9 @@ namespace GestioneRistorante.Models
             set
             {
                 // Text that does not parse leaves the price unchanged.
-                if ( decimal.TryParse( value, NumberStyles.Number, CultureInfo.GetCultureInfo( "it-IT" ), out decimal prezzo ) )
+                // A dot with no comma is read as the decimal mark, e.g. "4.50".
+                string testo = value != null && value.Contains( "." ) && !value.Contains( "," ) ? value.Replace( '.', ',' ) : value;
+                if ( decimal.TryParse( testo, NumberStyles.Number, CultureInfo.GetCultureInfo( "it-IT" ), out decimal prezzo ) )
                     PrezzoMassimo = prezzo;
             }
         }
