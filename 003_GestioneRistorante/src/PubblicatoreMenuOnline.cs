@@ -37,10 +37,10 @@ namespace GestioneRistorante
             ServicePointManager.SecurityProtocol=SecurityProtocolType.Tls12;
             var req=(HttpWebRequest)WebRequest.Create(UrlPubblicazione); req.Method="POST"; req.ContentType="application/json; charset=utf-8"; req.Timeout=15000; req.ReadWriteTimeout=15000; req.Headers["X-Menu-Key"]=ImpostazioniProgramma.ChiaveMenuOnline;
             byte[] bytes=Encoding.UTF8.GetBytes(json); req.ContentLength=bytes.Length;
-            using(var st=req.GetRequestStream())st.Write(bytes,0,bytes.Length);
+            try{using(var st=req.GetRequestStream())st.Write(bytes,0,bytes.Length);
             // Success needs both a 2xx status and an "ok":true text in the body; the raw reply is
             // added to the error message.
-            try{using(var resp=(HttpWebResponse)req.GetResponse())using(var sr=new StreamReader(resp.GetResponseStream(),Encoding.UTF8)){string risposta=sr.ReadToEnd(); if((int)resp.StatusCode<200||(int)resp.StatusCode>299||risposta.IndexOf("\"ok\":true",StringComparison.OrdinalIgnoreCase)<0)throw new InvalidOperationException("Il sito non ha confermato la pubblicazione. "+risposta);}}
+            using(var resp=(HttpWebResponse)req.GetResponse())using(var sr=new StreamReader(resp.GetResponseStream(),Encoding.UTF8)){string risposta=sr.ReadToEnd(); if((int)resp.StatusCode<200||(int)resp.StatusCode>299||risposta.IndexOf("\"ok\":true",StringComparison.OrdinalIgnoreCase)<0)throw new InvalidOperationException("Il sito non ha confermato la pubblicazione. "+risposta);}}
             catch(WebException ex){string body=string.Empty; if(ex.Response!=null)using(var sr=new StreamReader(ex.Response.GetResponseStream(),Encoding.UTF8))body=sr.ReadToEnd(); throw new InvalidOperationException("Errore restituito dal sito: "+(string.IsNullOrWhiteSpace(body)?ex.Message:body),ex);}
         }
         /// <summary>
