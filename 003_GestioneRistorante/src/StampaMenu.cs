@@ -50,9 +50,9 @@ namespace GestioneRistorante
                                 // Leaving the dish loop early means the column is full, so the
                                 // category stays current for the next column or page.
                                 e.Graphics.DrawString(testo,f,a.Combo?Brushes.DarkGoldenrod:Brushes.Black,rn); var dr=new StringFormat{Alignment=StringAlignment.Far}; e.Graphics.DrawString(importo,prezzo,Brushes.Black,new RectangleF(x+colonna-larghezzaPrezzo,yc,larghezzaPrezzo,20),dr); if(!string.IsNullOrWhiteSpace(ingredienti)) e.Graphics.DrawString(ingredienti,ing,Brushes.DimGray,new RectangleF(x,yc+Math.Max(18,hn),rn.Width,hi)); yc+=(int)Math.Ceiling(blocco);} if(indiceArticolo<cm.Articoli.Count) break; indiceCategoria++; indiceArticolo=0; yc+=8; }
-                        // maxY takes the last column's end, not the tallest one, and is used to
+                        // maxY takes the tallest column's end, and is used to
                         // place the notices below the menu.
-                        maxY=yc;
+                        maxY=Math.Max(maxY,yc);
                     }
                         // Notices start 12 below the menu on the same page only if at least 190
                         // remain; otherwise a new page begins, and the flag sends it to the
