@@ -46,10 +46,14 @@ namespace EseguiSQL {
             MyProcess.StartInfo.RedirectStandardOutput = false;
             MyProcess.StartInfo.Verb = "runas";
 
-            MyProcess.Start();
-            // Blocks the constructor, and so the form's first display, until the script ends; its
-            // exit code is not checked.
-            MyProcess.WaitForExit();
+            try {
+                MyProcess.Start();
+                // Blocks the constructor, and so the form's first display, until the script ends; its
+                // exit code is not checked.
+                MyProcess.WaitForExit();
+            } catch (Exception exp) {
+                MessageBox.Show(exp.Message);
+            }
         }
 
         /// <summary>

@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using System.Reflection;
+using System.Windows.Forms;
 using EseguiSQL;
 using Xunit;
 
@@ -17,9 +19,26 @@ public class Form1Tests
     }
 
     [Fact]
-    public void Argument_I_starts_the_install_script_which_is_not_on_this_machine()
+    public void Argument_I_starts_the_install_script_and_says_why_it_did_not_start_when_it_is_not_on_this_machine()
     {
-        var error = Assert.Throws<Win32Exception>(() => new Form1(new[] { "I" }));
-        Assert.Contains("InstallNamedInstance", error.StackTrace);
+        string messaggio = null;
+        var timer = new Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                // Mono's MessageBoxForm keeps the text in msgbox_text.
+                messaggio = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
+                form.Close(); timer.Stop(); break;
+            }
+        };
+        timer.Start();
+        using (var form = new Form1(new[] { "I" }))
+        {
+            form.Show();
+            Assert.True(form.Visible);
+        }
+        timer.Dispose();
+        Assert.Equal(new Win32Exception(2).Message, messaggio);
     }
 }
