@@ -124,6 +124,7 @@ namespace SyviVel.Analytics.Reporting
             float headerHeight = GetHeaderHeight(g, columns, availableWidth, totalGridWidth);
             DrawColumnHeaders(g, columns, left, y, availableWidth, totalGridWidth, headerHeight);
             y += headerHeight;
+            float firstRowY = y;
 
             // _rowIndex survives between PrintPage calls, so each page resumes at the first row
             // the previous page could not fit.
@@ -142,12 +143,17 @@ namespace SyviVel.Analytics.Reporting
                 float rowHeight = GetRowHeight(g, row, columns, availableWidth, totalGridWidth);
 
                 // A row that does not fit is left for the next page and _rowIndex is not advanced.
-                // A single row taller than the whole usable area would never fit and would keep
-                // requesting new pages.
+                // A single row taller than the whole usable area is cut to that area so printing
+                // still advances.
                 if (y + rowHeight > bottom)
                 {
-                    e.HasMorePages = true;
-                    return;
+                    if (y > firstRowY)
+                    {
+                        e.HasMorePages = true;
+                        return;
+                    }
+
+                    rowHeight = Math.Max(bottom - y, 0);
                 }
 
                 DrawRow(g, row, columns, left, y, availableWidth, totalGridWidth, rowHeight);
