@@ -146,23 +146,28 @@ namespace LormeVan.DC
                     if (!Directory.Exists(pdfCartella))
                         Directory.CreateDirectory(pdfCartella);
 
-                    string pdfFullPath = PdfHelper.ScaricaPdfDocumento(
-                        idTrx,
-                        cookies,
-                        pdfCartella,
-                        false
-                    );
+                    string pdfFullPath = null;
+                    try
+                    {
+                        pdfFullPath = PdfHelper.ScaricaPdfDocumento(
+                            idTrx,
+                            cookies,
+                            pdfCartella,
+                            false
+                        );
+                    }
+                    catch (Exception)
+                    {
+                        // The document is already accepted by ADE, so a failed download keeps it sent.
+                    }
 
                     // The result keeps only the file name, not the full path. An empty or null
-                    // path means the download failed.
+                    // path leaves the file name blank on a sent document.
                     string nomeFilePdf = Path.GetFileName(pdfFullPath ?? "");
-
-                    if (string.IsNullOrWhiteSpace(nomeFilePdf))
-                        return Errore("PDF non scaricato.");
 
                     result.Successo = true;
                     result.Esito = "OK";
-                    result.Messaggio = "Documento inviato correttamente.";
+                    result.Messaggio = string.IsNullOrWhiteSpace(nomeFilePdf) ? "Documento inviato, PDF non scaricato." : "Documento inviato correttamente.";
 
                     result.ProgDC = progDC;
                     result.IdTrx = idTrx;
@@ -171,8 +176,16 @@ namespace LormeVan.DC
                 }
 
                 // Printing runs after a confirmed send and also when EnableDC is false. A print
-                // exception is caught below and turns an accepted submission into an error result.
-                DocumentoCommercialePrinter.InvioSTampa(root, result.ProgDC, result.NomeFileDC, documentoAde.IdTipoPagamento,false,"");
+                // exception after an accepted submission keeps the successful result and only
+                // notes the print failure in the message.
+                try
+                {
+                    DocumentoCommercialePrinter.InvioSTampa(root, result.ProgDC, result.NomeFileDC, documentoAde.IdTipoPagamento,false,"");
+                }
+                catch (Exception exStampa) when (result.Successo)
+                {
+                    result.Messaggio = "Documento inviato correttamente. Stampa non riuscita: " + exStampa.Message;
+                }
 
                 return result;
             }
