@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using LormeVan.Classi;
 
 namespace LormeVan.DC
@@ -69,9 +70,8 @@ namespace LormeVan.DC
                     return;
                 }
 
-                // When EnableDC is on, only a result carrying ProgDC, IdTrx and a file name counts
-                // as sent. Anything less is queued for retry, using the sender's message when it
-                // has one.
+                // When EnableDC is on, only a result carrying ProgDC and IdTrx counts as sent.
+                // Anything less is queued for retry, using the sender's message when it has one.
                 if (mr.EnableDC)
                 {
                     AdeInvioResult result = _adeSender.InviaDocumento(documentoDb, documentoAde);
@@ -114,16 +114,17 @@ namespace LormeVan.DC
         }
 
         /// <summary>
-        /// Loops until no receipt is pending. A receipt that keeps failing goes back to
-        /// 'DA_INVIARE' and is picked again on the next pass, so this loop only ends once every
-        /// pending receipt has been sent or removed.
+        /// Loops until no receipt is pending, or until a receipt already handled in this call is
+        /// selected again. A receipt that keeps failing goes back to 'DA_INVIARE' and is left for
+        /// a later call.
         /// </summary>
         public void ElaboraTuttiIDocumenti()
         {
+            HashSet<int> giaElaborati = new HashSet<int>();
             while (true)
             {
                 int? idFattura = _repository.TrovaProssimoDocumentoDaInviare();
-                if (idFattura == null)
+                if (idFattura == null || !giaElaborati.Add(idFattura.Value))
                     break;
 
                 ElaboraDocumento(idFattura.Value);
@@ -131,9 +132,8 @@ namespace LormeVan.DC
         }
 
         /// <summary>
-        /// Checks for a null result, the Successo flag, and that ProgDC, IdTrx and NomeFileDC are
-        /// all non-blank. MarcaComeInviato(int, AdeInvioResult) relies on all three values being
-        /// present.
+        /// Checks for a null result, the Successo flag, and that ProgDC and IdTrx are both
+        /// non-blank. MarcaComeInviato(int, AdeInvioResult) relies on both values being present.
         /// </summary>
         private bool ConfermaAdeValida(AdeInvioResult result)
         {
@@ -147,9 +147,6 @@ namespace LormeVan.DC
                 return false;
 
             if (string.IsNullOrWhiteSpace(result.IdTrx))
-                return false;
-
-            if (string.IsNullOrWhiteSpace(result.NomeFileDC))
                 return false;
 
             return true;
