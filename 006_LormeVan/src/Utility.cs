@@ -224,16 +224,18 @@ namespace LormeVan
                 command.Parameters.Clear();
                 command.CommandText = "Select Max(Nfattura) as Conteggio From Tab_Testa where Anno = " + Anno + " AND NDocumento =  @NDocumento ";
                 command.Parameters.AddWithValue("@NDocumento", ParametroNumerazione);
-                // MAX over no rows returns NULL, and the cast then throws. So the first document
-                // of a year or series falls into the catch and gets 1.
-                int conta = (int)command.ExecuteScalar();
+                // MAX over no rows returns NULL, so the first document of a year or series gets 1.
+                object risultato = command.ExecuteScalar();
+                if (risultato == null || risultato == DBNull.Value)
+                    return 1;
+                int conta = (int)risultato;
                 return conta + 1;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Every error returns 1, not only an empty series, so a failing query can hand out
-                // a number that is already in use.
-                return 1;
+                // Query errors are logged and passed on to the caller.
+                Log("ERRORE: " + ex.ToString());
+                throw;
             }
         }
 
@@ -254,12 +256,16 @@ namespace LormeVan
                 // The transaction stays set on the shared command after this call returns. Later
                 // calls through command still carry it.
                 command.Transaction = Trans;
-                int conta = (int)command.ExecuteScalar();
+                object risultato = command.ExecuteScalar();
+                if (risultato == null || risultato == DBNull.Value)
+                    return 1;
+                int conta = (int)risultato;
                 return conta + 1;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return 1;
+                Log("ERRORE: " + ex.ToString());
+                throw;
             }
         }
 
