@@ -85,9 +85,9 @@ namespace SyviVel.DC
                 AdeInvioResult risultato =
                     _adeSender.InviaDocumento(documentoDb, documentoAde);
 
-                // Success alone is not enough. The agency progressive, the transaction id and the
-                // PDF file name must all be non-blank before the document is marked as sent. Any
-                // missing one sends it back for a retry.
+                // Success alone is not enough. The agency progressive and the transaction id must
+                // both be non-blank before the document is marked as sent. Either missing one sends
+                // it back for a retry.
                 if (ConfermaAdeValida(risultato))
                 {
                     _repository.MarcaComeInviato(
@@ -120,13 +120,13 @@ namespace SyviVel.DC
 
         public void ElaboraTuttiIDocumenti()
         {
-            // The loop stops only when the repository returns no id. Each document ends either
-            // marked as sent or marked for a retry, and which of them the finder returns again is
-            // decided by the repository.
+            // The loop stops when the repository returns no id, or an id already handled in this
+            // call: a document marked for a retry is left for a later call.
+            HashSet<int> giaElaborati = new HashSet<int>();
             while (true)
             {
                 int? idFattura = _repository.TrovaProssimoDocumentoDaInviare();
-                if (!idFattura.HasValue)
+                if (!idFattura.HasValue || !giaElaborati.Add(idFattura.Value))
                     break;
 
                 ElaboraDocumento(idFattura.Value);
@@ -145,9 +145,6 @@ namespace SyviVel.DC
                 return false;
 
             if (string.IsNullOrWhiteSpace(result.IdTrx))
-                return false;
-
-            if (string.IsNullOrWhiteSpace(result.NomeFileDC))
                 return false;
 
             return true;
@@ -276,35 +273,50 @@ namespace SyviVel.DC
                 if (!Directory.Exists(pDownload))
                     Directory.CreateDirectory(pDownload);
 
-                string nomeFile = PdfHelper.ScaricaPdfDocumento(idTrxAde, cookie, pDownload, false);
+                string nomeFile = null;
+                try
+                {
+                    nomeFile = PdfHelper.ScaricaPdfDocumento(idTrxAde, cookie, pDownload, false);
+                }
+                catch (Exception)
+                {
+                    // The document is already accepted by ADE, so a failed download keeps it sent.
+                }
 
                 // Only the bare file name is kept, not the folder, for storing and printing. A
-                // null or blank download result is treated as a failure.
+                // null or blank download result leaves the file name blank on a sent document.
                 string nomePdf = Path.GetFileName(nomeFile ?? "");
 
+                string messaggio = "Documento inviato correttamente.";
                 if (string.IsNullOrWhiteSpace(nomePdf))
-                    return Errore("PDF non scaricato.");
+                    messaggio = "Documento inviato, PDF non scaricato.";
 
                 AdeInvioResult nm = new AdeInvioResult();
                 nm.Successo = true;
                 nm.Esito = "OK";
-                nm.Messaggio = "Documento inviato correttamente.";
+                nm.Messaggio = messaggio;
                 nm.ProgDC = progressivo;
                 nm.IdTrx = idTrxAde;
                 nm.NomeFileDC = nomePdf;
                 nm.DocumentoInviato = dc;
 
-                // Printing runs only after the send and the PDF download have both succeeded. An
-                // exception thrown here is caught below and returned as an error.
-                DocumentoCommercialePrinter.InvioSTampa(
-                    dc,
-                    nm.ProgDC,
-                    nm.NomeFileDC,
-                    documentoAde.IdTipoPagamento,
-                    false,
-                    ""
-                )
-                ;
+                // Printing runs only after the send has succeeded. An exception thrown here does
+                // not change the result, because the document is already sent.
+                try
+                {
+                    DocumentoCommercialePrinter.InvioSTampa(
+                        dc,
+                        nm.ProgDC,
+                        nm.NomeFileDC,
+                        documentoAde.IdTipoPagamento,
+                        false,
+                        ""
+                    )
+                    ;
+                }
+                catch (Exception)
+                {
+                }
 
                 return nm;
             }
