@@ -123,7 +123,25 @@ namespace SyviVel.DC
                 {
                     // A 200 response is parsed as Esito; an empty body yields a null entry in the
                     // list.
-                    risposte.Add(JsonConvert.DeserializeObject<Esito>(resp8.Content));
+                    try
+                    {
+                        risposte.Add(JsonConvert.DeserializeObject<Esito>(resp8.Content));
+                    }
+                    catch (JsonException)
+                    {
+                        risposte.Add(new Esito
+                        {
+                            esito = false,
+                            errori = new List<Errore>
+                            {
+                                new Errore
+                                {
+                                    codice = ((int)resp8.StatusCode).ToString(),
+                                    descrizione = "Risposta POST documento non valida"
+                                }
+                            }
+                        });
+                    }
                 }
             }
 
