@@ -524,7 +524,7 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
             return grid.Rows
              .Cast<DataGridViewRow>()
              .AsEnumerable()
-             .Sum(x => Decimal.Parse(x.Cells[colName].Value.ToString())).ToString();
+             .Sum(x => string.IsNullOrEmpty(Convert.ToString(x.Cells[colName].Value)) ? 0m : Decimal.Parse(x.Cells[colName].Value.ToString())).ToString();
         }
 
         
@@ -641,8 +641,13 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
             cmd.CommandType = CommandType.Text;
             SqlDataReader dr;
             dr = cmd.ExecuteReader();
+            DataTable dt = new DataTable();
+            using (dr)
+            {
+                dt.Load(dr);
+            }
             BindingSource bs = new BindingSource();
-            bs.DataSource = dr;
+            bs.DataSource = dt;
             output.DataSource = bs;
             output.ValueMember = "IdCategoriaArt";
             output.DisplayMember = "NomeCatArt";
@@ -691,7 +696,7 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
 
             for (int i = 0; i < (arrayIVA.Length / 2); i++)
             {
-                if (arrayIVA[i, 0] == CodiceIva)
+                if (arrayIVA[i, 0] == CodiceIva && !string.IsNullOrEmpty(arrayIVA[i, 1]))
                 {
                     return Decimal.Parse(arrayIVA[i, 1]);
                 }
