@@ -137,14 +137,14 @@ namespace SyviVel
                 token.ThrowIfCancellationRequested();
                 try
                 {
-                    using (var response = await client.GetAsync(uri, HttpCompletionOption.ResponseContentRead, token))
+                    using (var response = await client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead, token))
                     {
                         int status = (int)response.StatusCode;
                         // A 408, a 429 or any 5xx counts as temporary and goes to the retry. Any
                         // other non-success status skips only this row, with no retry.
                         if (status == 408 || status == 429 || status >= 500) throw new HttpRequestException("Errore HTTP temporaneo: " + status);
                         if (!response.IsSuccessStatusCode) throw new InvalidDataException("Errore HTTP: " + status);
-                        return await response.Content.ReadAsStringAsync();
+                        return await ReadLimitedAsync(response.Content, token);
                     }
                 }
                 catch (OperationCanceledException ex) { token.ThrowIfCancellationRequested(); lastError = ex; }
@@ -158,6 +158,24 @@ namespace SyviVel
             throw new NetworkUnavailableException(lastError);
         }
         public void Dispose() { client.Dispose(); }
+        private async Task<string> ReadLimitedAsync(HttpContent content, CancellationToken token)
+        {
+            long limit = client.MaxResponseContentBufferSize;
+            if (content.Headers.ContentLength > limit) throw new InvalidDataException("Pagina oltre il limite di 2 MB.");
+            using (var deadline = CancellationTokenSource.CreateLinkedTokenSource(token))
+            using (var stream = await content.ReadAsStreamAsync())
+            using (var buffer = new MemoryStream())
+            {
+                deadline.CancelAfter(client.Timeout);
+                var chunk = new byte[81920]; int read;
+                while ((read = await stream.ReadAsync(chunk, 0, chunk.Length, deadline.Token)) > 0)
+                {
+                    if (buffer.Length + read > limit) throw new InvalidDataException("Pagina oltre il limite di 2 MB.");
+                    buffer.Write(chunk, 0, read);
+                }
+                using (var copy = new ByteArrayContent(buffer.ToArray())) { copy.Headers.ContentType = content.Headers.ContentType; return await copy.ReadAsStringAsync(); }
+            }
+        }
     }
 
     internal static class RtPageParser
