@@ -262,7 +262,7 @@ namespace SyviVel
                 string mdf = Path.Combine(area, "Syvivel_Wash.mdf");
                 if (!File.Exists(mdf)) throw new FileNotFoundException("Non trovo il modello Dati\\Vuoto\\Syvivel_Wash.mdf.", mdf);
                 server.Text = "(LocalDB)\\v11.0";
-                database.Text = "Syvivel_Wash";
+                database.Text = "Syvivel_Wash_" + nomeArea;
                 integrata.Checked = true;
                 remota.Checked = false;
                 connessione.Text = CreaConnessione(mdf);
