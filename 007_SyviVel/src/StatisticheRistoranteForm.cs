@@ -38,6 +38,8 @@ public sealed class StatisticheRistoranteForm : Form
     private DataTable datiGiorni;
     private DataTable datiMesi;
     private DataRow riepilogoCorrente;
+    private DateTime periodoDa;
+    private DateTime periodoA;
 
     private readonly System.Globalization.CultureInfo cultura = System.Globalization.CultureInfo.GetCultureInfo("it-IT");
     /// <summary>
@@ -358,7 +360,7 @@ public sealed class StatisticheRistoranteForm : Form
         try
         {
             // Kept so that printing reuses the figures on screen instead of querying again.
-            DataTable riepilogo = Query(RiepilogoSql, da, a); DataRow r = riepilogo.Rows[0]; riepilogoCorrente = r;
+            DataTable riepilogo = Query(RiepilogoSql, da, a); DataRow r = riepilogo.Rows[0]; riepilogoCorrente = r; periodoDa = da; periodoA = a;
             documenti.Text = r.Field<int>("NumeroDocumenti").ToString();
             incasso.Text = Euro(r.Field<decimal>("Incasso"));
             contanti.Text = "Contanti: " + Euro(r.Field<decimal>("Contanti"));
@@ -410,8 +412,8 @@ public sealed class StatisticheRistoranteForm : Form
     private string Euro(decimal valore) { return valore.ToString("C2", cultura); }
 
     /// <summary>
-    /// Does nothing until a load has succeeded at least once. The period printed is read from the
-    /// pickers when printing starts.
+    /// Does nothing until a load has succeeded at least once. The period printed is the one used
+    /// by the last load of the summary.
     /// </summary>
     private void Stampa()
     {
@@ -435,7 +437,7 @@ public sealed class StatisticheRistoranteForm : Form
             // Section index, row index and first-page flag live outside the handler. PrintPage is
             // called once per page and must resume exactly where the previous page stopped.
             int sezione = 0; int riga = 0; bool primaPagina = true;
-            DateTime da = dataDa.Value.Date; DateTime a = dataA.Value.Date;
+            DateTime da = periodoDa; DateTime a = periodoA;
             documento.PrintPage += (sender, e) =>
             {
                 using (Font titolo = new Font("Arial", 15F, FontStyle.Bold))
