@@ -448,6 +448,12 @@ namespace SyviVel.Utili
                             SalvaDettagli(cn, transaction);
 
                             transaction.Commit();
+
+                            if (dtTesta != null)
+                                dtTesta.AcceptChanges();
+
+                            if (dtDettagli != null)
+                                dtDettagli.AcceptChanges();
                         }
                         catch
                         {
@@ -517,6 +523,9 @@ namespace SyviVel.Utili
 
                 ImpostaConnessioneETransazione(daTesta, cn, transaction);
 
+                // Rows stay changed until the transaction commits, so a rollback keeps them in GetChanges.
+                daTesta.AcceptChangesDuringUpdate = false;
+
                 daTesta.Update(dtTesta);
             }
         }
@@ -538,6 +547,8 @@ namespace SyviVel.Utili
                 daDettagli.DeleteCommand = builder.GetDeleteCommand();
 
                 ImpostaConnessioneETransazione(daDettagli, cn, transaction);
+
+                daDettagli.AcceptChangesDuringUpdate = false;
 
                 daDettagli.Update(dtDettagli);
             }
