@@ -241,7 +241,7 @@ namespace SyviVel.Utili
 
 
         /// <summary>
-        /// Today comes from the SQL Server clock, not the client's, and rows come back sorted by
+        /// Rows start from yesterday, taken from the SQL Server clock, not the client's, and come back sorted by
         /// DataOra. IdCliente is not read and stays 0. A NULL text column becomes an empty string,
         /// while a NULL DataOra or Id fails the cast.
         /// </summary>
@@ -253,7 +253,7 @@ namespace SyviVel.Utili
             {
                 conn.Open();
 
-                string sql = "SELECT * FROM Appuntamenti WHERE DataOra >= CAST(GETDATE() AS DATE) ORDER BY DataOra";
+                string sql = "SELECT * FROM Appuntamenti WHERE DataOra >= DATEADD(DAY, -1, CAST(GETDATE() AS DATE)) ORDER BY DataOra";
 
                 using (var cmd = new SqlCommand(sql, conn))
                 using (var rdr = cmd.ExecuteReader())
