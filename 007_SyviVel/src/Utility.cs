@@ -143,16 +143,18 @@ namespace SyviVel
                 // The command is shared and static, so parameters left over from an earlier call
                 // must be cleared before @NDocumento is added.
                 command.Parameters.Clear();
-                // Max returns NULL when no row matches the year and series, so the int cast throws
-                // and the catch returns 1. That makes 1 the first number of a new year or series.
+                // Max returns NULL when no row matches the year and series, and then 1 is
+                // returned. That makes 1 the first number of a new year or series.
                 // Example: Max 41 gives 42.
                 command.CommandText = "Select Max(Nfattura) as Conteggio From Tab_Testa where Anno = " + Anno + " AND NDocumento =  @NDocumento ";
                 command.Parameters.AddWithValue("@NDocumento", ParametroNumerazione);
-                return (int)command.ExecuteScalar() + 1;
+                object result = command.ExecuteScalar();
+                if (result == null || result == DBNull.Value) return 1;
+                return (int)result + 1;
             }
             catch (Exception ex)
             {
-                return 1;
+                throw;
             }
 
         }
@@ -175,11 +177,13 @@ namespace SyviVel
                 // through the same command without a transaction still carries it.
                 command.Transaction = Trans;
 
-                return (int)command.ExecuteScalar() + 1;
+                object result = command.ExecuteScalar();
+                if (result == null || result == DBNull.Value) return 1;
+                return (int)result + 1;
             }
             catch (Exception ex)
             {
-                return 1;
+                throw;
             }
 
         }
