@@ -29,6 +29,7 @@ namespace SyviVel
         DataSet dataLavorazione;
         SqlDataAdapter LavorazioneDataAdapter;
         int idCliente = 0;
+        int idClienteLav = -1;
         private BindingSource masterBindingSourceLav = new BindingSource();
         private BindingSource detailsBindingSourceLav = new BindingSource();
 
@@ -469,7 +470,7 @@ namespace SyviVel
 					}
 					break;
 				case 2:
-					if (dataGridLav.Rows.Count < 2)
+					if (dataGridLav.Rows.Count < 2 || idClienteLav != idCliente)
 					{
 						GetDataDip();
 						label40.Visible = true;
@@ -550,6 +551,7 @@ namespace SyviVel
                 detailsBindingSourceLav.DataMember = "CustomersOrders";
 
                 dataGridLav.DataSource = detailsBindingSourceLav;
+                idClienteLav = idCliente;
             }
             catch (SqlException)
             {
@@ -790,6 +792,8 @@ namespace SyviVel
 
         private void dgvInformation_CellContentDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+                return;
 
             var frm = new frmDocumento();
 
@@ -960,19 +964,23 @@ namespace SyviVel
                             string.Format("Details:\n\n{0}", ex.StackTrace)
                         );
                     }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                    }
                 }
             }
         }
 
         /// <summary>
-        /// The result of the dialog is ignored, so Cancel still writes the text back into the
-        /// current row.
+        /// The text is written back into the current row only when the dialog is confirmed with
+        /// OK.
         /// </summary>
         private void button6_Click_1(object sender, EventArgs e)
         {
             string input = "";
-            ShowInputDialog(ref input);
-            dataGridLav.Rows[dataGridLav.CurrentCell.RowIndex].Cells["URLQRCODE"].Value = input;
+            if (ShowInputDialog(ref input) == DialogResult.OK)
+                dataGridLav.Rows[dataGridLav.CurrentCell.RowIndex].Cells["URLQRCODE"].Value = input;
         }
 
         #region ShowInputDIalog
