@@ -181,7 +181,7 @@ namespace SyviVel
             }
                 else
             {
-            if (dtgArticoli.CurrentCell.RowIndex > -1 && dtgArticoli.CurrentCell.ColumnIndex > -1)
+            if (dtgArticoli.CurrentCell != null && dtgArticoli.CurrentCell.RowIndex > -1 && dtgArticoli.CurrentCell.ColumnIndex > -1)
             {
                 frmArticolo articolo = new frmArticolo();
                 articolo.LoadArt(int.Parse(dtgArticoli.Rows[dtgArticoli.CurrentCell.RowIndex].Cells[0].Value.ToString()));
@@ -225,7 +225,7 @@ namespace SyviVel
 
         private void button3_Click(object sender, EventArgs e)
         {
-                if (dtgArticoli.CurrentCell.RowIndex > -1 && dtgArticoli.CurrentCell.ColumnIndex > -1)
+                if (dtgArticoli.CurrentCell != null && dtgArticoli.CurrentCell.RowIndex > -1 && dtgArticoli.CurrentCell.ColumnIndex > -1)
                 {
                     frmArticolo articolo = new frmArticolo();
                     articolo.LoadArt(int.Parse(dtgArticoli.Rows[dtgArticoli.CurrentCell.RowIndex].Cells[0].Value.ToString()));
