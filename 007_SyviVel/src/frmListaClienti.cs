@@ -249,6 +249,8 @@ namespace SyviVel
         }
         private void dgvInformation_CellDoubleClick_1(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+                return;
             if (comboBoxDaCli != null)
             {
                 // Cells[0] must stay the IdCliente column. It is added first in the Load handler,
@@ -345,7 +347,7 @@ namespace SyviVel
             // The Text test comes first, so SelectedValue is only read when something is shown.
             // The IsNumeric test keeps non-numeric values out of the filter expression.
             if (this.cboRicorsivi.Text != "")
-                if (cboRicorsivi.SelectedValue.ToString().IsNumeric())
+                if (cboRicorsivi.SelectedValue != null && cboRicorsivi.SelectedValue.ToString().IsNumeric())
                     sqlric = " IdRicorsivo=" + this.cboRicorsivi.SelectedValue;
 
             // " AND " is added only when both parts are non-empty. For example, a filter on
@@ -447,7 +449,7 @@ namespace SyviVel
             }
 
             if (this.cboRicorsivi.Text != "")
-                if (cboRicorsivi.SelectedValue.ToString().IsNumeric())
+                if (cboRicorsivi.SelectedValue != null && cboRicorsivi.SelectedValue.ToString().IsNumeric())
                     sqlWhere = sqlWhere + " AND IdRicorsivo=" + cboRicorsivi.SelectedValue.ToString();
 
             // The report opens without a modal wait, so the list stays usable while it is shown.
@@ -472,6 +474,8 @@ namespace SyviVel
         /// </summary>
         private void dgvInformation_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+                return;
             if (comboBoxDaCli != null)
             {
                 comboBoxDaCli.SelectedValue = int.Parse(dgvInformation.Rows[e.RowIndex].Cells[0].Value.ToString());
