@@ -76,7 +76,7 @@ namespace SyviVel
             {
                  // SelectedValue is checked as numeric because only an id from the list may be put
                  // into the query text; typed text that matches no item adds no customer filter.
-                 if (cboClienti.SelectedValue.ToString().IsNumeric())
+                 if (cboClienti.SelectedValue != null && cboClienti.SelectedValue.ToString().IsNumeric())
                 strDocType = strDocType + " AND Tab_Testa.IdTab_Cliente=" + cboClienti.SelectedValue;
             }
             // Single quotes in the type code are doubled so the value stays inside its SQL string
