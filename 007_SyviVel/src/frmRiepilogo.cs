@@ -76,14 +76,17 @@ namespace SyviVel
             // Ticking both open and closed combines with AND, so no document matches.
             if (ckeClose.Checked) strSql += " AND Evasa=1";
             if (ckeOpen.Checked) strSql += " AND (Evasa=0 OR Evasa is null)";
-            // Group checkboxes also combine with AND; ticking more than one returns nothing.
-            if (ckeFatture.Checked) strSql += " AND GroupSel='V'";
-            if (ckeFattAcq.Checked) strSql += " AND GroupSel='A'";
-            if (ckeCorr.Checked) strSql += " AND GroupSel='C'";
-            // If either date was picked, both pickers' values form the range, and the year filter
-            // is ignored.
-            if (dataDal.Text != " " || dataAl.Text != " ") strSql += " AND DataFattura between " + Utility.ConvertDataSql(dataDal.Value) + " AND " +  Utility.ConvertDataSql(dataAl.Value) ;
-            else if (txtAnno.Text != "" && int.TryParse(txtAnno.Text.Trim(), out anno)) strSql =strSql + " AND Anno = " + anno + " ";
+            // Group checkboxes combine into one list; a document in any ticked group matches.
+            string gruppi = "";
+            if (ckeFatture.Checked) gruppi += ",'V'";
+            if (ckeFattAcq.Checked) gruppi += ",'A'";
+            if (ckeCorr.Checked) gruppi += ",'C'";
+            if (gruppi != "") strSql += " AND GroupSel IN (" + gruppi.Substring(1) + ")";
+            // Each picked date bounds its own side of the range; the year filter is ignored only
+            // when both dates were picked.
+            if (dataDal.Text != " ") strSql += " AND DataFattura >= " + Utility.ConvertDataSql(dataDal.Value);
+            if (dataAl.Text != " ") strSql += " AND DataFattura <= " + Utility.ConvertDataSql(dataAl.Value);
+            if ((dataDal.Text == " " || dataAl.Text == " ") && txtAnno.Text != "" && int.TryParse(txtAnno.Text.Trim(), out anno)) strSql =strSql + " AND Anno = " + anno + " ";
 
 
 
