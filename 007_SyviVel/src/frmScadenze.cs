@@ -147,6 +147,8 @@ namespace SyviVel
                     {
 
                     }
+                    else
+                        MessageBox.Show(dbEx.Message);
                 }
 
             }
@@ -233,7 +235,7 @@ namespace SyviVel
             if (txtAnno.Text == "") txtAnno.Text = "0";
 
             if (cboClienti.Text != "")
-                if (Extension.IsNumeric(cboClienti.SelectedValue.ToString()))
+                if (cboClienti.SelectedValue != null && Extension.IsNumeric(cboClienti.SelectedValue.ToString()))
                     strsql += " AND IdTab_Cliente=" + cboClienti.SelectedValue;
 
 
@@ -344,7 +346,7 @@ namespace SyviVel
         // Vedi storico
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            if (Extension.IsNumeric(cboClienti.SelectedValue.ToString()))
+            if (cboClienti.SelectedValue != null && Extension.IsNumeric(cboClienti.SelectedValue.ToString()))
             {
                 frmClienti frmcl = new frmClienti();
                 frmcl.LoadOrders(Int32.Parse(cboClienti.SelectedValue.ToString()));
@@ -421,8 +423,8 @@ namespace SyviVel
         {
             // Cells[11] is the hidden IdTab_Cliente column. The statement is limited to that
             // customer on top of the current filters.
-            if (dgvInformation.CurrentCell.RowIndex > -1 && dgvInformation.CurrentCell.ColumnIndex > -1 &&
-                  dgvInformation.Rows[dgvInformation.CurrentCell.RowIndex].Cells[11].Value.ToString() != "")
+            if (dgvInformation.CurrentCell != null && dgvInformation.CurrentCell.RowIndex > -1 && dgvInformation.CurrentCell.ColumnIndex > -1 &&
+                  Convert.ToString(dgvInformation.Rows[dgvInformation.CurrentCell.RowIndex].Cells[11].Value) != "")
             {
                 string sqlStringAdd;
 
