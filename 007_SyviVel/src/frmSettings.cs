@@ -38,21 +38,28 @@ namespace SyviVel
         private void button1_Click(object sender, EventArgs e)
         {
 
+            // Empty or non-numeric text is reported before anything is saved. This happens
+            // before both the registry step and the database update.
+            int giorni, ultimaTrasm, caratteri, larghezza, altezza;
+            if (!Int32.TryParse(txtGiorniScade.Text, out giorni) || !Int32.TryParse(txtUltimaTrasm.Text, out ultimaTrasm)
+                || !Int32.TryParse(txtCaratteriDescrScontr.Text, out caratteri) || !Int32.TryParse(txtLarghezza.Text, out larghezza)
+                || !Int32.TryParse(txtAltezza.Text, out altezza))
+            {
+                MessageBox.Show("Inserire un valore numerico valido."); return;
+            }
             RegSettings rs = new RegSettings();
             rs.MagazzinoDocOriginale = ckeMagazzinoDestinazione.Checked;
-            // Int32.Parse throws on empty or non-numeric text before anything is saved. This
-            // happens before both the registry step and the database update.
-            rs.GiorniScadenza = Int32.Parse(txtGiorniScade.Text);
-            rs.GiorniScadenzaUltimaTrasm = Int32.Parse(txtUltimaTrasm.Text);
+            rs.GiorniScadenza = giorni;
+            rs.GiorniScadenzaUltimaTrasm = ultimaTrasm;
             rs.AvvioScadeLav = ckeScadeLav.Checked;
             rs.AvvioScadeFatt = ckeScadeFatture.Checked;
             rs.AvvioAppunta = ckeAppunta.Checked;
 
-            rs.CaratteriDescrScontrino = Int32.Parse(txtCaratteriDescrScontr.Text);
+            rs.CaratteriDescrScontrino = caratteri;
             rs.PercorsoFileScontrino = txtPercorsoScontrino.Text;
             rs.AvvioBanco = ckeBanco.Checked;
-            rs.LarghezzaBancoTasto = Int32.Parse(txtLarghezza.Text);
-            rs.AltezzaBancoTasto = Int32.Parse(txtAltezza.Text);
+            rs.LarghezzaBancoTasto = larghezza;
+            rs.AltezzaBancoTasto = altezza;
 
             rs.PRTPREDEFINITADC = cmbPrinter.Text;
             rs.PRTPRBARCODE = cmbPrinters.Text;
@@ -437,12 +444,20 @@ namespace SyviVel
                 }
 
                 // MessageBox and the button have to be used on the UI thread. If the form is
-                // closed before the work finishes, Invoke throws on this pool thread.
-                this.Invoke(new Action(() =>
+                // closed before the work finishes, the result is not shown.
+                try
                 {
-                    button7.Enabled = true;
-                    MessageBox.Show(message);
-                }));
+                    if (!this.IsDisposed)
+                    {
+                        this.Invoke(new Action(() =>
+                        {
+                            button7.Enabled = true;
+                            MessageBox.Show(message);
+                        }));
+                    }
+                }
+                catch (ObjectDisposedException) { }
+                catch (InvalidOperationException) { }
             });
         }
 
