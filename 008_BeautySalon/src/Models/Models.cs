@@ -320,7 +320,7 @@ namespace BeautySalon.Models
         public System.Collections.Generic.List<RigaContoParziale> Figli { get; set; } = new System.Collections.Generic.List<RigaContoParziale>();
         // Imponibile residuo della dichiarazione, non più il totale incassato della riga.
         public decimal ImponibileDaDocumentare => Quantita == 0m ? 0m
-            : AliquotaIva == 0m ? Totale : decimal.Round(PrezzoUnitario * QuantitaDaDocumentare, 4);
+            : AliquotaIva == 0m ? decimal.Round(Totale * QuantitaDaDocumentare / Quantita, 4) : decimal.Round(PrezzoUnitario * QuantitaDaDocumentare, 4);
     }
 
     // Dati emittente per la filigrana PDF documenti.
