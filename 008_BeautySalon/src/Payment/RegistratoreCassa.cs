@@ -114,9 +114,8 @@ namespace BeautySalon.Payment
                        .Append(sconto).Append('H').Append(richiesta.PluSconto).Append('M')
                        .Append(Environment.NewLine);
             }
-            // The change uses Italian formatting, so it is written with a decimal comma, unlike
-            // the other amounts.
-            comando.Append(richiesta.Resto.ToString(CultureInfo.GetCultureInfo("it-IT"))).Append('H').Append(CodicePagamentoXonXoff(richiesta.Pagamento)).Append('T');
+            // The change is written in cents with no separator, like the other amounts.
+            comando.Append((richiesta.Resto * 100).ToString("0", CultureInfo.InvariantCulture)).Append('H').Append(CodicePagamentoXonXoff(richiesta.Pagamento)).Append('T');
             File.WriteAllText(Path.Combine(ImpostazioniProgramma.PercorsoXonXoff, "FileXONXOFF.log"), comando.ToString(), Encoding.Default);
         }
 
