@@ -120,7 +120,7 @@ namespace BeautySalon.Services
                 if (t.Fine > copertoFino) copertoFino = t.Fine;
             }
             return copertoFino >= fine && !sedute.Any(s => s.IdUtente == operatore && SedutaRules.Occupa(s.Stato)
-                && (s.Fine <= s.Inizio || SedutaRules.Sovrappone(inizio, fine, s.Inizio, s.Fine)));
+                && SedutaRules.Sovrappone(inizio, fine, s.Inizio, TimelineRules.FineVisiva(s)));
         }
 
         public static DateTime? PrimoLibero(DateTime giorno, int operatore, IEnumerable<TurnoUtente> turni,
