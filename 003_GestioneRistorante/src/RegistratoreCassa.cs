@@ -129,8 +129,8 @@ namespace GestioneRistorante
                 builder.Append('"').Append("Sconto").Append('"')
                     .Append(sconto).Append('H').Append(richiesta.PluSconto).Append('M').Append(Environment.NewLine);
             }
-            // Resto formattato con la cultura italiana, seguito dal codice pagamento e dal comando T.
-            builder.Append(richiesta.Resto.ToString(CultureInfo.GetCultureInfo("it-IT"))).Append('H')
+            // Resto in centesimi senza separatore, come gli altri importi, seguito dal codice pagamento e dal comando T.
+            builder.Append((richiesta.Resto * 100).ToString("0", CultureInfo.InvariantCulture)).Append('H')
                 .Append(CodicePagamentoXonXoff(richiesta.Pagamento)).Append('T');
             // Encoding.Default is the machine's ANSI code page.
             File.WriteAllText(Path.Combine(ImpostazioniProgramma.PercorsoXonXoff, "FileXONXOFF.log"), builder.ToString(), Encoding.Default);
