@@ -92,16 +92,16 @@ namespace SyviVel
             string strWhere = "";
             string strWhereData = "";
             if (cboClienti.Text != "")
-                if (Extension.IsNumeric(cboClienti.SelectedValue.ToString()))
+                if (cboClienti.SelectedValue != null && Extension.IsNumeric(cboClienti.SelectedValue.ToString()))
                     strWhere = strWhere + " AND IdCliente=" + cboClienti.SelectedValue;
             if (cboMansione.Text != "")
-                if (Extension.IsNumeric(cboMansione.SelectedValue.ToString()))
+                if (cboMansione.SelectedValue != null && Extension.IsNumeric(cboMansione.SelectedValue.ToString()))
                     strWhere = strWhere + " AND IdMansione=" + cboMansione.SelectedValue;
             if (cboMarca.Text != "")
-                if (Extension.IsNumeric(cboMarca.SelectedValue.ToString()))
+                if (cboMarca.SelectedValue != null && Extension.IsNumeric(cboMarca.SelectedValue.ToString()))
                     strWhere = strWhere + " AND IdMarca=" + cboMarca.SelectedValue;
             if (cboAgente.Text != "")
-                if (Extension.IsNumeric(cboAgente.SelectedValue.ToString()))
+                if (cboAgente.SelectedValue != null && Extension.IsNumeric(cboAgente.SelectedValue.ToString()))
                     strWhere = strWhere + " AND IdAgente=" + cboAgente.SelectedValue;
             if (txtMatricola.Text!="")
                 strWhere = strWhere + " AND NoteLavora  like '" + txtMatricola.Text.Replace("'", "''") + "%' ";
@@ -272,7 +272,7 @@ namespace SyviVel
         {
             string strLista = "";
             if (cboAgente.Text != "")
-                if (Extension.IsNumeric(cboAgente.SelectedValue.ToString()))
+                if (cboAgente.SelectedValue != null && Extension.IsNumeric(cboAgente.SelectedValue.ToString()))
                     strLista = Extension.ValoreUnico("SELECT MailA From Tab_Agenti WHERE idAgente=" + Convert.ToInt32(cboAgente.SelectedValue.ToString()));
 
             string indirizzoEmail = strLista;
@@ -344,7 +344,7 @@ namespace SyviVel
         {
             string strLista = "";
             if (cboAgente.Text != "")
-                if (Extension.IsNumeric(cboAgente.SelectedValue.ToString()))
+                if (cboAgente.SelectedValue != null && Extension.IsNumeric(cboAgente.SelectedValue.ToString()))
                     strLista = Extension.ValoreUnico("SELECT CellA From Tab_Agenti WHERE idAgente=" + Convert.ToInt32(cboAgente.SelectedValue.ToString()));
 
             if (strLista != "")
