@@ -685,6 +685,8 @@ namespace SyviVel
 
         private void dtgForniture_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+                return;
             // Column indexes follow the designer order: 3 is the document number link and 5 is the
             // name link. The hidden cells 0 and 1 hold the document id and the customer id.
             // Reordering the columns breaks these lookups.
@@ -744,6 +746,8 @@ namespace SyviVel
 
         private void dtgMovimenti_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+                return;
             if (e.ColumnIndex == 3) //Num fattura
             {
                 frmDocumento frm = new frmDocumento();

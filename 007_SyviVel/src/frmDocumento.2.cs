@@ -828,6 +828,8 @@ namespace SyviVel
 		}
 		private void dgvInformation_CellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
+			if (e.RowIndex < 0)
+				return;
 			if (e.ColumnIndex == 5)
 			{
 				if (string.IsNullOrEmpty(dgvInformation.Rows[e.RowIndex].Cells[0].Value as string))
