@@ -193,9 +193,9 @@ namespace GestioneRistorante.Data
             {
                 comando.Parameters.AddWithValue("@IdOrdine", idOrdine);
                 comando.Parameters.AddWithValue("@IdArticolo", articolo.IdArticolo);
-                // Both PrezzoUnit and UnitarioIva hold the gross price, and quantity is fixed at
-                // 1, so ImportoTot equals the gross unit price. The VAT amount is the gross minus
-                // the net.
+                // PrezzoUnit holds the net price, as in the other rows, and UnitarioIva the gross
+                // one. Quantity is fixed at 1, so ImportoTot equals the gross unit price. The VAT
+                // amount is the gross minus the net.
                 decimal lordo = CalcolaLordo(articolo.PrezzoNetto, articolo.Aliquota);
                 comando.Parameters.AddWithValue("@Netto", articolo.PrezzoNetto);
                 comando.Parameters.AddWithValue("@Lordo", lordo);
