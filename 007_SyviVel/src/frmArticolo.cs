@@ -693,14 +693,14 @@ namespace SyviVel
             if (e.ColumnIndex == 3) //Num fattura
             {
                 frmDocumento frm = new frmDocumento();
-                frm.LoadDocument((int)int.Parse(dtgForniture.Rows[e.RowIndex].Cells[0].Value.ToString()),0,0);                
+                frm.LoadDocument(int.Parse(dtgForniture.Rows[e.RowIndex].Cells[0].Value.ToString()),0,0);                
                 frm.WindowState = FormWindowState.Maximized;
                 frm.ShowDialog(this);
             }
             if (e.ColumnIndex == 5) //Ragione sociale
             {
                 frmClienti frm = new frmClienti();                
-                frm.LoadOrders((int)int.Parse(dtgForniture.Rows[e.RowIndex].Cells[1].Value.ToString()));
+                frm.LoadOrders(int.Parse(dtgForniture.Rows[e.RowIndex].Cells[1].Value.ToString()));
                 frm.ShowDialog(this);
             }
         }
@@ -751,14 +751,14 @@ namespace SyviVel
             if (e.ColumnIndex == 3) //Num fattura
             {
                 frmDocumento frm = new frmDocumento();
-                frm.LoadDocument((int)int.Parse(dtgMovimenti.Rows[e.RowIndex].Cells[0].Value.ToString()), 0, 0);
+                frm.LoadDocument(int.Parse(dtgMovimenti.Rows[e.RowIndex].Cells[0].Value.ToString()), 0, 0);
                 frm.WindowState = FormWindowState.Maximized;
                 frm.ShowDialog(this);
             }
             if (e.ColumnIndex == 5) //Ragione sociale
             {
                 frmClienti frm = new frmClienti();
-                frm.LoadOrders((int)int.Parse(dtgMovimenti.Rows[e.RowIndex].Cells[1].Value.ToString()));
+                frm.LoadOrders(int.Parse(dtgMovimenti.Rows[e.RowIndex].Cells[1].Value.ToString()));
                 frm.ShowDialog(this);
             }
         }
