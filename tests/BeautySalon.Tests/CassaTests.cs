@@ -19,8 +19,10 @@ public class CassaTests
         ImpostazioniProgramma.Salva(true, true, "", 10, "XON/XOFF", cartellaXonXoff);
     }
 
-    [Fact]
-    public async Task Receipt_with_a_bill_discount_is_recorded_sent_to_the_register_and_closes_the_session()
+    [Theory]
+    [InlineData(0, "0H1T")]
+    [InlineData(13.4, "1340H1T")]
+    public async Task Receipt_with_a_bill_discount_is_recorded_sent_to_the_register_and_closes_the_session(decimal resto, string ultimaRiga)
     {
         var repository = salone.Repository;
         int id = await salone.Prenota(salone.Anna, salone.Domani.AddHours(10));
@@ -28,8 +30,9 @@ public class CassaTests
         Assert.Equal(61m, conto.Righe.Sum(r => r.Totale));
 
         var documento = await repository.RegistraCassaAsync(conto, 'R', 1, null, 1m, false);
-        // What DocumentoWindow.Richiesta sends to the register for this bill (cash, no change, discount on PLU 3).
-        var richiesta = new RichiestaRegistratoreCassa { Pagamento = 1, ScontoLordo = 1m, PluSconto = 3 };
+        // What DocumentoWindow.Richiesta sends to the register for this bill (cash, discount on PLU 3), with no change
+        // or with the change of 73,40 received.
+        var richiesta = new RichiestaRegistratoreCassa { Pagamento = 1, Resto = resto, ScontoLordo = 1m, PluSconto = 3 };
         foreach (var riga in conto.Righe)
             richiesta.Righe.Add(new RigaRegistratoreCassa { Descrizione = riga.Descrizione, Quantita = riga.Quantita, PrezzoUnitarioIvato = riga.PrezzoOriginaleIvato, ScontoRigaLordo = PrezziRules.TotaleRiga(riga.Quantita, riga.PrezzoOriginaleIvato, 0) - riga.Totale, Plu = conto.Plu[riga.Iva] });
         RegistratoreCassaFactory.Crea().EmettiDocumentoCommerciale(richiesta);
@@ -37,7 +40,7 @@ public class CassaTests
         Assert.Equal(1, documento.Numero);
         Assert.Equal(60m, Convert.ToDecimal(salone.Valore("SELECT ImpRata FROM dbo.Tab_testa WHERE IdFattura=@p0 AND TipoDoc='R' AND InsertDaPalm=1", documento.Id)));
         Assert.Equal(60m, Convert.ToDecimal(salone.Valore("SELECT SUM(Importo+ImportoIva) FROM dbo.Tab_Dettagli WHERE IdTab_Fattura=@p0", documento.Id)));
-        Assert.Equal("\"Piega\"1.00*2440H1R\r\n\"Taglio\"1.00*3660H1R\r\n\"Sconto\"100H3M\r\n0H1T".Replace("\r\n", Environment.NewLine),
+        Assert.Equal("\"Piega\"1.00*2440H1R\r\n\"Taglio\"1.00*3660H1R\r\n\"Sconto\"100H3M\r\n".Replace("\r\n", Environment.NewLine) + ultimaRiga,
             File.ReadAllText(Path.Combine(cartellaXonXoff, "FileXONXOFF.log")));
         Assert.Equal("Completato", (await repository.LeggiAsync(id)).Stato);
         await Assert.ThrowsAsync<InvalidOperationException>(() => repository.ContoSedutaAsync(id));

@@ -50,19 +50,22 @@ public class ImpostazioniTests
         Assert.False(StatoLicenza.Valida);
     }
 
-    [Fact]
-    public void ScontrinoXonXoffConScontoEResto()
+    [Theory]
+    [InlineData(2, 0, "0H3T")]
+    // Cash: 26,90 received on a 13,50 total leave a change of 13,40, written in cents.
+    [InlineData(1, 13.4, "1340H1T")]
+    public void ScontrinoXonXoffConScontoEResto(int pagamento, decimal resto, string ultimaRiga)
     {
         string cartella = Path.Combine(Path.GetTempPath(), "xonxoff-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(cartella);
         ImpostazioniProgramma.ProduttoreRegistratore = "XON/XOFF";
         ImpostazioniProgramma.PercorsoXonXoff = cartella;
-        var richiesta = new RichiestaRegistratoreCassa { Pagamento = 2, Resto = 0, ScontoLordo = 1.5m, PluSconto = 3 };
+        var richiesta = new RichiestaRegistratoreCassa { Pagamento = pagamento, Resto = resto, ScontoLordo = 1.5m, PluSconto = 3 };
         richiesta.Righe.Add(new RigaRegistratoreCassa { Descrizione = "Pizza \"Margherita\"", Quantita = 2, PrezzoUnitarioIvato = 7.5m, Plu = 1 });
 
         RegistratoreCassaFactory.Crea().EmettiDocumentoCommerciale(richiesta);
 
-        string atteso = "\"Pizza 'Margherita'\"2.00*750H1R" + Environment.NewLine + "\"Sconto\"150H3M" + Environment.NewLine + "0H3T";
+        string atteso = "\"Pizza 'Margherita'\"2.00*750H1R" + Environment.NewLine + "\"Sconto\"150H3M" + Environment.NewLine + ultimaRiga;
         Assert.Equal(atteso, File.ReadAllText(Path.Combine(cartella, "FileXONXOFF.log"), Encoding.Default));
     }
 
