@@ -121,8 +121,9 @@ namespace SyviVel
                 strWhereData = " AND DataScadenza between DATEADD(day,-6000, GETDATE()) AND DATEADD(day," + ClsRegistrySettings.GiorniScadenza.ToString() +
                    ", GETDATE()) AND DataEseguito is null";
             };
+            // Each picked date bounds its own side of the range.
             if (dataDal.Text != " " || dataAl.Text != " ")
-                strWhereData = " AND DataScadenza between " + Utility.ConvertDataSql(dataDal.Value, false,false) + " AND " + Utility.ConvertDataSql(dataAl.Value,false,false) + " AND DataEseguito is null";
+                strWhereData = (dataDal.Text != " " ? " AND DataScadenza >= " + Utility.ConvertDataSql(dataDal.Value, false,false) : "") + (dataAl.Text != " " ? " AND DataScadenza <= " + Utility.ConvertDataSql(dataAl.Value,false,false) : "") + " AND DataEseguito is null";
             if (cboMese.Text.Trim()!="")
                 strWhereData = " AND DataScadenza between CONVERT(DATE,'" + txtAnno.Text + "-"+ (cboMese.SelectedIndex +1).ToString () + "-01') AND CONVERT(DATE, '" + txtAnno.Text + "-" + (cboMese.SelectedIndex + 1).ToString() + "-" + Utility.GiorniMese(cboMese.Text, int.Parse(txtAnno.Text)).ToString() + "')  AND DataEseguito is null";
 

@@ -88,11 +88,13 @@ namespace SyviVel
             // exclude each other and no row is returned.
             if (ckeOpen.Checked) strDocType = strDocType + " AND (Tab_Testa.Evasa=0 OR Tab_Testa.Evasa IS NULL)";
             // A blank picker shows a single space because Load sets CustomFormat to " "; the
-            // ValueChanged handlers switch it to dd/MM/yyyy. The date range is applied once either
-            // picker has been touched, and then the year filter is ignored.
-            if (dataDal.Text != " " || dataAl.Text != " ")
-                strDocType = strDocType + " AND DataFattura between " + ConvertDataSql(dataDal.Value, false, false) + " AND " + ConvertDataSql(dataAl.Value, false, false);
-            else if (txtAnno.Text != "" && int.TryParse(txtAnno.Text.Trim(), out anno))
+            // ValueChanged handlers switch it to dd/MM/yyyy. Each picked date bounds its own side of
+            // the range; the year filter is ignored only when both dates were picked.
+            if (dataDal.Text != " ")
+                strDocType = strDocType + " AND DataFattura >= " + ConvertDataSql(dataDal.Value, false, false);
+            if (dataAl.Text != " ")
+                strDocType = strDocType + " AND DataFattura <= " + ConvertDataSql(dataAl.Value, false, false);
+            if ((dataDal.Text == " " || dataAl.Text == " ") && txtAnno.Text != "" && int.TryParse(txtAnno.Text.Trim(), out anno))
                 strDocType = strDocType + " AND Tab_Testa.Anno = " + anno + " ";
 
             //Query di select x la ricerca dei documenti

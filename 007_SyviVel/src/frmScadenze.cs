@@ -254,12 +254,11 @@ namespace SyviVel
                 strsql += " AND (Evasa=0 OR Evasa is null)";
 
             // A picker whose CustomFormat is " " displays blank text, and that is treated as no
-            // date. If either picker has been set, both Values are used, and an untouched picker
-            // contributes its default Value.
-            if (dataDal.Text != " " || dataAl.Text != " ")
-            {
-                strsql = strsql + " AND DataFattura between " + Utility.ConvertDataSql(dataDal.Value, false, true) + " AND " + Utility.ConvertDataSql(dataAl.Value, false, true);
-            }
+            // date. Each picked date bounds its own side of the range.
+            if (dataDal.Text != " ")
+                strsql = strsql + " AND DataFattura >= " + Utility.ConvertDataSql(dataDal.Value, false, true);
+            if (dataAl.Text != " ")
+                strsql = strsql + " AND DataFattura <= " + Utility.ConvertDataSql(dataAl.Value, false, true);
 
             dgvInformation.AlternatingRowsDefaultCellStyle.BackColor = Color.Gainsboro;
             dgvInformation.AutoGenerateColumns = false;

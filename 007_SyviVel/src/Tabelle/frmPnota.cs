@@ -56,12 +56,13 @@ namespace SyviVel.Tabelle
 
             dataGridView1.AlternatingRowsDefaultCellStyle.BackColor = Color.Gainsboro;
 
-            // A date range wins over the year, and the year is used only while both pickers are
-            // blank. If only one picker was set, the other still adds its current Value to the
-            // BETWEEN.
-            if (dataDal.Text != " " || dataAl.Text != " ")
-                strsql = strsql + " AND Data between " + Utility.ConvertDataSql(dataDal.Value, false, false) + " AND " + Utility.ConvertDataSql(dataAl.Value, false, false);
-            else if (txtAnno.Text != "")
+            // Each picked date bounds its own side of the range; the year is used unless both
+            // pickers were set.
+            if (dataDal.Text != " ")
+                strsql = strsql + " AND Data >= " + Utility.ConvertDataSql(dataDal.Value, false, false);
+            if (dataAl.Text != " ")
+                strsql = strsql + " AND Data <= " + Utility.ConvertDataSql(dataAl.Value, false, false);
+            if ((dataDal.Text == " " || dataAl.Text == " ") && txtAnno.Text != "")
             {
                 int anno;
                 // Non-numeric year text adds no year filter at all.
