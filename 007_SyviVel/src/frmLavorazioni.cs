@@ -224,7 +224,7 @@ namespace SyviVel
 
         private void dtgridDocument_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (dtgridDocument.CurrentCell.RowIndex > -1 && dtgridDocument.CurrentCell.ColumnIndex > -1)
+            if (e.RowIndex > -1 && dtgridDocument.CurrentCell.RowIndex > -1 && dtgridDocument.CurrentCell.ColumnIndex > -1)
             {
                 Form f3 = new Tabelle.frmTabelle("select idLavoriEseguiti,DataScadenza as Scadenza,UtilizzaDataAttuale as 'Utilizza la data attuale',DataEseguito as 'Data Eseguito',Noteeseguito as Note,DataIntervento as 'Data intervento' from Tab_Lavorazione_Eseguita WHERE idLavoriEseguiti=" + int.Parse(dtgridDocument.Rows[e.RowIndex].Cells["idLavoriEseguiti"].Value.ToString()), false);
                 f3.Text = "Lavorazione/Visite";
