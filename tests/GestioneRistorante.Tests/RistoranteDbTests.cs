@@ -69,6 +69,12 @@ public class RistoranteDbTests
         Assert.Equal(4, tavolo.PersonePrenotate);
         archivio.AnnullaPrenotazione(tavolo.IdPrenotazione.Value);
         Assert.False(archivio.LeggiTavoli(db.IdSala, DateTime.Today).Single().Prenotato);
+
+        // The cancelled booking no longer holds the table: the same time is booked again, then moved onto it.
+        archivio.CreaPrenotazione(new Prenotazione { IdTav = db.IdTavolo, DataOraInizio = sera.AddHours(1), DataOraFine = sera.AddHours(3), NumeroPersone = 2, Nominativo = "Verdi" });
+        int verdi = archivio.LeggiTavoli(db.IdSala, DateTime.Today).Single().IdPrenotazione.Value;
+        archivio.AggiornaPrenotazione(new Prenotazione { IdPrenotazione = verdi, IdTav = db.IdTavolo, DataOraInizio = sera, DataOraFine = sera.AddHours(2), NumeroPersone = 2, Nominativo = "Verdi" });
+        Assert.Equal(sera, archivio.LeggiPrenotazioni(DateTime.Today).Single().DataOraInizio);
     }
 
     [Fact]
