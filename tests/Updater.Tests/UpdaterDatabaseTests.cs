@@ -49,6 +49,24 @@ public class UpdaterDatabaseTests : IClassFixture<SqlServerFixture>
         Assert.Equal(0, (int)Scalar(cs, "SELECT COUNT(*) FROM DBVersion WHERE DataEsecuzione IS NULL"));
     }
 
+    [Fact]
+    public void AggiornaDatabase_runs_a_script_with_GO_lines_in_one_transaction_and_records_it()
+    {
+        var cs = server.NewDatabase("Upd");
+        string script = "CREATE TABLE dbo.Tab_Voci (Id int IDENTITY(1,1) PRIMARY KEY, Nome nvarchar(50))\r\nGO\r\n" +
+            "CREATE VIEW dbo.V_Voci AS SELECT Id, UPPER(Nome) AS Nome FROM dbo.Tab_Voci\r\nGO\r\nINSERT INTO dbo.Tab_Voce (Nome) VALUES (N'uno')\r\nGO\r\n";
+        var dir = Temp("001_vista.sql", script);
+        // The last batch names a missing table: nothing of the script is left and it is not recorded.
+        Assert.Equal("Updater", RunClosingMessageBox(cs, dir));
+        Assert.Equal("0|0", Scalar(cs, "SELECT CAST((SELECT COUNT(*) FROM sysobjects WHERE name IN ('Tab_Voci', 'V_Voci')) AS varchar(10)) + '|' + CAST((SELECT COUNT(*) FROM DBVersion) AS varchar(10))"));
+
+        // The failing batch corrected: the next start applies the whole script.
+        File.WriteAllText(Path.Combine(dir, "001_vista.sql"), script.Replace("Tab_Voce ", "Tab_Voci "));
+        Assert.Equal("Updater", RunClosingMessageBox(cs, dir));
+        Assert.Equal("001_vista.sql", Scalar(cs, "SELECT ScriptName FROM DBVersion"));
+        Assert.Equal("UNO", Scalar(cs, "SELECT Nome FROM dbo.V_Voci"));
+    }
+
     // AggiornaDatabase ends with a modal MessageBox: a timer on the same UI thread closes it and returns its caption.
     static string RunClosingMessageBox(string cs, string dir)
     {
