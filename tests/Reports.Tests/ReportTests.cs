@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using CrystalDecisions.Windows.Forms;
+using SyviVel;
 using SyviVel.Classi;
 using SyviVel.Report;
 using SyviVel.Tabelle;
@@ -98,6 +99,41 @@ INSERT INTO Tab_Lavorazione_Eseguita (idLavorazione, DataScadenza) VALUES (1, '2
         Assert.Null(messaggio);
         Assert.StartsWith("%PDF-", Pdf(pdf));
         Assert.Contains(atteso, Pdf(pdf));
+    }
+
+    [Fact]
+    public void Riepilogo_shows_the_documents_of_every_ticked_group_also_up_to_a_picked_end_date()
+    {
+        // A supplier invoice (group A) beside the fixture's invoice (group V).
+        using (var c = new SqlConnection(cs))
+        using (var cmd = new SqlCommand("INSERT INTO Tab_testa (Nfattura, DataFattura, TipoDoc, Anno, ImpRata, TotImponibile, TotIVA, ConvertInFatt) VALUES (31, '20260315', 'A', 2026, 610, 500, 110, 0)", c))
+        {
+            c.Open();
+            cmd.ExecuteNonQuery();
+        }
+        string righe = "";
+        Schermo(() =>
+        {
+            using (var frm = new frmRiepilogo())
+            {
+                frm.Show();
+                ((TextBox)frm.Controls.Find("txtAnno", true)[0]).Text = "2026";
+                ((CheckBox)frm.Controls.Find("ckeFatture", true)[0]).Checked = true;
+                ((CheckBox)frm.Controls.Find("ckeFattAcq", true)[0]).Checked = true;
+                ((Button)frm.Controls.Find("button2", true)[0]).PerformClick();
+                ((DateTimePicker)frm.Controls.Find("dataAl", true)[0]).Value = new DateTime(2026, 3, 31);
+                ((Button)frm.Controls.Find("button2", true)[0]).PerformClick();
+            }
+            foreach (var report in Application.OpenForms.OfType<frmreport>().ToList())
+                using (report)
+                {
+                    foreach (DataGridViewRow riga in report.Controls[0].Controls.OfType<DataGridView>().Single().Rows)
+                        righe += ((DataRowView)riga.DataBoundItem)["TipiFatture"] + " " + ((DataRowView)riga.DataBoundItem)["Nfattura"] + ";";
+                    righe += "|";
+                }
+        });
+        Assert.Null(messaggio);
+        Assert.Equal("Fattura 7;Fattura fornitore 31;|Fattura 7;Fattura fornitore 31;|", righe);
     }
 
     [Theory]
