@@ -91,6 +91,34 @@ public class SchermateTests
         Assert.Equal(0, p.Sql("SELECT COUNT(*) FROM Appuntamenti WHERE Titolo = 'Mai salvato'"));
     }
 
+    [Fact]
+    public void Planner_shows_an_appointment_added_yesterday_in_yesterdays_block()
+    {
+        var ieri = (string)p.Esegui(() =>
+        {
+            using (var planner = new frmPlanner())
+            using (var dialogo = new Timer { Interval = 100 })
+            {
+                planner.Show();
+                var timeline = Programma.Trova<Panel>(planner, "pnlTimeline");
+                dialogo.Tick += (s, e) =>
+                {
+                    var f = Application.OpenForms.OfType<FormAppuntamento>().FirstOrDefault();
+                    if (f == null) return;
+                    dialogo.Stop();
+                    Programma.Trova<TextBox>(f, "txtTitolo").Text = "Colore";
+                    Programma.Trova<Button>(f, "button1").PerformClick();
+                };
+                dialogo.Start();
+                // The first day's "+" button.
+                timeline.Controls.OfType<Button>().First().PerformClick();
+                Programma.Esito(string.Join("|", timeline.Controls.Cast<Control>().Take(3).Select(c => c.Text)));
+            }
+        });
+        p.Sql("DELETE FROM Appuntamenti WHERE Titolo = 'Colore'");
+        Assert.Equal(DateTime.Today.AddDays(-1).ToString("dddd dd MMMM yyyy", new System.Globalization.CultureInfo("it-IT")) + "|+|00:00 - Colore     -    ", ieri);
+    }
+
     // Opens today's agenda, selects its first appointment, presses the button and, in the appointment
     // dialog, writes the title (if any) and presses the dialog's button.
     static void Agenda(string pulsante, string pulsanteDialogo, string titolo)
