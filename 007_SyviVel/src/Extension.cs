@@ -621,8 +621,8 @@ $" WHERE Tab_Articoli.IdArticolo>0{ Pp1} order by DescrArt", Utility.ConnSQL);
                     stLine = stLine.ToString() + Convert.ToString(dGV.Rows[i].Cells[j].Value) + "\t";
                 stOutput += stLine + "\r\n";
             }
-            Encoding utf16 = Encoding.GetEncoding(1254);
-            byte[] output = utf16.GetBytes(stOutput);
+            Encoding codifica = Encoding.GetEncoding(1254);
+            byte[] output = codifica.GetBytes(stOutput);
             FileStream fs = new FileStream(filename, FileMode.Create);
             BinaryWriter bw = new BinaryWriter(fs);
             bw.Write(output, 0, output.Length); //write the encoded file

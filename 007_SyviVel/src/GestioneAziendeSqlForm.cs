@@ -251,9 +251,9 @@ namespace SyviVel
             if (string.IsNullOrWhiteSpace(nomeArea)) { MessageBox.Show("Nome azienda non valido."); return; }
             try
             {
-                string base64 = Path.GetDirectoryName(logoMdb);
-                string modello = Path.Combine(base64, "Vuoto");
-                string area = Path.Combine(base64, nomeArea);
+                string cartellaDati = Path.GetDirectoryName(logoMdb);
+                string modello = Path.Combine(cartellaDati, "Vuoto");
+                string area = Path.Combine(cartellaDati, nomeArea);
                 Directory.CreateDirectory(area);
                 // Copia skips files that are missing, so only the check on the .mdf below reports
                 // a missing template; a missing .ldf is not an error here.

@@ -271,7 +271,7 @@ namespace SyviVel.SDI
                         if (codiceEsito == "NS")
                         {
                             GestoreNotifica notifica = new GestoreNotifica();
-                            notifica.MostraNotifica("File XML non valido " + GetCLienteId(idFatt), "Errore SdI: Fattura scartata", ToolTipIcon.Error);
+                            notifica.MostraNotifica("File XML non valido " + RagioneClienteDaFattura(idFatt), "Errore SdI: Fattura scartata", ToolTipIcon.Error);
                         }
 
                     }
@@ -662,14 +662,14 @@ namespace SyviVel.SDI
                 return Convert.ToInt32(res);
             }
         }
-        private static string GetCLienteId(int identificativoDocume)
+        private static string RagioneClienteDaFattura(int idFattura)
         {
             using (SqlCommand cmd = new SqlCommand("SELECT Tab_Clienti.Ragione FROM Tab_Clienti INNER JOIN Tab_testa ON Tab_Clienti.IdCliente = Tab_testa.IdTab_Cliente WHERE idFattura=@id", Utility.ConnSQL))
             {
-                cmd.Parameters.Add("@id", System.Data.SqlDbType.Int).Value = identificativoDocume;
+                cmd.Parameters.Add("@id", System.Data.SqlDbType.Int).Value = idFattura;
                 AssicuraConnessioneAperta(cmd.Connection);
-                object Ragioni = cmd.ExecuteScalar();
-                return (Ragioni != null && Ragioni != DBNull.Value) ? Ragioni.ToString() : string.Empty;
+                object ragione = cmd.ExecuteScalar();
+                return (ragione != null && ragione != DBNull.Value) ? ragione.ToString() : string.Empty;
             }
         }
 
