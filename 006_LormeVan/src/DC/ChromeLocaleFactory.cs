@@ -171,7 +171,7 @@ namespace LormeVan.DC
                 string output = process.StandardOutput.ReadToEnd();
                 // The trailing space in the prefix stops longer version numbers that start the
                 // same way from matching.
-                if (process.ExitCode != 0 || !output.StartsWith("ChromeDriver 154.0.8037.57 ", StringComparison.Ordinal))
+                if (process.ExitCode != 0 || !output.StartsWith("ChromeDriver " + VersioneDistribuita + " ", StringComparison.Ordinal))
                     throw new InvalidOperationException(
                         "Browser e driver inclusi non sono abbinati. Ripristinare l'intera cartella BrowserRuntime, senza sostituire singoli file.");
             }
