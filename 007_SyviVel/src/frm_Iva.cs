@@ -7,7 +7,7 @@ namespace SyviVel
 {
     public partial class frm_Iva : Form
     {
-        SqlDataAdapter sqlDataAdapterCli;
+        SqlDataAdapter adapter;
         DataTable dataTable;
         SqlCommandBuilder sqlCommandBuilder;
         BindingSource bindingSource1 = null;
@@ -20,19 +20,19 @@ namespace SyviVel
 
         private void frm_Iva_Load(object sender, EventArgs e)
         {
-            string Strada = null;
+            string sql = null;
             dataGridView1.AlternatingRowsDefaultCellStyle.BackColor = System.Drawing.Color.Gainsboro;
 
             // Rows with idCodIva 1 or lower are excluded, so they can't be edited or deleted from
             // this form.
-            Strada = "SELECT * from Tab_Iva where idCodIva>1";
+            sql = "SELECT * from Tab_Iva where idCodIva>1";
 
-            sqlDataAdapterCli = new SqlDataAdapter(Strada, Utility.ConnSQL);
+            adapter = new SqlDataAdapter(sql, Utility.ConnSQL);
 
-            sqlCommandBuilder = new SqlCommandBuilder(sqlDataAdapterCli);
+            sqlCommandBuilder = new SqlCommandBuilder(adapter);
             dataTable = new DataTable();
 
-            sqlDataAdapterCli.Fill(dataTable);
+            adapter.Fill(dataTable);
 
             bindingSource1 = new BindingSource();
             bindingSource1.DataSource = dataTable;
@@ -129,10 +129,10 @@ namespace SyviVel
         {
             try
             {
-                sqlCommandBuilder = new SqlCommandBuilder(sqlDataAdapterCli);
+                sqlCommandBuilder = new SqlCommandBuilder(adapter);
                 // On any failure a generic message is shown. Changes that were not saved stay
                 // pending in dataTable and can be saved again.
-                sqlDataAdapterCli.Update(dataTable);
+                adapter.Update(dataTable);
             }
             catch (Exception)
             {

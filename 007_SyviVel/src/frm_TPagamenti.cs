@@ -9,7 +9,7 @@ namespace SyviVel
 
     {
 
-        SqlDataAdapter sqlDataAdapterCli;
+        SqlDataAdapter adapter;
         DataTable dataTable;
         SqlCommandBuilder sqlCommandBuilder;
         BindingSource bindingSource1 = null;
@@ -22,21 +22,21 @@ namespace SyviVel
 
         private void frm_TPagamenti_Load(object sender, EventArgs e)
         {
-            string Strada = null;
+            string sql = null;
             dataGridView1.AlternatingRowsDefaultCellStyle.BackColor = System.Drawing.Color.Gainsboro;
 
             // Only rows with idTipoPag greater than 5 are loaded and editable. Lower ids never
             // appear in this grid.
-            Strada = "SELECT * from Tab_TipoPag WHERE idTipoPag> 5";
+            sql = "SELECT * from Tab_TipoPag WHERE idTipoPag> 5";
 
-            sqlDataAdapterCli = new SqlDataAdapter(Strada, Utility.ConnSQL);
+            adapter = new SqlDataAdapter(sql, Utility.ConnSQL);
             // The builder generates the insert, update and delete commands from the SELECT. This
             // needs the table to have a primary key among the selected columns.
-            sqlCommandBuilder = new SqlCommandBuilder(sqlDataAdapterCli);
+            sqlCommandBuilder = new SqlCommandBuilder(adapter);
 
             dataTable = new DataTable();
 
-            sqlDataAdapterCli.Fill(dataTable);
+            adapter.Fill(dataTable);
 
             bindingSource1 = new BindingSource();
             bindingSource1.DataSource = dataTable;
@@ -156,11 +156,11 @@ namespace SyviVel
         {
             try
             {
-                sqlCommandBuilder = new SqlCommandBuilder(sqlDataAdapterCli);
+                sqlCommandBuilder = new SqlCommandBuilder(adapter);
                 // Update writes every added, changed and deleted row of the table in one call. If
                 // it fails partway, rows already sent stay saved and only a generic message is
                 // shown.
-                sqlDataAdapterCli.Update(dataTable);
+                adapter.Update(dataTable);
             }
             catch (Exception)
             {

@@ -11,7 +11,7 @@ namespace SyviVel.Tabelle
 {
     public partial class frmPnota : Form
     {
-        private SqlDataAdapter sqlDataAdapterCli;
+        private SqlDataAdapter adapter;
         private BindingSource bindingSource = null;
         private DataTable dataTable;
         private SqlCommandBuilder sqlCommandBuilder;
@@ -74,13 +74,13 @@ namespace SyviVel.Tabelle
             // IDPN > 0 is a fixed first condition, so every appended filter can begin with AND.
             // strsql stays in a field so the print button reuses the same filter.
             sql = "SELECT PNota.*,EC-UC AS TotCassa FROM PNota WHERE IDPN > 0 " + strsql + " Order BY Data";
-            sqlDataAdapterCli = new SqlDataAdapter(sql, Utility.ConnSQL);
+            adapter = new SqlDataAdapter(sql, Utility.ConnSQL);
             // The generated INSERT/UPDATE/DELETE commands are what the save button's Update relies
             // on.
-            sqlCommandBuilder = new SqlCommandBuilder(sqlDataAdapterCli);
+            sqlCommandBuilder = new SqlCommandBuilder(adapter);
 
             dataTable = new DataTable();
-            sqlDataAdapterCli.Fill(dataTable);
+            adapter.Fill(dataTable);
 
             bindingSource = null;
             bindingSource = new BindingSource();
@@ -96,10 +96,10 @@ namespace SyviVel.Tabelle
 
 
             // This is a lookup list, so the Banca cell stores IdBanca but shows NomeBanca.
-            SqlDataAdapter sqlDataAdapterCli2 = new SqlDataAdapter("SELECT IdBanca,NomeBanca FROM Tab_Banche", Utility.ConnSQL);
-            SqlCommandBuilder sqlCommandBuilder2 = new SqlCommandBuilder(sqlDataAdapterCli2);
+            SqlDataAdapter adapterBanche = new SqlDataAdapter("SELECT IdBanca,NomeBanca FROM Tab_Banche", Utility.ConnSQL);
+            SqlCommandBuilder sqlCommandBuilder2 = new SqlCommandBuilder(adapterBanche);
             DataTable dataTable2 = new DataTable();
-            sqlDataAdapterCli2.Fill(dataTable2);
+            adapterBanche.Fill(dataTable2);
             BindingSource bindingSource2 = new BindingSource();
             bindingSource2.DataSource = dataTable2;
             DataGridViewComboBoxColumn IdBanca = new DataGridViewComboBoxColumn();
@@ -182,13 +182,13 @@ namespace SyviVel.Tabelle
             var sumEc = Extension.InitSum(dataGridView1, "EC");
             var sumUc = Extension.InitSum(dataGridView1, "UC");
 
-            this.txtTotEB.Text = ((decimal)sumE).ToString("C2");
-            this.txtTotUB.Text = ((decimal)sumU).ToString("C2");
-            this.totaleB.Text = ((decimal)(sumE - sumU)).ToString("C2");
+            this.txtTotEB.Text = sumE.ToString("C2");
+            this.txtTotUB.Text = sumU.ToString("C2");
+            this.totaleB.Text = (sumE - sumU).ToString("C2");
 
-            this.txtTotEC.Text = ((decimal)sumEc).ToString("C2");
-            this.txtTotUC.Text = ((decimal)sumUc).ToString("C2");
-            this.TotaleC.Text = ((decimal)(sumEc - sumUc)).ToString("C2");
+            this.txtTotEC.Text = sumEc.ToString("C2");
+            this.txtTotUC.Text = sumUc.ToString("C2");
+            this.TotaleC.Text = (sumEc - sumUc).ToString("C2");
             // Rows are ordered by Data, so this selects the latest entry.
             bindingSource.MoveLast();
             bindingSource.MoveNext();
@@ -209,8 +209,8 @@ namespace SyviVel.Tabelle
 
             try
             {
-                sqlCommandBuilder = new SqlCommandBuilder(sqlDataAdapterCli);
-                sqlDataAdapterCli.Update(dataTable);
+                sqlCommandBuilder = new SqlCommandBuilder(adapter);
+                adapter.Update(dataTable);
                 bindingSource.EndEdit();
                 dataTable.AcceptChanges();
             }
