@@ -28,19 +28,19 @@ namespace EseguiSQL {
         /// Installa la named instance
         /// </summary>
         private void InstallNamedInstance() {
-            string targetDir;
+            string percorsoScript;
             // The 64-bit and 32-bit machines get different script files from the same fixed
             // folder.
             if (Environment.Is64BitOperatingSystem) {
-                targetDir = @"C:\Callanix.it\SyviVel.NET\EXE.CMD";
+                percorsoScript = @"C:\Callanix.it\SyviVel.NET\EXE.CMD";
             } else {
-                targetDir = @"C:\Callanix.it\SyviVel.NET\EXEx86.CMD";
+                percorsoScript = @"C:\Callanix.it\SyviVel.NET\EXEx86.CMD";
             }
 
             // The "runas" verb only works with UseShellExecute true; with shell execution the
             // script gets an elevation prompt and its own console window.
             Process MyProcess = new Process();
-            MyProcess.StartInfo.FileName = targetDir;
+            MyProcess.StartInfo.FileName = percorsoScript;
             MyProcess.StartInfo.UseShellExecute = true;
             MyProcess.StartInfo.CreateNoWindow = false;
             MyProcess.StartInfo.RedirectStandardOutput = false;
@@ -63,18 +63,18 @@ namespace EseguiSQL {
         private void InstallNamedInstancew() {
             Process MyProcess = new Process();
 
-            string targetDir;
+            string nomeInstaller;
             if (Environment.Is64BitOperatingSystem) {
-                targetDir = "SqlLocalDBx64.msi ";
+                nomeInstaller = "SqlLocalDBx64.msi ";
             }
             else {
-                targetDir = "SqlLocaLDBx86.msi ";
+                nomeInstaller = "SqlLocaLDBx86.msi ";
             }
 
             // The file name ends in a space, so the path built here carries a trailing blank after
             // the installer name.
-            MyProcess.StartInfo.FileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + targetDir;
-            MyProcess.StartInfo.Arguments = " MsiExec.exe /i " + targetDir + " IACCEPTSQLLOCALDBLICENSETERMS =YES /qn";
+            MyProcess.StartInfo.FileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + nomeInstaller;
+            MyProcess.StartInfo.Arguments = " MsiExec.exe /i " + nomeInstaller + " IACCEPTSQLLOCALDBLICENSETERMS =YES /qn";
             MyProcess.StartInfo.WorkingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             MyProcess.StartInfo.UseShellExecute = false;
 

@@ -327,7 +327,7 @@ namespace SyviVel
             // gives 0. Names must be Italian and capitalised.
             if (mese == "") return 0;
 
-            int GiornoRiturnato = 0;
+            int giorni = 0;
 
             switch (mese)
             {
@@ -338,21 +338,21 @@ namespace SyviVel
                 case "Agosto":
                 case "Ottobre":
                 case "Dicembre":
-                    GiornoRiturnato = 31;
+                    giorni = 31;
                     break;
                 case "Aprile":
                 case "Giugno":
                 case "Settembre":
                 case "Novembre":
-                    GiornoRiturnato = 30;
+                    giorni = 30;
                     break;
                 case "Febbraio":
                     // Example: 2024 gives 29 and 2023 gives 28.
-                    GiornoRiturnato = System.DateTime.DaysInMonth(Anno, 2);
+                    giorni = System.DateTime.DaysInMonth(Anno, 2);
                     break;
             }
 
-            return GiornoRiturnato;
+            return giorni;
         }
 
         /// <summary>

@@ -105,18 +105,18 @@ namespace SyviVel
 
 					// Rows the user confirmed for deletion are removed from the context here.
 					// Their ids were collected in the UserDeletingRow handlers.
-					arrayIDTabDettagli.ForEach(name =>
+					arrayIDTabDettagli.ForEach(idDettaglio =>
 					{
-						var HTDet = _context.Tab_Dettagli.FirstOrDefault(x => x.IdDettaglioFattura == name);
-						if (HTDet != null) _context.Tab_Dettagli.Remove(HTDet);
+						var dettaglio = _context.Tab_Dettagli.FirstOrDefault(x => x.IdDettaglioFattura == idDettaglio);
+						if (dettaglio != null) _context.Tab_Dettagli.Remove(dettaglio);
 						UpdateBalance();
 					});
 
 
 
-					arrayIDRate.ForEach(name =>
+					arrayIDRate.ForEach(idRata =>
 					{
-						var rate = _context.Rates.FirstOrDefault(x => x.IdRata == name);
+						var rate = _context.Rates.FirstOrDefault(x => x.IdRata == idRata);
 						if (rate != null) _context.Rates.Remove(rate);
 					});
 

@@ -71,7 +71,7 @@ namespace SyviVel
         {
             SqlDataAdapter sqlda = null;
             SqlCommandBuilder sqlcmb = null;
-            BindingSource bindinSource = null;
+            BindingSource bindingSource = null;
             System.Data.DataTable dt = null;
 
             string queryCondizional = "";
@@ -94,11 +94,11 @@ namespace SyviVel
             sqlcmb = new SqlCommandBuilder(sqlda);
             dt = new System.Data.DataTable();
             sqlda.Fill(dt);
-            bindinSource = new BindingSource();
-            bindinSource.DataSource = dt;
+            bindingSource = new BindingSource();
+            bindingSource.DataSource = dt;
             dtgArticoli.AlternatingRowsDefaultCellStyle.BackColor = System.Drawing.Color.Gainsboro;
             dtgArticoli.AutoGenerateColumns = false;
-            dtgArticoli.DataSource = bindinSource;
+            dtgArticoli.DataSource = bindingSource;
             toolStripStatusLabel.Text = "Articoli: " + dtgArticoli.RowCount.ToString();
             dtgArticoli.Focus();
 
@@ -197,22 +197,21 @@ namespace SyviVel
             BDS.CancelEdit();
             Utility.GetPrezzoFinale(Utility.SafeToInt(idCliente), (int)dtgArticoli.Rows[IndiceRow].Cells[0 /*IdArticolo*/].Value);
 
-            BindingSource BindingSource_Dettagli = BDS;
-            clsDB.Tab_Dettagli DRV = new clsDB.Tab_Dettagli();
-            DRV.CodArt = dtgArticoli.Rows[IndiceRow].Cells["cod"].Value.ToString();
-            DRV.Descrizione = dtgArticoli.Rows[IndiceRow].Cells["descrArt"].Value.ToString();
-            DRV.CodArticolo = (int)dtgArticoli.Rows[IndiceRow].Cells[0].Value;
-            DRV.Iva = dtgArticoli.Rows[IndiceRow].Cells["ArtIva"].Value.ToString();
-            DRV.Quantita = 1;
-            DRV.Unitario = Utility.PrezzoResult.PrezzoFinale;
-            DRV.Acquisto = dtgArticoli.Rows[IndiceRow].Cells["PrezzoForn"].Value is decimal acquisto ? acquisto : 0;
-            DRV.Importo = Utility.PrezzoResult.PrezzoFinale;
-            DRV.Mag = true;
-            DRV.Caricato = false;
-            DRV.idMag = 1;
-            DRV.SoggettoRitAcc = Extension.ReturnBool(dtgArticoli.Rows[IndiceRow].Cells["ConRitAcc"].Value.ToString());
-            DRV.Unitam = dtgArticoli.Rows[IndiceRow].Cells["IdUnita"].Value.ToString();
-            BindingSource_Dettagli.Add(DRV);
+            clsDB.Tab_Dettagli dettaglio = new clsDB.Tab_Dettagli();
+            dettaglio.CodArt = dtgArticoli.Rows[IndiceRow].Cells["cod"].Value.ToString();
+            dettaglio.Descrizione = dtgArticoli.Rows[IndiceRow].Cells["descrArt"].Value.ToString();
+            dettaglio.CodArticolo = (int)dtgArticoli.Rows[IndiceRow].Cells[0].Value;
+            dettaglio.Iva = dtgArticoli.Rows[IndiceRow].Cells["ArtIva"].Value.ToString();
+            dettaglio.Quantita = 1;
+            dettaglio.Unitario = Utility.PrezzoResult.PrezzoFinale;
+            dettaglio.Acquisto = dtgArticoli.Rows[IndiceRow].Cells["PrezzoForn"].Value is decimal acquisto ? acquisto : 0;
+            dettaglio.Importo = Utility.PrezzoResult.PrezzoFinale;
+            dettaglio.Mag = true;
+            dettaglio.Caricato = false;
+            dettaglio.idMag = 1;
+            dettaglio.SoggettoRitAcc = Extension.ReturnBool(dtgArticoli.Rows[IndiceRow].Cells["ConRitAcc"].Value.ToString());
+            dettaglio.Unitam = dtgArticoli.Rows[IndiceRow].Cells["IdUnita"].Value.ToString();
+            BDS.Add(dettaglio);
             frmArrivo.UpdateBalance();
             txtCodice.Focus();
         }
