@@ -200,8 +200,7 @@ namespace LormeVan
                 // Parameters and Transaction left on the shared command by RicavaNumero are not
                 // cleared here.
                 command.CommandText = SqlStringa;
-                int cc = (int)command.ExecuteScalar();
-                return cc;
+                return (int)command.ExecuteScalar();
             }
             catch (Exception)
             {
@@ -228,8 +227,7 @@ namespace LormeVan
                 object risultato = command.ExecuteScalar();
                 if (risultato == null || risultato == DBNull.Value)
                     return 1;
-                int conta = (int)risultato;
-                return conta + 1;
+                return (int)risultato + 1;
             }
             catch (Exception ex)
             {
@@ -259,8 +257,7 @@ namespace LormeVan
                 object risultato = command.ExecuteScalar();
                 if (risultato == null || risultato == DBNull.Value)
                     return 1;
-                int conta = (int)risultato;
-                return conta + 1;
+                return (int)risultato + 1;
             }
             catch (Exception ex)
             {
