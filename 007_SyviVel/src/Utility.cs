@@ -36,20 +36,20 @@ namespace SyviVel
         {
             SqlDataAdapter adapter = new SqlDataAdapter("Select Identificativo,TipiFatture,Numerazione,LetteraNum,dare,Acquisto From Documenti order by ID", Utility.ConnSQL);
             SqlCommandBuilder cb = new SqlCommandBuilder(adapter);
-            DataTable row = new DataTable();
-            adapter.Fill(row);
+            DataTable tabella = new DataTable();
+            adapter.Fill(tabella);
 
-            foreach (DataRow row1 in row.Rows)
+            foreach (DataRow riga in tabella.Rows)
             {
                 TipiDocumenti doc = new TipiDocumenti();
-                doc.Identificativo = row1.Field<string>("Identificativo");
-                doc.TipiFatture = row1.Field<string>("TipiFatture");
-                doc.Numerazione = row1.Field<string>("Numerazione");
-                doc.LetteraNum = row1.Field<string>("LetteraNum");
+                doc.Identificativo = riga.Field<string>("Identificativo");
+                doc.TipiFatture = riga.Field<string>("TipiFatture");
+                doc.Numerazione = riga.Field<string>("Numerazione");
+                doc.LetteraNum = riga.Field<string>("LetteraNum");
                 // Field<bool> throws if the column is NULL. Field<string> accepts NULL and returns
                 // null.
-                doc.Dare = row1.Field<bool>("dare");
-                doc.Acquisto = row1.Field<bool>("Acquisto");
+                doc.Dare = riga.Field<bool>("dare");
+                doc.Acquisto = riga.Field<bool>("Acquisto");
 
                 // Each call appends to the list without clearing it, so calling this twice
                 // duplicates every entry. FirstOrDefault then still returns the first one.
@@ -58,28 +58,28 @@ namespace SyviVel
 
             adapter = new SqlDataAdapter("SELECT * FROM Azienda where ID = 1", Utility.ConnSQL);
             cb = new SqlCommandBuilder(adapter);
-            row = new DataTable();
-            adapter.Fill(row);
+            tabella = new DataTable();
+            adapter.Fill(tabella);
 
-            foreach (DataRow row1 in row.Rows)
+            foreach (DataRow riga in tabella.Rows)
             {
-                AziendaInUso dc = new AziendaInUso();
-                dc.Ragione = row1.Field<string>("Ragione");
-                dc.CAP = row1.Field<string>("CAP");
-                dc.Indirizzo = row1.Field<string>("Indirizzo");
-                dc.Localita = row1.Field<string>("Localita");
-                dc.PR = row1.Field<string>("PR");
-                dc.NCivico = row1.Field<string>("NCivico");
+                AziendaInUso azienda = new AziendaInUso();
+                azienda.Ragione = riga.Field<string>("Ragione");
+                azienda.CAP = riga.Field<string>("CAP");
+                azienda.Indirizzo = riga.Field<string>("Indirizzo");
+                azienda.Localita = riga.Field<string>("Localita");
+                azienda.PR = riga.Field<string>("PR");
+                azienda.NCivico = riga.Field<string>("NCivico");
                 // Decrypt runs on the stored value and Trim runs on its result, so a NULL column
                 // reaching this line has to be handled by Decrypt.
-                dc.PinAgenzia = SicurezzaPaasword.Decrypt(row1.Field<string>("PinAgenzia")).Trim();
-                dc.PwdAgenzia = SicurezzaPaasword.Decrypt(row1.Field<string>("PwdAgenzia")).Trim();
-                dc.EnableDC = row1.Field<bool>("EnableDC");
-                dc.StampaDCPDF = row1.Field<bool>("StampaDCPDF");
-                dc.SocietaADE = row1.Field<bool>("SocietaADE");
+                azienda.PinAgenzia = SicurezzaPaasword.Decrypt(riga.Field<string>("PinAgenzia")).Trim();
+                azienda.PwdAgenzia = SicurezzaPaasword.Decrypt(riga.Field<string>("PwdAgenzia")).Trim();
+                azienda.EnableDC = riga.Field<bool>("EnableDC");
+                azienda.StampaDCPDF = riga.Field<bool>("StampaDCPDF");
+                azienda.SocietaADE = riga.Field<bool>("SocietaADE");
                 // With ID = 1 the list gets at most one entry per call. If the row is missing the
                 // list stays empty.
-                ArrayAziendaInUso.Add(dc);
+                ArrayAziendaInUso.Add(azienda);
             }
         }
 

@@ -254,7 +254,7 @@ WHERE T.IdFattura = @Id";
 					crystalReportViewer1.Refresh();
 					break;
 				case TypeReport.rptScadeLav:
-					ReportDocument objrptRiepilogoDip = new ReportDocument();
+					ReportDocument reportLavorazioni = new ReportDocument();
 					srtSql = "SELECT * FROM V_Lavorazione WHERE idCliente>0 "+MstringaSql;
 					da = new SqlDataAdapter(srtSql, Utility.ConnSQL);
 					try
@@ -271,9 +271,9 @@ WHERE T.IdFattura = @Id";
 							MessageBox.Show(errRow.RowError);
 						}
 					}
-					objrptRiepilogoDip.Load(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/rptScadeLav.rpt");
-					objrptRiepilogoDip.PrintOptions.PaperOrientation = CrystalDecisions.Shared.PaperOrientation.Landscape;
-					objrptRiepilogoDip.SetDataSource(ds.Tables["V_Lavorazione"]);
+					reportLavorazioni.Load(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/rptScadeLav.rpt");
+					reportLavorazioni.PrintOptions.PaperOrientation = CrystalDecisions.Shared.PaperOrientation.Landscape;
+					reportLavorazioni.SetDataSource(ds.Tables["V_Lavorazione"]);
                     if (mInvioMail)
                     {
                         try
@@ -292,7 +292,7 @@ WHERE T.IdFattura = @Id";
                             if (File.Exists(percorsoCompleto)) File.Delete(percorsoCompleto);
 
                             // ✅ Esportare il PDF
-                            objrptRiepilogoDip.ExportToDisk(CrystalDecisions.Shared.ExportFormatType.PortableDocFormat, percorsoCompleto);
+                            reportLavorazioni.ExportToDisk(CrystalDecisions.Shared.ExportFormatType.PortableDocFormat, percorsoCompleto);
                         }
                         catch (Exception ex)
                         {
@@ -300,13 +300,13 @@ WHERE T.IdFattura = @Id";
                         }
                         finally
                         {
-                            objrptRiepilogoDip.Close();
-                            objrptRiepilogoDip.Dispose();
+                            reportLavorazioni.Close();
+                            reportLavorazioni.Dispose();
                         }
                     }
                     else
                     {
-                        crystalReportViewer1.ReportSource = objrptRiepilogoDip;
+                        crystalReportViewer1.ReportSource = reportLavorazioni;
                         crystalReportViewer1.Refresh();
                     }
 					break;
