@@ -132,60 +132,44 @@ namespace SyviVel
         // Metodo per ricavare la numerazione
         public static int RicavaNumero(string ParametroNumerazione, DateTime DataInserimento)
         {
-            try
-            {
-                int Anno = DataInserimento.Year;
+            int Anno = DataInserimento.Year;
 
-                // An empty series string returns 0 before any query runs, so callers can tell "no
-                // numbering" apart from the first number, which is 1.
-                if (ParametroNumerazione.Length == 0) return 0;
+            // An empty series string returns 0 before any query runs, so callers can tell "no
+            // numbering" apart from the first number, which is 1.
+            if (ParametroNumerazione.Length == 0) return 0;
 
-                // The command is shared and static, so parameters left over from an earlier call
-                // must be cleared before @NDocumento is added.
-                command.Parameters.Clear();
-                // Max returns NULL when no row matches the year and series, and then 1 is
-                // returned. That makes 1 the first number of a new year or series.
-                // Example: Max 41 gives 42.
-                command.CommandText = "Select Max(Nfattura) as Conteggio From Tab_Testa where Anno = " + Anno + " AND NDocumento =  @NDocumento ";
-                command.Parameters.AddWithValue("@NDocumento", ParametroNumerazione);
-                object result = command.ExecuteScalar();
-                if (result == null || result == DBNull.Value) return 1;
-                return (int)result + 1;
-            }
-            catch (Exception ex)
-            {
-                throw;
-            }
-
+            // The command is shared and static, so parameters left over from an earlier call
+            // must be cleared before @NDocumento is added.
+            command.Parameters.Clear();
+            // Max returns NULL when no row matches the year and series, and then 1 is
+            // returned. That makes 1 the first number of a new year or series.
+            // Example: Max 41 gives 42.
+            command.CommandText = "Select Max(Nfattura) as Conteggio From Tab_Testa where Anno = " + Anno + " AND NDocumento =  @NDocumento ";
+            command.Parameters.AddWithValue("@NDocumento", ParametroNumerazione);
+            object result = command.ExecuteScalar();
+            if (result == null || result == DBNull.Value) return 1;
+            return (int)result + 1;
         }
 
         // Metodo per ricavare la numerazione
         public static int RicavaNumero(string ParametroNumerazione, DateTime DataInserimento, SqlTransaction Trans)
         {
-            try
-            {
-                int Anno = DataInserimento.Year;
+            int Anno = DataInserimento.Year;
 
-                if (ParametroNumerazione.Length == 0) return 0;
+            if (ParametroNumerazione.Length == 0) return 0;
 
-                command.Parameters.Clear();
-                // Same query as the overload without a transaction. Running it inside the caller's
-                // transaction lets the read take part in the same unit of work as the insert.
-                command.CommandText = "Select Max(Nfattura) as Conteggio From Tab_Testa where Anno = " + Anno + " AND NDocumento =  @NDocumento ";
-                command.Parameters.AddWithValue("@NDocumento", ParametroNumerazione);
-                // The shared command keeps this transaction after the call returns. A later call
-                // through the same command without a transaction still carries it.
-                command.Transaction = Trans;
+            command.Parameters.Clear();
+            // Same query as the overload without a transaction. Running it inside the caller's
+            // transaction lets the read take part in the same unit of work as the insert.
+            command.CommandText = "Select Max(Nfattura) as Conteggio From Tab_Testa where Anno = " + Anno + " AND NDocumento =  @NDocumento ";
+            command.Parameters.AddWithValue("@NDocumento", ParametroNumerazione);
+            // The shared command keeps this transaction after the call returns. A later call
+            // through the same command without a transaction still carries it.
+            command.Transaction = Trans;
 
-                object result = command.ExecuteScalar();
-                if (result == null || result == DBNull.Value) return 1;
-                return (int)result + 1;
-            }
-            catch (Exception ex)
-            {
-                throw;
-            }
-
+            object result = command.ExecuteScalar();
+            if (result == null || result == DBNull.Value) return 1;
+            return (int)result + 1;
         }
 
 
