@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace Updater
@@ -37,7 +36,7 @@ namespace Updater
                         string script = File.ReadAllText(file);
                         using (SqlTransaction tx = conn.BeginTransaction())
                         {
-                            foreach (string batch in Regex.Split(script, @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+                            foreach (string batch in ScriptRunner.DividiBatch(script))
                                 if (batch.Trim().Length > 0)
                                     using (SqlCommand cmd = new SqlCommand(batch, conn, tx))
                                         cmd.ExecuteNonQuery();

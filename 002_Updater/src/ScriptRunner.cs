@@ -12,12 +12,7 @@ namespace Updater
             // Leggi tutto il contenuto dello script
             string script = File.ReadAllText(filePath);
 
-            // Dividi i batch usando "GO" come separatore (case-insensitive)
-            string[] batches = Regex.Split(
-                script,
-                @"^\s*GO\s*(?:$|\-\-.*$)",
-                RegexOptions.Multiline | RegexOptions.IgnoreCase
-            );
+            string[] batches = DividiBatch(script);
 
             using (SqlConnection conn = new SqlConnection(connectionString))
             {
@@ -52,6 +47,16 @@ namespace Updater
                     }
                 }
             }
+        }
+
+        // Dividi i batch usando "GO" come separatore (case-insensitive)
+        internal static string[] DividiBatch(string script)
+        {
+            return Regex.Split(
+                script,
+                @"^\s*GO\s*(?:$|\-\-.*$)",
+                RegexOptions.Multiline | RegexOptions.IgnoreCase
+            );
         }
 
         public static void ExecuteSqlScript_OLD(string connectionString, string filePath)
