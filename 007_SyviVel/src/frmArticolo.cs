@@ -165,6 +165,8 @@ namespace SyviVel
             // save. Nothing is written in that case.
             foreach (DataRow row in righeDistinta.Rows)
             {
+                // A stored row removed in the grid stays in the table as deleted; it is not saved again.
+                if (row.RowState == DataRowState.Deleted) continue;
                 int componente;
                 decimal quantita;
                 if (!int.TryParse(row["IdArticoloDistinta"].ToString(), out componente) || componente <= 0 || !decimal.TryParse(row["Quantita"].ToString(), out quantita) || quantita <= 0)
@@ -186,19 +188,22 @@ namespace SyviVel
             using (SqlConnection _conn = new SqlConnection(builder.ConnectionString))
             {
                 _conn.Open();
+                SqlTransaction transazione = _conn.BeginTransaction();
                 try
                 {
                     // The save replaces rather than merges. Every stored row for this article is
                     // deleted, then each row now in the grid is inserted. Rows removed in the grid
-                    // therefore disappear simply by not being inserted again.
-                    using (SqlCommand cmd = new SqlCommand("DELETE FROM dbo.Tab_Distinte WHERE IdArticolo=@IdArticolo", _conn))
+                    // therefore disappear simply by not being inserted again. Delete and inserts
+                    // share one transaction, so a failure leaves the stored rows in place.
+                    using (SqlCommand cmd = new SqlCommand("DELETE FROM dbo.Tab_Distinte WHERE IdArticolo=@IdArticolo", _conn, transazione))
                     {
                         cmd.Parameters.AddWithValue("@IdArticolo", idArticolo);
                         cmd.ExecuteNonQuery();
                     }
                     foreach (DataRow row in righeDistinta.Rows)
                     {
-                        using (SqlCommand cmd = new SqlCommand("INSERT INTO dbo.Tab_Distinte (IdArticolo,IdArticoloDistinta,Quantita,Descrizione) VALUES (@Padre,@Componente,@Quantita,@Descrizione)", _conn))
+                        if (row.RowState == DataRowState.Deleted) continue;
+                        using (SqlCommand cmd = new SqlCommand("INSERT INTO dbo.Tab_Distinte (IdArticolo,IdArticoloDistinta,Quantita,Descrizione) VALUES (@Padre,@Componente,@Quantita,@Descrizione)", _conn, transazione))
                         {
                             cmd.Parameters.AddWithValue("@Padre", idArticolo);
                             cmd.Parameters.AddWithValue("@Componente", Convert.ToInt32(row["IdArticoloDistinta"]));
@@ -208,10 +213,12 @@ namespace SyviVel
                             cmd.ExecuteNonQuery();
                         }
                     }
+                    transazione.Commit();
                     MessageBox.Show("Distinta base salvata.", "Articolo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (Exception ex)
                 {
+                    transazione.Rollback();
                     MessageBox.Show(ex.Message, "Distinta base", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }

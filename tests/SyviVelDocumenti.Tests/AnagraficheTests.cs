@@ -178,6 +178,24 @@ public class AnagraficheTests : IClassFixture<Archivio>
         }));
     }
 
+    // In the program: article 1's bill of materials opened again, its first line removed and the bill saved.
+    static void RimuoviDistinta()
+    {
+        Esito(Schermo(() =>
+        {
+            using (var frm = new frmArticolo())
+            {
+                frm.LoadArt(1);
+                frm.Show();
+                Campo<TabControl>(frm, "tabControl1").SelectedTab = Campo<TabPage>(frm, "tabPage4");
+                var griglia = Campo<DataGridView>(frm, "dtgDistinta");
+                griglia.CurrentCell = griglia.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Clic(frm, "btnRimuoviDistinta");
+                Clic(frm, "btnSalvaDistinta");
+            }
+        }));
+    }
+
     [Fact]
     public void Bill_of_materials_line_picked_and_typed_is_saved()
     {
@@ -185,6 +203,8 @@ public class AnagraficheTests : IClassFixture<Archivio>
 
         Assert.Equal("Distinta base salvata.\n", archivio.Esegui(Distinta, "Bruciatore"));
         Assert.Equal("Bruciatore|2", Sql("SELECT d.Descrizione + '|' + CAST(CAST(d.Quantita AS int) AS varchar(10)) FROM Tab_Distinte d JOIN Tab_Articoli a ON a.IdArticolo = d.IdArticoloDistinta WHERE d.IdArticolo = 1 AND a.Cod = 'BRU1'"));
+        Assert.Equal("Distinta base salvata.\n", archivio.Esegui(RimuoviDistinta));
+        Assert.Equal(0, Sql("SELECT COUNT(*) FROM Tab_Distinte WHERE IdArticolo = 1"));
     }
 
     [Fact]
