@@ -210,8 +210,8 @@ namespace SyviVel.Tabelle
             try
             {
                 sqlCommandBuilder = new SqlCommandBuilder(adapter);
-                adapter.Update(dataTable);
                 bindingSource.EndEdit();
+                adapter.Update(dataTable);
                 dataTable.AcceptChanges();
             }
             catch (Exception)
