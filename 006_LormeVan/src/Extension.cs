@@ -107,7 +107,7 @@ namespace LormeVan
                 //Fatture Sospese e Altri Documenti
                 if (ConRate)
                 {
-                    STRSQL = "SELECT TotImponibile,TotIVA,TipoDoc, CASE WHEN dbo.Doc_Scadenze_Riepilogo.ImportoRata = 0 THEN dbo.Doc_Scadenze_Riepilogo.ImpRata ELSE dbo.Doc_Scadenze_Riepilogo.ImportoRata END AS ImpRata, Nfattura, DataFattura,DataScadenza, ImportoPagato, TipiFatture, Doc_Scadenze_Riepilogo.Nome, IdFattura, ImportoRata - ImportoPagato AS residuo, Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo.IdTab_Cliente,dbo.Doc_Scadenze_Riepilogo.Note,StatoSdi" +
+                    STRSQL = "SELECT TotImponibile,TotIVA,TipoDoc, CASE WHEN dbo.Doc_Scadenze_Riepilogo.ImportoRata = 0 THEN dbo.Doc_Scadenze_Riepilogo.ImpRata ELSE dbo.Doc_Scadenze_Riepilogo.ImportoRata END AS ImpRata, Nfattura, DataFattura,DataScadenza, ImportoPagato, TipiFatture, Doc_Scadenze_Riepilogo.Nome, IdFattura, CASE WHEN dbo.Doc_Scadenze_Riepilogo.ImportoRata = 0 THEN dbo.Doc_Scadenze_Riepilogo.ImpRata ELSE dbo.Doc_Scadenze_Riepilogo.ImportoRata END - ImportoPagato AS residuo, Tab_Clienti.Ragione,Doc_Scadenze_Riepilogo.IdTab_Cliente,dbo.Doc_Scadenze_Riepilogo.Note,StatoSdi" +
                             " FROM Doc_Scadenze_Riepilogo LEFT OUTER JOIN Tab_Clienti ON Doc_Scadenze_Riepilogo.IdTab_Cliente = Tab_Clienti.IdCliente WHERE(Idfattura > 0) " + Filtro1 + "  Order By DataFattura ";
                 }
                 else

@@ -452,14 +452,12 @@ namespace SyviVel
 			decimal Pagato;
 			decimal iRata;
 
-			Pagato = 0;
-			iRata = 0;
-
-
-			// iRata and Pagato are not reset per row, so an empty cell carries the previous row's
-			// value into this one.
+			// iRata and Pagato are reset per row, so an empty cell counts as 0 and not as the
+			// previous row's value.
 			for (int i = 0; i < ratesDataGridView.Rows.Count - 1; i++)
 			{
+				Pagato = 0;
+				iRata = 0;
 				if (ratesDataGridView.Rows[i].Cells["ImportoRata"].Value != null)
 				{
 					if (ratesDataGridView.Rows[i].Cells["ImportoRata"].Value.ToString().Length > 0)
@@ -822,7 +820,7 @@ namespace SyviVel
 		{
 			if (e.RowIndex > -1 && e.ColumnIndex > -1)
 			{
-				if (string.IsNullOrEmpty(dgvInformation.Rows[e.RowIndex].Cells[0].Value as string))
+				if (!string.IsNullOrEmpty(Convert.ToString(dgvInformation.Rows[e.RowIndex].Cells[0].Value)))
 					InsertArticolodaID(int.Parse(dgvInformation.Rows[e.RowIndex].Cells[0].Value.ToString()));
 			}
 		}
@@ -832,7 +830,7 @@ namespace SyviVel
 				return;
 			if (e.ColumnIndex == 5)
 			{
-				if (string.IsNullOrEmpty(dgvInformation.Rows[e.RowIndex].Cells[0].Value as string))
+				if (!string.IsNullOrEmpty(Convert.ToString(dgvInformation.Rows[e.RowIndex].Cells[0].Value)))
 				{
 					frmArticolo frmArt = new frmArticolo();
 					frmArt.LoadArt(int.Parse(dgvInformation.Rows[e.RowIndex].Cells[0].Value.ToString()));

@@ -1,10 +1,12 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using clsDB;
 using SyviVel;
 using SyviVel.Classi;
+using SyviVel.Report;
 using Xunit;
 using static Archivio;
 using static Griglia;
@@ -176,6 +178,67 @@ public class DocumentiTests : IClassFixture<Archivio>
         Assert.Equal(1, Sql("SELECT COUNT(*) FROM Tab_testa WHERE IdFattura = @p0", primo));
         archivio.Esegui(Elimina, ultimo);
         Assert.Equal(new object[] { 0, 0 }, new[] { Sql("SELECT COUNT(*) FROM Tab_testa WHERE IdFattura = @p0", ultimo), Sql("SELECT COUNT(*) FROM Tab_Dettagli WHERE IdTab_Fattura = @p0", ultimo) });
+    }
+
+    // In the program: the schedule by instalment ("Rate" ticked, then Ricerca and Stampa, then unticked again as it was);
+    // gives back the amount and the residual of document Dato's row, and its residual in the printed report.
+    static void ScadenzeRate()
+    {
+        object[] importi = null;
+        Schermo(() =>
+        {
+            using (var frm = new frmScadenze())
+            {
+                frm.Show();
+                Campo<CheckBox>(frm, "ckeRate").Checked = true;
+                Clic(frm, "btnRicerca");
+                var riga = Campo<DataGridView>(frm, "dgvInformation").Rows.Cast<DataGridViewRow>().First(r => Convert.ToInt32(r.Cells["idFattura"].Value) == (int)Dato());
+                Clic(frm, "button2");
+                using (var stampa = Application.OpenForms.OfType<frmreport>().Single())
+                    importi = new[] { riga.Cells["ImpRata"].Value, riga.Cells["Residuo"].Value, stampa.Controls[0].Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>()
+                        .Select(r => (DataRowView)r.DataBoundItem).First(r => (int)r["IdFattura"] == (int)Dato())["residuo"] };
+                Campo<CheckBox>(frm, "ckeRate").Checked = false;
+            }
+        });
+        Esito(importi);
+    }
+
+    [Fact]
+    public void Schedule_by_instalment_leaves_the_whole_amount_to_pay_of_a_document_without_instalments()
+    {
+        int id = (int)((object[])archivio.Esegui(() => NuovoDocumento("F", new DateTime(2021, 11, 1), frm => Riga(frm, "Verifica fumi", "100"))))[0];
+
+        Assert.Equal(new object[] { 122m, 122m, 122m }, archivio.Esegui(ScadenzeRate, id));
+    }
+
+    // In the program: a new document for customer 1, its "Articoli Venduti" tab opened and the customer's earlier lines
+    // with the descriptions Dato double-clicked in turn; gives back the lines of the new document and the messages shown.
+    static void Storico()
+    {
+        string righe = null;
+        string messaggio = Schermo(() =>
+        {
+            using (var frm = new frmDocumento())
+            {
+                frm.Show();
+                frm.LoadDocument(0, 0, 1);
+                Campo<TabControl>(frm, "Pagamenti").SelectedIndex = 1;
+                var storico = Campo<DataGridView>(frm, "dgvInformation");
+                foreach (string descrizione in (string[])Dato())
+                    typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(storico, new object[] { new DataGridViewCellEventArgs(1,
+                        storico.Rows.Cast<DataGridViewRow>().First(r => descrizione.Equals(r.Cells["DescrArt"].Value)).Index) });
+                righe = string.Join(";", Righe(frm).Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((Tab_Dettagli)r.DataBoundItem).Descrizione));
+            }
+        });
+        Esito(new object[] { righe, messaggio });
+    }
+
+    [Fact]
+    public void Sold_article_double_clicked_in_the_history_is_added_and_a_free_text_line_is_not()
+    {
+        archivio.Esegui(() => NuovoDocumento("F", new DateTime(2022, 2, 1), frm => { Scegli(frm, "CAL1"); Riga(frm, "Sopralluogo", "50"); }));
+
+        Assert.Equal(new object[] { "Caldaia murale", null }, archivio.Esegui(Storico, new[] { "Sopralluogo", "Caldaia murale" }));
     }
 
     // In the program: the schedule (frmScadenze) with the document Dato's row selected and "Salda Riga" chosen from its

@@ -223,7 +223,7 @@ WHERE T.IdFattura = @Id";
                     crystalReportViewer1.Refresh();
                     break;
                 case TypeReport.rptScadenzeRate:
-                    srtSql = "SELECT TotImponibile,TotIVA, CASE WHEN dbo.Doc_Scadenze_Riepilogo.ImportoRata = 0 THEN dbo.Doc_Scadenze_Riepilogo.ImpRata ELSE dbo.Doc_Scadenze_Riepilogo.ImportoRata END AS ImpRata, Nfattura, DataFattura,DataScadenza, ImportoPagato, TipiFatture, Doc_Scadenze_Riepilogo.Nome, IdFattura, ImportoRata - ImportoPagato AS residuo, Tab_Clienti.Ragione FROM Doc_Scadenze_Riepilogo LEFT OUTER JOIN Tab_Clienti ON Doc_Scadenze_Riepilogo.IdTab_Cliente = Tab_Clienti.IdCliente WHERE(Idfattura > 0) " + MstringaSql + "  Order By DataFattura ";
+                    srtSql = "SELECT TotImponibile,TotIVA, CASE WHEN dbo.Doc_Scadenze_Riepilogo.ImportoRata = 0 THEN dbo.Doc_Scadenze_Riepilogo.ImpRata ELSE dbo.Doc_Scadenze_Riepilogo.ImportoRata END AS ImpRata, Nfattura, DataFattura,DataScadenza, ImportoPagato, TipiFatture, Doc_Scadenze_Riepilogo.Nome, IdFattura, CASE WHEN dbo.Doc_Scadenze_Riepilogo.ImportoRata = 0 THEN dbo.Doc_Scadenze_Riepilogo.ImpRata ELSE dbo.Doc_Scadenze_Riepilogo.ImportoRata END - ImportoPagato AS residuo, Tab_Clienti.Ragione FROM Doc_Scadenze_Riepilogo LEFT OUTER JOIN Tab_Clienti ON Doc_Scadenze_Riepilogo.IdTab_Cliente = Tab_Clienti.IdCliente WHERE(Idfattura > 0) " + MstringaSql + "  Order By DataFattura ";
                 da = new SqlDataAdapter(srtSql, Utility.ConnSQL);
                 da.Fill(ds, "ScadenziarioRate");
                 objScadeRate.SetDataSource(ds.Tables["ScadenziarioRate"]);
@@ -399,7 +399,7 @@ WHERE T.IdFattura = @Id";
 			int g = 0;
 			TextObject txtobj;
 
-			srtsql = srtsql.ToUpper();
+			srtsql = MstringaSql.ToUpper();
 			pos = srtsql.IndexOf("SELECT");
 			pos1 = srtsql.IndexOf("FROM");
 
@@ -445,6 +445,12 @@ WHERE T.IdFattura = @Id";
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			// The report shown is released with the form, so repeated reports do not keep their print jobs.
+			if (disposing && crystalReportViewer1.ReportSource is ReportDocument mostrato)
+			{
+				mostrato.Close();
+				mostrato.Dispose();
 			}
 			base.Dispose(disposing);
 		}
