@@ -103,8 +103,8 @@ namespace GestioneRistorante
                 // The list is cleared before showing the saved copy so SelectionChanged cannot
                 // replace the form with a list item.
                 Elenco.SelectedItem = null;
-                // The saved object keeps the IdCliente read from the form, so a new customer still
-                // shows "Nuovo cliente" here.
+                // SalvaCliente wrote a new customer's IdCliente into the saved object, so it shows
+                // its code here and a second save updates the same row.
                 MostraCliente(cliente);
                 MessageBox.Show("Cliente salvato.", "Clienti", MessageBoxButton.OK, MessageBoxImage.Information);
             }

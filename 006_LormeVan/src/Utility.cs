@@ -402,8 +402,8 @@ namespace LormeVan
         }
 
         /// <summary>
-        /// Writes the stored procedure's first row into PrezzoResult. With no rows, the previous
-        /// values stay unchanged. A NULL in either column throws from GetDecimal.
+        /// Writes the stored procedure's first row into PrezzoResult. With no rows, both are 0.
+        /// A NULL in either column throws from GetDecimal.
         /// </summary>
         public static void GetPrezzoFinale(int idCliente, int idArticolo)
         {
@@ -414,6 +414,7 @@ namespace LormeVan
                 cmd.Parameters.AddWithValue("@IdCliente", idCliente);
                 cmd.Parameters.AddWithValue("@IdArticolo", idArticolo);
 
+                PrezzoResult.PrezzoFinale = PrezzoResult.PrezzoFinaleIvato = 0;
                 using (SqlDataReader reader = cmd.ExecuteReader())
                 {
                     if (reader.Read())

@@ -341,7 +341,7 @@ namespace SyviVel
 
         /// <summary>
         /// The results live in static properties shared by all callers. If the procedure returns no
-        /// row, the previous values stay as they were.
+        /// row, both are 0.
         /// </summary>
         public static class PrezzoResult
         {
@@ -357,6 +357,7 @@ namespace SyviVel
                 cmd.Parameters.AddWithValue("@IdCliente", idCliente);
                 cmd.Parameters.AddWithValue("@IdArticolo", idArticolo);
 
+                PrezzoResult.PrezzoFinale = PrezzoResult.PrezzoFinaleIvato = 0;
                 using (SqlDataReader reader = cmd.ExecuteReader())
                 {
                     if (reader.Read())
