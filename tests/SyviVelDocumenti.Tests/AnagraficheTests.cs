@@ -160,9 +160,8 @@ public class AnagraficheTests : IClassFixture<Archivio>
         }));
     }
 
-    // In the program: article 1's bill of materials (tab Distinta base): a line added, the component Dato picked in its
-    // list cell, a quantity of 2 typed, saved.
-    static void Distinta()
+    // In the program: article 1's bill of materials (tab Distinta base) changed in its grid, then saved.
+    static void SalvaDistinta(Action<Form, DataGridView> modifica)
     {
         Esito(Schermo(() =>
         {
@@ -171,30 +170,25 @@ public class AnagraficheTests : IClassFixture<Archivio>
                 frm.LoadArt(1);
                 frm.Show();
                 Campo<TabControl>(frm, "tabControl1").SelectedTab = Campo<TabPage>(frm, "tabPage4");
-                Clic(frm, "btnAggiungiDistinta");
-                Digita(Campo<DataGridView>(frm, "dtgDistinta"), 0, "IdArticoloDistinta", (string)Dato(), "Quantita", "2");
+                modifica(frm, Campo<DataGridView>(frm, "dtgDistinta"));
                 Clic(frm, "btnSalvaDistinta");
             }
         }));
     }
 
-    // In the program: article 1's bill of materials opened again, its first line removed and the bill saved.
-    static void RimuoviDistinta()
+    // A line added, the component Dato picked in its list cell, a quantity of 2 typed.
+    static void Distinta() => SalvaDistinta((frm, griglia) =>
     {
-        Esito(Schermo(() =>
-        {
-            using (var frm = new frmArticolo())
-            {
-                frm.LoadArt(1);
-                frm.Show();
-                Campo<TabControl>(frm, "tabControl1").SelectedTab = Campo<TabPage>(frm, "tabPage4");
-                var griglia = Campo<DataGridView>(frm, "dtgDistinta");
-                griglia.CurrentCell = griglia.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-                Clic(frm, "btnRimuoviDistinta");
-                Clic(frm, "btnSalvaDistinta");
-            }
-        }));
-    }
+        Clic(frm, "btnAggiungiDistinta");
+        Digita(griglia, 0, "IdArticoloDistinta", (string)Dato(), "Quantita", "2");
+    });
+
+    // The first line selected and removed.
+    static void RimuoviDistinta() => SalvaDistinta((frm, griglia) =>
+    {
+        griglia.CurrentCell = griglia.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+        Clic(frm, "btnRimuoviDistinta");
+    });
 
     [Fact]
     public void Bill_of_materials_line_picked_and_typed_is_saved()
